@@ -1,0 +1,15 @@
+using BranoVex.EventDispatcher;
+
+namespace BranoVex.Network.Event {
+
+	public class EventAuthFailed : DispatchedEvent {
+
+		public EventAuthFailed(string error, string details) {
+			Error = error;
+			Details = details;
+		}
+
+		public string Error { get; private set; }
+		public string Details { get; private set; }
+	}
+}

@@ -1,0 +1,9 @@
+using BranoVex.EventDispatcher;
+
+namespace BranoVex.Network.Event {
+
+	public class EventForcePacketExecution : DispatchedEvent {
+
+		public EventForcePacketExecution() {}
+	}
+}

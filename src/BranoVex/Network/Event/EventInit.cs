@@ -1,0 +1,10 @@
+using BranoVex.EventDispatcher;
+
+namespace BranoVex.Network.Event {
+	
+	public class EventInit : DispatchedEvent {
+
+		public EventInit() {}
+		
+	}
+}

@@ -1,0 +1,9 @@
+using BranoVex.EventDispatcher;
+
+namespace BranoVex.Network.Event {
+
+	public class EventMasterServerReconnectionGaveUp : DispatchedEvent {
+
+		public EventMasterServerReconnectionGaveUp() {}
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using BranoVex.Util;
+
+namespace BranoVex.Network.Packets {
+	public abstract class PacketFactoryImpl : APacketFactory {
+
+		public PacketFactoryImpl() {
+			RegisterPackets();
+			Debug.Log(String.Format("PacketFactory Initialized with {0} packets", packetsTypeMap.Count));
+		}
+
+		protected abstract void RegisterPackets();
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace BranoVex.Network.Packets {
+	
+	
+	[AttributeUsage(AttributeTargets.Method)]
+	public class PacketListener : Attribute {
+
+		public PacketListener() {}
+	}
+}

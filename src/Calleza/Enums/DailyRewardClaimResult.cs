@@ -1,0 +1,11 @@
+namespace Calleza.Enums
+{
+    /// <summary>
+    /// SUCCESS is 0 and INVALID is 1; appending keeps both values intact.
+    /// </summary>
+    public enum DailyRewardClaimResult
+    {
+        SUCCESS,
+        INVALID
+    }
+}

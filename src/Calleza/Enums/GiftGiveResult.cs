@@ -1,0 +1,12 @@
+namespace Calleza.Enums
+{
+    public enum GiftGiveResult
+    {
+        /// <summary>
+        /// ERROR is 0 here, unlike most result enums, where SUCCESS is 0.
+        /// </summary>
+        ERROR,
+        SUCCESS,
+        INVALID
+    }
+}

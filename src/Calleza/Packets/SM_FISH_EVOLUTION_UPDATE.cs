@@ -1,0 +1,29 @@
+using BranoVex.Network;
+using BranoVex.Network.Buffer;
+using BranoVex.Network.Packets;
+using Calleza.Enums;
+
+namespace Calleza.Packets{
+/// <summary>
+/// Pushes a state and breeding end time change for one evolution. It carries no item costs, unlike
+/// SM_FISH_EVOLUTION_INFO.
+/// </summary>
+public class SM_FISH_EVOLUTION_UPDATE : Packet{
+	public sbyte fishId;
+	public sbyte evolution;
+	public FishEvolutionState fishState;
+	public long fishFinishedBreedingTimeMs;
+	protected override void ReadPacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf){
+		fishId = protocol.ReadSByte(buffer);
+	    evolution = protocol.ReadSByte(buffer);
+	    fishState = (FishEvolutionState)protocol.ReadEnum(buffer, typeof(FishEvolutionState));
+	    fishFinishedBreedingTimeMs = protocol.ReadLong(buffer);
+	}
+	protected override void WritePacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf){
+	    protocol.WriteSByte(buffer, fishId);
+	    protocol.WriteSByte(buffer, evolution);
+	    protocol.WriteByte(buffer, (byte) fishState);
+	    protocol.WriteLong(buffer, fishFinishedBreedingTimeMs);
+	}
+}
+}

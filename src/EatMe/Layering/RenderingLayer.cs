@@ -1,0 +1,10 @@
+namespace EatMe.Layering
+{
+    /// <summary>
+    /// Only one rendering layer is defined.
+    /// </summary>
+    public enum RenderingLayer
+    {
+        Character
+    }
+}

@@ -1,0 +1,10 @@
+namespace EatMe.Leaderboard
+{
+    /// <summary>
+    /// Only a daily tournament ranking is defined.
+    /// </summary>
+    public enum TournamentLeaderboardRankType
+    {
+        DAILY
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+
+namespace EatMe.SeaWeed
+{
+    /// <summary>
+    /// Whether seaweed harms a fish that touches it.
+    /// </summary>
+    public enum SeaWeedMode
+    {
+        Danger,
+        Harmless
+    }
+}

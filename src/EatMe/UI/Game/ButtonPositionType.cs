@@ -1,0 +1,12 @@
+namespace EatMe.UI.Game
+{
+	/// <summary>
+	/// Side of the screen where the action buttons sit.
+	/// </summary>
+	public enum ButtonPositionType
+	{
+		LEFT,
+		RIGHT,
+	}
+
+}

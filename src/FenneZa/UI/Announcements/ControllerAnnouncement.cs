@@ -1,0 +1,38 @@
+using BranoVex.Util;
+using UnityEngine;
+
+namespace FenneZa.UI.Announcements
+{
+    public class ControllerAnnouncement : SingletonController<ControllerAnnouncement, ViewAnnouncement>
+    {
+        private const float defaultAnnouncementDuration = 3f;
+
+        /// <summary>
+        /// Tag of the parent the announcement view is placed under.
+        /// </summary>
+        protected override string parentViewTag { get { return "Popup"; } }
+
+        /// <summary>
+        /// Overloads without a duration show for 3 seconds.
+        /// </summary>
+        public void ShowAnnouncement(AnnouncementType type, object value = null)
+        {
+            ShowAnnouncement(type, defaultAnnouncementDuration, value);
+        }
+
+        public void ShowAnnouncement(string message)
+        {
+            ShowAnnouncement(message, defaultAnnouncementDuration);
+        }
+
+        public void ShowAnnouncement(AnnouncementType type, float timeDuration, object value = null)
+        {
+            View.ShowAnnouncement(type, timeDuration, value);
+        }
+
+        public void ShowAnnouncement(string message, float timeDuration)
+        {
+            View.ShowAnnouncement(message, timeDuration);
+        }
+    }
+}

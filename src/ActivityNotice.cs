@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using BranoVex.Util;
 using EatMe.Scripts.Util;
-using EatMe.DB;
 
 /// <summary>
 /// Serializable, so its fields can be set in the Unity inspector.

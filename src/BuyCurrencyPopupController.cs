@@ -1,5 +1,4 @@
 using System;
-using EatMe.Billing;
 using EatMe.Popup;
 using EatMe.Scripts.Util;
 using BranoVex.InAppPurchase;
@@ -49,7 +48,7 @@ public class BuyCurrencyPopupController : PopupViewController<BuyCurrencyPopupCo
         {
             ServiceIAP.Instance.PurchaseConsumableProduct(Item.ProductId);
         }
-        else if (Item.itemType == ShopItem.ShopItemType.SHELLS)
+        else if (Item.itemType == Calleza.Enums.ProductType.CHIPS)
         {
             PopupController<NotEnoughCurrencyPopupController>.Instance.ShowNotEnoughPopup(CurrencyType.DIAMOND, AcquireItemSource.NOT_ENOUGH_FOR_COIN_PACKS);
         }

@@ -72,7 +72,7 @@ public class BuyCurrencyPopupView : MonoBehaviour, IView
     {
         // The sprite indices pick icons from the TMP sprite asset. Other product types show no
         // amount.
-        if (Item.itemType == ProductType.VIRTUAL_CURRENCY)
+        if (Item.itemType == ProductType.CHIPS)
             ItemValue.text = string.Format("{0}<sprite=0>", amount);
         else if (Item.itemType == ProductType.PREMIUM_CURRENCY)
             ItemValue.text = string.Format("{0}<sprite=1>", amount);

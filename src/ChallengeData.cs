@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using EatMe.GameData;
-using EatMe.GameData.Metadata;
-using EatMe.Gameplay.Player;
-using Calleza.Controls;
 using Calleza.Enums;
 using Calleza.Packets;
 using BranoVex.Util;

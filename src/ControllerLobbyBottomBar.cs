@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 using EatMe.Gifting;
 using EatMe.Analytics;

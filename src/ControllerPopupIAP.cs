@@ -8,7 +8,6 @@ using BranoVex.InAppPurchase;
 using EatMe.Gifting;
 using EatMe.Analytics;
 using EatMe.FishCollection;
-using EatMe.UI.Spinner;
 using EatMe.Ads;
 using EatMe.InAppPurchase;
 using EatMe.Scripts.Util;

@@ -1,5 +1,4 @@
 using EatMe.Analytics;
-using EatMe.Auth;
 using EatMe.Config;
 using EatMe.Movement;
 using EatMe.Scripts.GameData;

@@ -5,12 +5,10 @@ using EatMe.Analytics;
 using BranoVex.Util;
 using EatMe.FriendList;
 using Calleza.Enums;
-using EatMe.Network;
 using Calleza.Packets;
 using System.Runtime.Serialization.Formatters.Binary;
 using EatMe.Popup;
 using EatMe.PushNotification;
-using EatMe.Sound;
 using EatMe.Character;
 using System.Diagnostics;
 using BranoVex.Network;
@@ -22,8 +20,6 @@ using System.Linq;
 using EatMe.GameData;
 using EatMe.Config;
 using EatMe.GameState;
-using EatMe.Platform;
-using EatMe.Experimentation;
 using UnityEngine.Advertisements;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using EatMe.Scripts.Extensions;
 
 public class FishCardGridDynamicSpacing : MonoBehaviour 
 {

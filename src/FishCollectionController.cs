@@ -249,7 +249,7 @@ public class FishCollectionController : SingletonController<FishCollectionContro
         else
         {
             Singleton<ServiceAnnouncements>.Instance.ShowAnnouncement(
-                fishSetSet.OwnsFish ? AnnouncementType.FISH_UNLOCKED : AnnouncementType.FISH_LOCKED);
+                fishSetSet.OwnsFish ? AnnouncementType.EVOLUTION_NOT_OWNED : AnnouncementType.FISH_NOT_OWNED);
         }
     }
 
@@ -275,7 +275,7 @@ public class FishCollectionController : SingletonController<FishCollectionContro
             else
             {
                 Singleton<ServiceAnnouncements>.Instance.ShowAnnouncement(
-                    collectedFishSet.OwnsFish ? AnnouncementType.FISH_UNLOCKED : AnnouncementType.FISH_LOCKED);
+                    collectedFishSet.OwnsFish ? AnnouncementType.EVOLUTION_NOT_OWNED : AnnouncementType.FISH_NOT_OWNED);
             }
         }
         else

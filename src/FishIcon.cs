@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using EatMe.Character;
 using EatMe.Util;
 using BranoVex.Util;
-using BranoVex.Util.AssetHandling;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 /// <summary>
 /// Keeps one instantiated model per fish type under this object and toggles which is active, so
@@ -28,7 +26,7 @@ public class FishIcon : MonoBehaviour
     protected Animator              animator;
     protected HSVRangeShaderController HSVRange;
 
-    public void PlayAnimation(bool flag)
+    public void PlayAnimation(bool flag = true)
     {
         playAnimation = flag;
         if (animator != null)
@@ -79,7 +77,7 @@ public class FishIcon : MonoBehaviour
     /// The model is swapped only when the type changes or none exists; evolution and skin are
     /// reapplied on every call.
     /// </summary>
-    public void SetFish(FishType fish, sbyte evolution, int skinId = 0)
+    public void SetFish(FishType fish, sbyte evolution = 0, int skinId = 0)
     {
         if (currentFish == null || fish != fishType)
         {

@@ -1,7 +1,6 @@
 using System;
 using EatMe.Character;
 using EatMe.Scripts.Util;
-using EatMe.Services.InteractiveTutorial;
 using EatMe.Tutorial;
 using EatMe.UI.Bubble;
 using EatMe.Util;

@@ -8,7 +8,6 @@ using BranoVex.Util.TaskManager;
 using SmartLocalization;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Analytics;
 using UnityEngine.UI;
 
 /// <summary>

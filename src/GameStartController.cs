@@ -1,8 +1,5 @@
 using EatMe.GameState;
-using EatMe.Scripts.Network;
-using EatMe.Scripts.Network.GameServer;
 using EatMe.Scripts.Util;
-using EatMe.Spawning;
 using BranoVex.Network.Packets;
 using BranoVex.Util;
 using Calleza.Enums;

@@ -1,7 +1,5 @@
-using common.Table;
 using EatMe.Scripts.GameData;
 using EatMe.Scripts.Util;
-using EatMe.Spawning;
 using BranoVex.Audio;
 using BranoVex.Util;
 using BranoVex.Util.TaskManager;

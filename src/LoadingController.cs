@@ -28,7 +28,7 @@ public class LoadingController : Singleton<LoadingController>
 
 	protected override void OnInitialized()
 	{
-		loadingView = FindObjectOfType<LoadingView> ();
+		loadingView = UnityEngine.Object.FindObjectOfType<LoadingView> ();
 		loadingView.OnHintTextUpdateRequestEvent += UpdateHint;
 
         isLoadingOnProgress = true;

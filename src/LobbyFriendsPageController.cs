@@ -1,5 +1,4 @@
 using Assets.EatMe.Scripts.PlayingTogether;
-using Assets.EatMe.Scripts.Util;
 using BranoVex.Auth;
 using EatMe.Config;
 using EatMe.GameData;
@@ -15,7 +14,6 @@ using Calleza.Enums;
 using UnityEngine;
 using EatMe.Analytics;
 using EatMe.GameState;
-using BranoVex.Analytics;
 
 /// <summary>
 /// Friends page: it caches social state and rewards while no view exists and pushes them into the

@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using Calleza.Enums;
-using Calleza.Services;
 using BranoVex.Util;
 using EatMe.Tutorial;
 using EatMe.FishCollection;
 using EatMe.Util;
-using EatMe.Statemachine;
 using EatMe.Popup;
 using EatMe.Shop;
-using Calleza.Extensions;
 using EatMe.Lobby;
 
 public class LobbyPagesController : MonoBehaviour {

@@ -20,7 +20,6 @@ using EatMe.GameData;
 using EatMe.Scripts.GameData;
 using EatMe.Tournament;
 using EatMe.Tutorial;
-using EatMe.Town;
 using EatMe.FishBowl;
 using EatMe.Analytics;
 using EatMe.FishCollection;

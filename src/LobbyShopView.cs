@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Calleza.Enums;
-using Calleza.Parser;
 using System.Collections.Generic;
 using System.Linq;
 using System;

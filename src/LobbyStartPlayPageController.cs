@@ -23,6 +23,7 @@ using BranoVex.RateUs;
 using BranoVex.Util;
 using BranoVex.Util.TaskManager;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 public class LobbyStartPlayPageController : LobbyPage, ILobbyPageController
 {
@@ -43,7 +44,7 @@ public class LobbyStartPlayPageController : LobbyPage, ILobbyPageController
 	public event Action OnPlayButtonClickedEvent;
 	public event Action OnFishButtonClickedEvent;
 
-	private TaskManager.Task checkUpdate;
+	private Task checkUpdate;
 	private SM_EVENT_INFO collectionEventPacket;
 	private SM_EVENT_END eventRewardPacket;
 

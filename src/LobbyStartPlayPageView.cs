@@ -4,7 +4,6 @@ using EatMe.FishBowl;
 using EatMe.FishCollection;
 using EatMe.GameData;
 using EatMe.GameState;
-using EatMe.GUI;
 using EatMe.Lobby;
 using EatMe.Mission;
 using EatMe.Scripts.GameData;

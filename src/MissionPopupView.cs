@@ -1,9 +1,6 @@
-using EatMe.Chest;
 using EatMe.GameData;
 using EatMe.Mission;
-using EatMe.Mission.Data;
 using EatMe.Scripts.Util;
-using EatMe.Sound;
 using EatMe.Tutorial;
 using Calleza.Enums;
 using System;

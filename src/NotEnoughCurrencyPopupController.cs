@@ -42,7 +42,7 @@ public class NotEnoughCurrencyPopupController : PopupController<NotEnoughCurrenc
         if (ShopService.IsShopSupported)
         {
             Singleton<LobbyController>.Instance.ChangePageFromOutside(PageType.SHOP);
-	        Singleton<ShopService>.Instance.SetShopListFocusTo( currency == CurrencyType.COIN ? ShopCategoryType.COINS : ShopCategoryType.CRYSTALS);
+	        Singleton<ShopService>.Instance.SetShopListFocusTo( currency == CurrencyType.COIN ? ShopCategoryType.COINS : ShopCategoryType.SHELL);
         }
         Hide();
     }

@@ -1,7 +1,6 @@
 using Calleza.Packets;
 using EatMe.GameOver;
 using Calleza.Enums;
-using Calleza.Data;
 using EatMe.Scripts.Util;
 using EatMe.Skins;
 using BranoVex.Util;

@@ -1,15 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using EatMe.Game;
 using EatMe.Scripts;
-using EatMe.Scripts.Game;
-using EatMe.Scripts.Game.Constants;
 using EatMe.Scripts.Util;
-using EatMe.States.Util;
 using Facebook.Unity;
 using BranoVex.Audio;
-using BranoVex.DynamicScenes.Manager;
 using BranoVex.Util.TaskManager;
 using SmartLocalization;
 using TMPro;
@@ -18,13 +13,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using EatMe;
 using EatMe.Character;
-using EatMe.Game.Constants;
-using EatMe.Scripts.Game.FishHolder;
-using EatMe.Scripts.Game.Ranking;
-using EatMe.Scripts.Util.ParallelCoroutines;
 using EatMe.Social;
-using EatMe.States;
-using BranoVex.Engine;
 using BranoVex.Util;
 using Debug = BranoVex.Util.Debug;
 
@@ -109,7 +98,7 @@ public class PlayerStatsRewardView : MonoBehaviour
             KillStreak.text = stats.KillStreakCount.ToString();
             // Shows the total followed by the signed gain, for example 120 (+15) or 120 (-8).
             Trophies.text = stats.TotalTrophies + " " + GetTrophiesString(stats.TrophiesGained);
-            TrophiesText.text = stats.CurrentGameType == EatMe.GameType.TOURNAMENT
+            TrophiesText.text = stats.CurrentGameType == Calleza.Enums.GameType.TOURNAMENT
                 ? LanguageManager.Instance.GetTextValue("PlayerStats_tournyTrophies")
                 : LanguageManager.Instance.GetTextValue("PlayerStats_trophies");
 

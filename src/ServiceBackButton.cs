@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
-using FenneZa.Popup;
-using FenneZa.Scripts.Util;
-using FenneZa.Tutorial;
+using EatMe.Popup;
+using EatMe.Scripts.Util;
+using EatMe.Tutorial;
 using BranoVex.Util;
 using SmartLocalization;
 using Debug = BranoVex.Util.Debug;

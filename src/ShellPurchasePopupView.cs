@@ -12,7 +12,7 @@ using BranoVex.Util;
 public class ShellPurchasePopupView : MonoBehaviour, IView 
 {
 	public Text Header;
-	public LobbyShopItemGrid SeaShellsGrid;
+	public EatMe.Shop.LobbyShopItemGrid SeaShellsGrid;
 	public Button CloseButton;
     public TextMeshProUGUI DiamondValue;
 

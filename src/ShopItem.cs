@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using Calleza.Enums;
 using BranoVex.Util;
-using BranoVex.Util.String;
-using BranoVex.Serializer;
 using EatMe.FishCollection;
 using EatMe.GameData;
 using EatMe.FishBowl;

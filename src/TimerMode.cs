@@ -1,4 +1,3 @@
-using EatMe.Loading;
 using EatMe.Scripts.Util;
 using BranoVex.Network;
 using BranoVex.Network.Packets;
@@ -9,7 +8,6 @@ using Calleza.Enums;
 using EatMe.Config;
 using EatMe.Scripts.GameData;
 using EatMe.UI.Game;
-using EatMe.Avatar;
 using BranoVex.Util;
 using Logger = BranoVex.Util.Debug;
 
@@ -62,9 +60,10 @@ public class TimerMode : MonoSingleton<TimerMode>
     private void OnReceiveWorldGameState(SM_WORLD_GAME_STATE worldGameState)
     {
         Logger.LogWarning("================SM_WORLD_GAME_STATE : " + worldGameState.endFrame);
-        // Any state other than START restarts the timer. The old task is cancelled first so that
+        // Any state other than the start countdown (whose end frame is the countdown's, shown by
+        // GameStartController) restarts the timer. The old task is cancelled first so that
         // only one repeating task updates the display.
-        if(worldGameState.state != PlayerState.START){
+        if(worldGameState.state != WorldGameState.COUNTDOWN){
             gameType = worldGameState.gameType;
             endFrameId = worldGameState.endFrame;
             CancelPendingTimerTask();

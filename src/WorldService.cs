@@ -5,12 +5,10 @@ using System.Collections.Generic;
 using BranoVex.Network;
 using BranoVex.Network.Packets;
 using BranoVex.Util;
-using EatMe.Utils;
 using EatMe.Character;
 using EatMe.Scripts.Util;
 using Calleza.Enums;
 using EatMe.Scripts.GameData;
-using EatMe.Scripts.UI;
 using EatMe.UI;
 using EatMe.UI.Lobby;
 using EatMe.UI.Loading;
@@ -22,7 +20,6 @@ using EatMe.Config;
 using EatMe.Analytics;
 using EatMe.PingPong;
 using System.Linq;
-using EatMe.Enums;
 using EatMe.FishCollection;
 using BranoVex.Audio;
 using EatMe.Ads;
@@ -522,17 +519,17 @@ public class WorldService : MonoSingleton<WorldService>
 
                 if (predatorCharController != null)
                 {
-                    // A fish eating one of its own owner's pieces counts as SplitEater, and
-                    // another owner's fish counts as Eater. If the prey is not instantiated, the
-                    // type is Unknown.
-                    MonoSingleton<CharacterManager>.Instance.FoodEaten(eaten.eaterId, preyCharController != null ? ((preyCharController.OwnerId != predatorCharController.OwnerId) ? FoodType.Eater : FoodType.SplitEater) : FoodType.Unknown);
+                    // A fish eating one of its own owner's pieces is a merge (Myself), and
+                    // another owner's fish counts as Fish (kill banner, eat sound). If the prey is
+                    // not instantiated, the type is Unknown.
+                    MonoSingleton<CharacterManager>.Instance.FoodEaten(eaten.eaterId, preyCharController != null ? ((preyCharController.OwnerId != predatorCharController.OwnerId) ? FoodType.Fish : FoodType.Myself) : FoodType.Unknown);
                 }
 
                 if (preyCharController != null)
                 {
                     // Only a full eat removes the prey. Any other collision type only plays the
                     // bite on it.
-                    if ((int)eaten.type == (int)CollisionTypeEnum.EMATER_EATEN)
+                    if (eaten.type == EaterEatType.EAT)
                     {
                         MonoSingleton<CharacterManager>.Instance.GetEaten(eaten.eatenId, eaten.newPrimaryEaterId, eaten.eaterId);
                     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using EatMe.Achievement;
+using EatMe.FriendList;
 
 namespace BranoVex.Auth
 {

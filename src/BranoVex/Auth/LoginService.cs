@@ -8,7 +8,6 @@ using BranoVex.Network;
 using BranoVex.Util;
 using SmartLocalization;
 using BranoVex.Auth.SocialAPI;
-using BranoVex.EatMe;
 using EatMe.Analytics;
 using Facebook.Unity;
 using EatMe.Config;
@@ -185,7 +184,7 @@ namespace BranoVex.Auth
 			}
 		}
 
-		private void UpdateLoginCurrentState (LoginState state)
+		protected void UpdateLoginCurrentState (LoginState state)
 		{
 			Debug.Log("Login State update: " + state);
 			CurrentLoginState = state;

@@ -31,7 +31,7 @@ namespace BranoVex.Config {
 		{
 			get
 			{
-				return (Application.platform == RuntimePlatform.Android)? ClientSource.Google : ClientSource.Apple;
+				return (Application.platform == RuntimePlatform.Android)? ClientSource.GOOGLE_PLAY : ClientSource.APPLE_STORE;
 			}
 		}
 		public int ClientVersion

@@ -1,4 +1,3 @@
-using Calleza.Models;
 
 namespace Calleza.Enums
 {

@@ -1,5 +1,3 @@
-using BranoVex.Network.IO;
-using BranoVex.Network.PacketData;
 
 namespace Calleza.Packets
 {
@@ -31,7 +29,7 @@ namespace Calleza.Packets
 			// This is the length slot for the portrait body that follows.
 			protocol.WriteShort(buffer, 0);
 			portrait.SetPacketId(pf.GetPacketId(portrait));
-			portrait.WritePacketBody(protocol, buffer, pf);
+			portrait.WriteNestedPacketBody(protocol, buffer, pf);
 
 			base.WritePacketData (protocol, buffer, pf);
 		}

@@ -42,7 +42,7 @@ namespace Calleza.Packets
             protocol.WriteShort(buffer, 0);
 
             this.Direction.SetPacketId(pf.GetPacketId(this.Direction));
-            this.Direction.WritePacketBody(protocol, buffer, pf);
+            this.Direction.WriteNestedPacketBody(protocol, buffer, pf);
             
             base.WritePacketData(protocol, buffer, pf);
         }

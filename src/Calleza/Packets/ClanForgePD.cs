@@ -58,10 +58,10 @@ namespace Calleza.Packets
 			protocol.WriteShort(buffer, ingredients.Length);
 			for (int i = 0; i < ingredients.Length; i++)
 			{
-				// A zero frame length is written before each ingredient body.
+				// A length slot, filled in once the nested body is written.
 				protocol.WriteShort(buffer, 0);
 				ingredients[i].SetPacketId(pf.GetPacketId(ingredients[i]));
-				ingredients[i].WritePacketBody(protocol, buffer, pf);
+				ingredients[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			base.WritePacketData(protocol, buffer, pf);
 		}

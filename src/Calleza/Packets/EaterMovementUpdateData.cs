@@ -54,13 +54,13 @@ namespace Calleza.Packets
 		{
 			protocol.WriteShort(buffer,0);
 			StartPosition.SetPacketId(pf.GetPacketId (StartPosition));
-			StartPosition.WritePacketBody(protocol, buffer, pf);
+			StartPosition.WriteNestedPacketBody(protocol, buffer, pf);
 			protocol.WriteShort(buffer,0);
 			EndPosition.SetPacketId(pf.GetPacketId (EndPosition));
-			EndPosition.WritePacketBody(protocol, buffer, pf);
+			EndPosition.WriteNestedPacketBody(protocol, buffer, pf);
 			protocol.WriteShort(buffer,0);
 			Velocity.SetPacketId(pf.GetPacketId (Velocity));
-			Velocity.WritePacketBody(protocol, buffer, pf);
+			Velocity.WriteNestedPacketBody(protocol, buffer, pf);
 			base.WritePacketData (protocol, buffer, pf);
 		}
 	}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BranoVex.Network.Util;
 using BranoVex.Network.Buffer;
 using BranoVex.Network;
 using BranoVex.Network.Packets;

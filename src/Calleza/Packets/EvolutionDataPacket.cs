@@ -3,7 +3,6 @@ using UnityEngine;
 using BranoVex.Network;
 using BranoVex.Network.Buffer;
 using BranoVex.Network.Packets;
-using BranoVex.Network.Packets.DefaultPackets;
 
 using SmartLocalization;
 

@@ -7,7 +7,6 @@ using BranoVex.Network;
 using System;
 using System.Linq;
 using EatMe.FishBowl;
-using BranoVex.Util.NameAssign;
 using Debug = UnityEngine.Debug;
 
 namespace Calleza.Packets
@@ -33,7 +32,7 @@ namespace Calleza.Packets
             ProductType result = ProductType.CHEST;
             if (this.rewards.Length > 1 && !isSingleItem)
             {
-                result = ProductType.ITEMBUNDLE;
+                result = ProductType.PACK;
             }
             else
             {
@@ -128,11 +127,10 @@ namespace Calleza.Packets
             protocol.WriteShort(buffer, this.rewards.Length);
             for (int i = 0; i < this.rewards.Length; i++)
             {
-                // A 0 is written where the read side expects the reward length, so a buffer
-                // written here would not read back correctly.
+                // A length slot, filled in once the nested body is written.
                 protocol.WriteShort(buffer, 0);
                 this.rewards[i].SetPacketId(pf.GetPacketId(this.rewards[i]));
-                this.rewards[i].WritePacketBody(protocol, buffer, pf);
+                this.rewards[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             protocol.WriteSByte(buffer, this.extraDraws);
         }

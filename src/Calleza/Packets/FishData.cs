@@ -35,7 +35,7 @@ namespace Calleza.Packets
         /// </summary>
         public int EvolutionFoodCost
         {
-            get { return Mathf.FloorToInt(evolutionFoodCost * GameDataContainer.PlayerData.evolutionFoodCostMultiplier); }
+            get { return Mathf.FloorToInt(evolutionFoodCost * EatMe.Scripts.Util.MonoSingleton<WorldService>.Instance.EvolutionFoodCostMultiplier); }
         }
 
         /// <summary>
@@ -71,10 +71,10 @@ namespace Calleza.Packets
             protocol.WriteShort(buffer, this.respawnFoodCount);
             protocol.WriteSByte(buffer, this.soundFxLvl);
             protocol.WriteShort(buffer, this.respawnTime);
-            // The length written here is always zero and the skill body follows right after it.
+            // A length slot, filled in once the nested body is written.
             protocol.WriteShort(buffer, (short)0);
             skill.SetPacketId(pf.GetPacketId(skill));
-            skill.WritePacketBody(protocol, buffer, pf);
+            skill.WriteNestedPacketBody(protocol, buffer, pf);
         }
 
 

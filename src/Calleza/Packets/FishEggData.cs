@@ -73,13 +73,13 @@ namespace Calleza.Packets
 			protocol.WriteShort(buffer,FishEggId);
 			protocol.WriteShort(buffer,0);
 			StartPosition.SetPacketId(pf.GetPacketId (StartPosition));
-			StartPosition.WritePacketBody(protocol, buffer, pf);
+			StartPosition.WriteNestedPacketBody(protocol, buffer, pf);
 			protocol.WriteShort(buffer,0);
 			EndPosition.SetPacketId(pf.GetPacketId (EndPosition));
-			EndPosition.WritePacketBody(protocol, buffer, pf);
+			EndPosition.WriteNestedPacketBody(protocol, buffer, pf);
 			protocol.WriteShort(buffer,0);
 			Velocity.SetPacketId(pf.GetPacketId (Velocity));
-			Velocity.WritePacketBody(protocol, buffer, pf);
+			Velocity.WriteNestedPacketBody(protocol, buffer, pf);
 			// radius and type follow all three vectors; the reader expects them in this position.
 			protocol.WriteFloat(buffer,radius);
 			protocol.WriteByte(buffer,(byte)type);

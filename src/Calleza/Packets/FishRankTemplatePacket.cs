@@ -50,10 +50,10 @@ namespace Calleza.Packets
 			protocol.WriteShort(buffer, this.bonuses.Length);
 			for(int i = 0; i < this.bonuses.Length; i++)
 			{
-				// A zero is written where each bonus's length sits.
+				// A length slot, filled in once the nested body is written.
 				protocol.WriteShort(buffer, 0);
 				this.bonuses[i].SetPacketId(pf.GetPacketId(this.bonuses[i]));
-				this.bonuses[i].WritePacketBody(protocol, buffer, pf);
+				this.bonuses[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 
 			base.WritePacketData(protocol, buffer, pf);

@@ -40,10 +40,10 @@ namespace Calleza.Packets
 			protocol.WriteShort(buffer, this.rewards.Length);
 			for(int i = 0; i < this.rewards.Length; i++)
 			{
-				// A zero is written where the element length sits.
+				// A length slot, filled in once the nested body is written.
 				protocol.WriteShort(buffer, 0);
 				this.rewards[i].SetPacketId(pf.GetPacketId(this.rewards[i]));
-				this.rewards[i].WritePacketBody(protocol, buffer, pf);
+				this.rewards[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 
 			base.WritePacketData(protocol, buffer, pf);

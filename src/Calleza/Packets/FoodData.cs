@@ -34,15 +34,14 @@ namespace Calleza.Packets
 		}
 
 		/// <summary>
-		/// A short 0 is written where the reader expects the position length, followed by the
-		/// vector body.
+		/// The position goes behind a short length slot, filled in once the vector body is written.
 		/// </summary>
 		protected override void WritePacketData (IProtocol protocol, ByteBuffer buffer, IPacketFactory pf)
 		{
 			protocol.WriteShort (buffer, FoodId);
 			protocol.WriteShort (buffer, 0);
 			Position.SetPacketId (pf.GetPacketId (Position));
-			Position.WritePacketBody (protocol, buffer, pf);
+			Position.WriteNestedPacketBody(protocol, buffer, pf);
 			base.WritePacketData (protocol, buffer, pf);
 		}
 	}

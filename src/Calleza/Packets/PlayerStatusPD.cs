@@ -1,7 +1,5 @@
 using System;
 
-using BranoVex.Network.IO;
-using BranoVex.Network.PacketData;
 
 namespace Calleza.Packets
 {
@@ -65,8 +63,8 @@ namespace Calleza.Packets
 
 			// The packet id is set from the factory before the body is written, so that the
 			// reader's CreatePacket can pick the right type.
-			stats.SetPacketId(pf.GetPacketId((MSPacket)stats));
-			stats.WritePacketBody(protocol, buffer, pf);
+			stats.SetPacketId(pf.GetPacketId(stats));
+			stats.WriteNestedPacketBody(protocol, buffer, pf);
 
 			base.WritePacketData(protocol, buffer, pf);
 		}

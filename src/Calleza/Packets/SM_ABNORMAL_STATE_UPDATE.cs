@@ -1,8 +1,6 @@
 using System;
 
 using Calleza.Enums;
-using BranoVex.Network.IO;
-using BranoVex.Network.PacketData;
 
 namespace Calleza.Packets
 {

@@ -53,7 +53,7 @@ namespace Calleza.Packets
                 protocol.WriteShort(buffer, 0);
 
                 this.updates[i].SetPacketId(pf.GetPacketId(this.updates[i]));
-                this.updates[i].WritePacketBody(protocol, buffer, pf);
+                this.updates[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
 
             base.WritePacketData(protocol, buffer, pf);

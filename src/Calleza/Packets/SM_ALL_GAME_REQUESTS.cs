@@ -43,7 +43,7 @@ namespace Calleza.Packets
                 // The nested length is written as 0.
                 protocol.WriteShort(buffer, 0);
                 invites[i].SetPacketId(pf.GetPacketId(invites[i]));
-                invites[i].WritePacketBody(protocol, buffer, pf);
+                invites[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
         }
     }

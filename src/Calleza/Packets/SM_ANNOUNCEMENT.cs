@@ -61,7 +61,7 @@ namespace Calleza.Packets
 			protocol.WriteShort(buffer, 0);
 			// The id comes from the factory so it matches the type the link is registered under.
 			link.SetPacketId(pf.GetPacketId(link));
-			link.WritePacketBody(protocol, buffer, pf);
+			link.WriteNestedPacketBody(protocol, buffer, pf);
 
 			protocol.WriteString(buffer, title);
 		}

@@ -36,10 +36,10 @@ namespace Calleza.Packets
 
 			for(var i = 0; i < this.packets.Length; ++i)
 			{
-				// A zero is written in each packet's length slot.
+				// A length slot, filled in once the nested body is written.
 				protocol.WriteShort(buffer, 0);
 				this.packets[i].SetPacketId(pf.GetPacketId(this.packets[i]));
-				this.packets[i].WritePacketBody(protocol, buffer, pf);
+				this.packets[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 		}
 	}

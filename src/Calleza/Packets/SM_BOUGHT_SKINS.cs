@@ -44,7 +44,7 @@ namespace Calleza.Packets
                 protocol.WriteShort(buffer, 0);
 
                 this.skins[i].SetPacketId(pf.GetPacketId(this.skins[i]));
-                this.skins[i].WritePacketBody(protocol, buffer, pf);
+                this.skins[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
 
             base.WritePacketData(protocol, buffer, pf);

@@ -43,10 +43,10 @@ namespace Calleza.Packets
 			protocol.WriteShort(buffer, rewards.Length);
 			for (int i = 0; i < rewards.Length; i++)
 			{
-				// A zero length is written as each reward's frame prefix.
+				// A length slot, filled in once the nested body is written.
 				protocol.WriteShort(buffer, 0);
 				rewards[i].SetPacketId(pf.GetPacketId(rewards[i]));
-				rewards[i].WritePacketBody(protocol, buffer, pf);
+				rewards[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			base.WritePacketData(protocol, buffer, pf);
 		}

@@ -77,7 +77,7 @@ namespace Calleza.Packets
 			{
 				protocol.WriteShort(buffer, 0);
 				rewards[i].SetPacketId(pf.GetPacketId(rewards[i]));
-				rewards[i].WritePacketBody(protocol, buffer, pf);
+				rewards[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			protocol.WriteByte(buffer, (byte)type);
 			protocol.WriteSByte(buffer, typeParameter);

@@ -35,10 +35,10 @@ namespace Calleza.Packets
 			protocol.WriteShort(buffer, messages.Length);
 			for(int i=0;i<messages.Length;i++)
 			{
-				// A zero placeholder is written where each length goes.
+				// A length slot, filled in once the nested body is written.
 				protocol.WriteShort(buffer, 0);
 				messages[i].SetPacketId(pf.GetPacketId(messages[i]));
-				messages[i].WritePacketBody(protocol, buffer, pf);
+				messages[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			base.WritePacketData(protocol, buffer, pf);
 		}

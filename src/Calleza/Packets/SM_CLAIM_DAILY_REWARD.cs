@@ -1,6 +1,4 @@
 using Calleza.Enums;
-using BranoVex.Network.IO;
-using BranoVex.Network.PacketData;
 
 namespace Calleza.Packets
 {

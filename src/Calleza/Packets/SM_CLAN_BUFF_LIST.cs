@@ -46,7 +46,7 @@ namespace Calleza.Packets
 				// body.
 				protocol.WriteShort(buffer, 0);
 				buffs[i].SetPacketId(pf.GetPacketId(buffs[i]));
-				buffs[i].WritePacketBody(protocol, buffer, pf);
+				buffs[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			
 			base.WritePacketData(protocol, buffer, pf);

@@ -43,7 +43,7 @@ namespace Calleza.Packets
 				// This writes the length-prefix slot that precedes each entry body.
 				protocol.WriteShort(buffer, 0);
 				events[i].SetPacketId(pf.GetPacketId(events[i]));
-				events[i].WritePacketBody(protocol, buffer, pf);
+				events[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			
 			base.WritePacketData(protocol, buffer, pf);

@@ -41,7 +41,7 @@ namespace Calleza.Packets
 				// This writes the length-prefix slot for the entry that follows.
 				protocol.WriteShort(buffer, 0);
 				items[i].SetPacketId(pf.GetPacketId(items[i]));
-				items[i].WritePacketBody(protocol, buffer, pf);
+				items[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			
 			base.WritePacketData(protocol, buffer, pf);

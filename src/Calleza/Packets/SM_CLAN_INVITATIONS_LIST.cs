@@ -43,7 +43,7 @@ namespace Calleza.Packets
 				// This writes the length-prefix slot that the reader consumes before each body.
 				protocol.WriteShort(buffer, 0);
 				invitations[i].SetPacketId(pf.GetPacketId(invitations[i]));
-				invitations[i].WritePacketBody(protocol, buffer, pf);
+				invitations[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			
 			base.WritePacketData(protocol, buffer, pf);

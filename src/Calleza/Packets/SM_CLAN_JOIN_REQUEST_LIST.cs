@@ -43,7 +43,7 @@ namespace Calleza.Packets
 				// This writes the length-prefix slot expected by ReadPacketData.
 				protocol.WriteShort(buffer, 0);
 				pendingRequests[i].SetPacketId(pf.GetPacketId(pendingRequests[i]));
-				pendingRequests[i].WritePacketBody(protocol, buffer, pf);
+				pendingRequests[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			
 			base.WritePacketData(protocol, buffer, pf);

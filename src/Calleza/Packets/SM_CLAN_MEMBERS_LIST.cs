@@ -43,7 +43,7 @@ namespace Calleza.Packets
 				// This writes the length-prefix slot that precedes each member body.
 				protocol.WriteShort(buffer, 0);
 				members[i].SetPacketId(pf.GetPacketId(members[i]));
-				members[i].WritePacketBody(protocol, buffer, pf);
+				members[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			
 			base.WritePacketData(protocol, buffer, pf);

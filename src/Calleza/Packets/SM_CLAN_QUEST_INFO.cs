@@ -55,7 +55,7 @@ namespace Calleza.Packets
 			// This writes the length-prefix slot for the reward body.
 			protocol.WriteShort(buffer, 0);
 			reward.SetPacketId(pf.GetPacketId(reward));
-			reward.WritePacketBody(protocol, buffer, pf);
+			reward.WriteNestedPacketBody(protocol, buffer, pf);
 			
 			base.WritePacketData(protocol, buffer, pf);
 		}

@@ -58,7 +58,7 @@ namespace Calleza.Packets
 				// This writes the length-prefix slot before each ranking entry.
 				protocol.WriteShort(buffer, 0);
 				topClans[i].SetPacketId(pf.GetPacketId(topClans[i]));
-				topClans[i].WritePacketBody(protocol, buffer, pf);
+				topClans[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			
 			protocol.WriteInt(buffer, currentClanPosition);

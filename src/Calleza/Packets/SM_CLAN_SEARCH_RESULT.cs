@@ -32,7 +32,7 @@ namespace Calleza.Packets {
 			for (int i = 0; i < clans.Length; i++) {
 				protocol.WriteShort(buffer, 0);
 				clans[i].SetPacketId(pf.GetPacketId(clans[i]));
-				clans[i].WritePacketBody(protocol, buffer, pf);
+				clans[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			base.WritePacketData(protocol, buffer, pf);
 		}

@@ -42,7 +42,7 @@ namespace Calleza.Packets
 			{
 				protocol.WriteShort(buffer, 0);
 				daysBonus[i].SetPacketId(pf.GetPacketId(daysBonus[i]));
-				daysBonus[i].WritePacketBody(protocol, buffer, pf);
+				daysBonus[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 		}
 	}
@@ -95,7 +95,7 @@ namespace Calleza.Packets
 			protocol.WriteShort(buffer, 0);
 			// The config is stamped with its factory id before its body is written.
 			config.SetPacketId(pf.GetPacketId(config));
-			config.WritePacketBody(protocol, buffer, pf);
+			config.WriteNestedPacketBody(protocol, buffer, pf);
 			
 			protocol.WriteInt(buffer, consecutiveLoginDays);
 			protocol.WriteLong(buffer, rewardChipsAmount);

@@ -1,5 +1,3 @@
-using BranoVex.Network.IO;
-using BranoVex.Network.PacketData;
 
 namespace Calleza.Packets
 {
@@ -49,7 +47,7 @@ namespace Calleza.Packets
 			{
 				protocol.WriteShort(buffer, 0);
 				rewards[i].SetPacketId(pf.GetPacketId(rewards[i]));
-				rewards[i].WritePacketBody(protocol, buffer, pf);
+				rewards[i].WriteNestedPacketBody(protocol, buffer, pf);
 
 			}
 			protocol.WriteLong(buffer, resetTimestampUtc);

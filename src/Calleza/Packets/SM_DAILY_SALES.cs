@@ -78,7 +78,7 @@ namespace Calleza.Packets
 				protocol.WriteShort(buffer, 0);
 				// Each nested sale is stamped with its factory id before its body is written.
 				dailySales[i].SetPacketId(pf.GetPacketId(dailySales[i]));
-				dailySales[i].WritePacketBody(protocol, buffer, pf);
+				dailySales[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			protocol.WriteInt(buffer, resetTimestampSecUtc);
 		}

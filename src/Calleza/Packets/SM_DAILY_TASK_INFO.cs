@@ -64,7 +64,7 @@ namespace Calleza.Packets
 
             // The reward must not be null. Its id and body are written without a check.
             this.reward.SetPacketId(pf.GetPacketId(this.reward));
-            this.reward.WritePacketBody(protocol, buffer, pf);
+            this.reward.WriteNestedPacketBody(protocol, buffer, pf);
             
             protocol.WriteInt(buffer, this.progress);
             protocol.WriteInt(buffer, this.maxProgress);

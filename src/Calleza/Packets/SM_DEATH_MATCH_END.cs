@@ -102,7 +102,7 @@ namespace Calleza.Packets
 			{
 				protocol.WriteShort(buffer,0);
 				result[i].SetPacketId(pf.GetPacketId (result[i]));
-				result[i].WritePacketBody(protocol, buffer, pf);
+				result[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			// Scalar field order must stay identical to ReadPacketData, with the same widths.
 			protocol.WriteSByte(buffer,rewardedFishBlowSlot);
@@ -123,7 +123,7 @@ namespace Calleza.Packets
 			{
 				protocol.WriteShort(buffer,0);
 				content[i].SetPacketId(pf.GetPacketId (content[i]));
-				content[i].WritePacketBody(protocol, buffer, pf);
+				content[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			base.WritePacketData (protocol, buffer, pf);
 		}

@@ -41,7 +41,7 @@ namespace Calleza.Packets
 		{
 			protocol.WriteShort(buffer,(short)0);
 			this.EaterData.SetPacketId(pf.GetPacketId (this.EaterData));
-			this.EaterData.WritePacketBody(protocol, buffer, pf);
+			this.EaterData.WriteNestedPacketBody(protocol, buffer, pf);
 			protocol.WriteInt(buffer,FrameNumber);
 			base.WritePacketData (protocol, buffer, pf);
 		}

@@ -60,7 +60,7 @@ namespace Calleza.Packets
 			{
 				protocol.WriteShort(buffer,0);
 				updatedEaters[i].SetPacketId(pf.GetPacketId (updatedEaters[i]));
-				updatedEaters[i].WritePacketBody(protocol, buffer, pf);
+				updatedEaters[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			// newEaters comes after updatedEaters; swapping them would swap meanings on the
 			// reading side.
@@ -69,7 +69,7 @@ namespace Calleza.Packets
 			{
 				protocol.WriteShort(buffer,0);
 				newEaters[i].SetPacketId(pf.GetPacketId (newEaters[i]));
-				newEaters[i].WritePacketBody(protocol, buffer, pf);
+				newEaters[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			base.WritePacketData (protocol, buffer, pf);
 		}

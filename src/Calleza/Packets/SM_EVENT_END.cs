@@ -30,11 +30,10 @@ namespace Calleza.Packets {
         protected override void WritePacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf) {
             protocol.WriteString(buffer, this.title);
             protocol.WriteInt(buffer, this.score);
-            // The reward size prefix is written as zero, so this must match how the reader expects
-            // it.
+            // A length slot, filled in once the nested body is written.
             protocol.WriteShort(buffer,0);
            this.reward.SetPacketId(pf.GetPacketId(this.reward));
-           this.reward.WritePacketBody(protocol, buffer, pf);
+           this.reward.WriteNestedPacketBody(protocol, buffer, pf);
             // The icon is narrowed to a byte, so its enum values must stay within a byte.
             protocol.WriteByte(buffer, (byte)this.icon);
             base.WritePacketData(protocol, buffer, pf);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BranoVex.Network.Util;
 using BranoVex.Network.Buffer;
 using BranoVex.Network;
 using BranoVex.Network.Packets;
@@ -7,6 +6,7 @@ using BranoVex.Network.Packets;
 using System;
 using BranoVex;
 using BranoVex.Util;
+using Debug = BranoVex.Util.Debug;
 using Calleza.Enums;
 
 namespace Calleza.Packets{
@@ -214,10 +214,10 @@ namespace Calleza.Packets{
 
 			protocol.WriteShort(buffer, this.rewards.Length);
 			for(int i=0; i < this.rewards.Length; ++i) {
-				// A zero is written as the length prefix and is never patched to the real size.
+				// A length slot, filled in once the nested body is written.
 				protocol.WriteShort( buffer, 0 );
 				rewards[i].SetPacketId( pf.GetPacketId (rewards[i]) );
-				rewards[i].WritePacketBody(protocol, buffer, pf);
+				rewards[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 
 			protocol.WriteByte (buffer, (byte)icon);

@@ -1,5 +1,3 @@
-using BranoVex.Network.IO;
-using BranoVex.Network.PacketData;
 
 namespace Calleza.Packets
 {

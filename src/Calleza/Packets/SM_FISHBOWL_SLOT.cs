@@ -51,7 +51,7 @@ namespace Calleza.Packets
 			// item must be non-null when writing, because its packet id and body are written
 			// unconditionally.
 			this.item.SetPacketId(pf.GetPacketId(this.item));
-			this.item.WritePacketBody(protocol, buffer, pf);
+			this.item.WriteNestedPacketBody(protocol, buffer, pf);
 			protocol.WriteInt(buffer, this.stateChangeTimeLeftSec);
 			protocol.WriteBool(buffer, this.mayOpenByVideo);
 			protocol.WriteBool(buffer, this.maySpeedUpByVideo);

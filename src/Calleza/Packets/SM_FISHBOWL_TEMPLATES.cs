@@ -44,7 +44,7 @@ namespace Calleza.Packets
 				// The packet id is set just before writing each element, so the id the factory
 				// assigns always matches the element's runtime type.
 				this.templates[i].SetPacketId(pf.GetPacketId(this.templates[i]));
-				this.templates[i].WritePacketBody(protocol, buffer, pf);
+				this.templates[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 		}
 	}

@@ -46,7 +46,7 @@ namespace Calleza.Packets
 			{
 				protocol.WriteShort(buffer, 0);
 				this.fishes[i].SetPacketId(pf.GetPacketId(this.fishes[i]));
-				this.fishes[i].WritePacketBody(protocol, buffer, pf);
+				this.fishes[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			protocol.WriteBool(buffer, this.lastPart);
 

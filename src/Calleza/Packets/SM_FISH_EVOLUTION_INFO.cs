@@ -2,7 +2,6 @@ using System.Linq;
 using EatMe.Character;
 using EatMe.FishCollection;
 using EatMe.GameData;
-using EatMe.Json;
 using BranoVex.Network;
 using BranoVex.Network.Buffer;
 using BranoVex.Network.Packets;
@@ -145,12 +144,12 @@ namespace Calleza.Packets {
             // not match what the reader expects.
             protocol.WriteShort(buffer, 0);
             data.SetPacketId(pf.GetPacketId(data));           
-            data.WritePacketBody(protocol, buffer, pf);
+            data.WriteNestedPacketBody(protocol, buffer, pf);
             protocol.WriteShort(buffer, unlockCosts.Length);
             for(int i=0;i<unlockCosts.Length;++i) {
                 protocol.WriteShort(buffer, 0);
                 unlockCosts[i].SetPacketId(pf.GetPacketId(unlockCosts[i]));
-                unlockCosts[i].WritePacketBody(protocol, buffer, pf);
+                unlockCosts[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             protocol.WriteByte(buffer, (byte) fishState);
             protocol.WriteLong(buffer, fishFinishedBreedingTimeMs);

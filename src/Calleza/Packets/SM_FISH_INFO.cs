@@ -78,7 +78,7 @@ namespace Calleza.Packets
 				// The four arrays must be written in the same order they are read.
 				protocol.WriteShort(buffer, 0);
 				this.rankInfos[i].SetPacketId(pf.GetPacketId(this.rankInfos[i]));
-				this.rankInfos[i].WritePacketBody(protocol, buffer, pf);
+				this.rankInfos[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			protocol.WriteShort(buffer, this.lvlExpTable.Length);
 			for(int i = 0; i < this.lvlExpTable.Length; i++)
@@ -90,7 +90,7 @@ namespace Calleza.Packets
 			{
 				protocol.WriteShort(buffer, 0);
 				this.evoSkills[i].SetPacketId(pf.GetPacketId(this.evoSkills[i]));
-				this.evoSkills[i].WritePacketBody(protocol, buffer, pf);
+				this.evoSkills[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 
 			base.WritePacketData(protocol, buffer, pf);

@@ -65,7 +65,7 @@ namespace Calleza.Packets
 			{
 				protocol.WriteShort(buffer, 0);
 				this.evosData[i].SetPacketId(pf.GetPacketId(this.evosData[i]));
-				this.evosData[i].WritePacketBody(protocol, buffer, pf);
+				this.evosData[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 
 			base.WritePacketData(protocol, buffer, pf);

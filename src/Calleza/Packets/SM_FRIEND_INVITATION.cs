@@ -25,10 +25,10 @@ namespace Calleza.Packets
         
         protected override void WritePacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf)
     	{
-    		// A zero length is written as the prefix.
+    		// A length slot, filled in once the nested body is written.
     		protocol.WriteShort( buffer, 0 );
     		inviterData.SetPacketId ( pf.GetPacketId ( inviterData ) );
-    		inviterData.WritePacketBody ( protocol, buffer, pf );
+    		inviterData.WriteNestedPacketBody( protocol, buffer, pf );
     	}
     }
 }

@@ -34,10 +34,10 @@ namespace Calleza.Packets
             protocol.WriteShort(buffer, pendingRequests.Length);
             for (int i = 0; i < pendingRequests.Length; i++)
             {
-                // A zero is written in each entry's length slot.
+                // A length slot, filled in once the nested body is written.
                 protocol.WriteShort(buffer, 0);
                 pendingRequests[i].SetPacketId(pf.GetPacketId(pendingRequests[i]));
-                pendingRequests[i].WritePacketBody(protocol, buffer, pf);
+                pendingRequests[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
         }
     }

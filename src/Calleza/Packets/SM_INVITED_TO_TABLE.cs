@@ -25,10 +25,10 @@ namespace Calleza.Packets
 
         protected override void WritePacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf)
         {
-            // Writes a zero length prefix, then the nested packet id and body.
+            // A length slot, filled in once the nested body is written.
             protocol.WriteShort(buffer, 0);
             invitation.SetPacketId(pf.GetPacketId(invitation));
-            invitation.WritePacketBody(protocol, buffer, pf);
+            invitation.WriteNestedPacketBody(protocol, buffer, pf);
         }
     }
 }

@@ -63,7 +63,7 @@ namespace Calleza.Packets
        		{
        			protocol.WriteShort( buffer, 0 );
 	    		this.topPlayers[i].SetPacketId( pf.GetPacketId ( this.topPlayers[i] ) );
-	    		this.topPlayers[i].WritePacketBody ( protocol, buffer, pf );
+	    		this.topPlayers[i].WriteNestedPacketBody( protocol, buffer, pf );
        		}
        		protocol.WriteInt(buffer, this.currentPlayerPosition);
        		protocol.WriteLong(buffer, this.currentPlayerPoints);

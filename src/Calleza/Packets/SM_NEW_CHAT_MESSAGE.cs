@@ -21,10 +21,10 @@ namespace Calleza.Packets {
 		}
 
 		protected override void WritePacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf) {
-			// The length slot is written as zero here, not the real body size.
+			// A length slot, filled in once the nested body is written.
 			protocol.WriteShort(buffer, 0);
 			message.SetPacketId(pf.GetPacketId(message));
-			message.WritePacketBody(protocol, buffer, pf);
+			message.WriteNestedPacketBody(protocol, buffer, pf);
 			base.WritePacketData(protocol, buffer, pf);
 		}
 }

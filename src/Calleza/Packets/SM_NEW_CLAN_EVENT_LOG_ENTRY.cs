@@ -21,10 +21,10 @@ namespace Calleza.Packets {
 		}
 
 		protected override void WritePacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf) {
-			// A zero is written in the length slot ahead of the entry body.
+			// A length slot, filled in once the nested body is written.
 			protocol.WriteShort(buffer, 0);
 			entry.SetPacketId(pf.GetPacketId(entry));
-			entry.WritePacketBody(protocol, buffer, pf);
+			entry.WriteNestedPacketBody(protocol, buffer, pf);
 			base.WritePacketData(protocol, buffer, pf);
 		}
 }

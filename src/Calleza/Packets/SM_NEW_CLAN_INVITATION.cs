@@ -21,10 +21,10 @@ namespace Calleza.Packets {
 		}
 
 		protected override void WritePacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf) {
-			// The length slot is filled with zero rather than the invitation size.
+			// A length slot, filled in once the nested body is written.
 			protocol.WriteShort(buffer, 0);
 			invitation.SetPacketId(pf.GetPacketId(invitation));
-			invitation.WritePacketBody(protocol, buffer, pf);
+			invitation.WriteNestedPacketBody(protocol, buffer, pf);
 			base.WritePacketData(protocol, buffer, pf);
 		}
 }

@@ -21,10 +21,10 @@ namespace Calleza.Packets {
 		}
 
 		protected override void WritePacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf) {
-			// Zero is written in the length slot before the member body.
+			// A length slot, filled in once the nested body is written.
 			protocol.WriteShort(buffer, 0);
 			newMemberInfo.SetPacketId(pf.GetPacketId(newMemberInfo));
-			newMemberInfo.WritePacketBody(protocol, buffer, pf);
+			newMemberInfo.WriteNestedPacketBody(protocol, buffer, pf);
 			base.WritePacketData(protocol, buffer, pf);
 		}
 }

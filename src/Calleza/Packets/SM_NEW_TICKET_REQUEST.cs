@@ -21,10 +21,10 @@ namespace Calleza.Packets {
 		}
 
 		protected override void WritePacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf) {
-			// A zero is written where the ticket request length goes.
+			// A length slot, filled in once the nested body is written.
 			protocol.WriteShort(buffer, 0);
 			request.SetPacketId(pf.GetPacketId(request));
-			request.WritePacketBody(protocol, buffer, pf);
+			request.WriteNestedPacketBody(protocol, buffer, pf);
 			base.WritePacketData(protocol, buffer, pf);
 		}
 }

@@ -52,10 +52,10 @@ namespace Calleza.Packets {
 			protocol.WriteInt(buffer, requiredGold);
 			protocol.WriteShort(buffer, itemDonations.Length);
 			for (int i = 0; i < itemDonations.Length; i++) {
-				// Zero is written in each donation's length slot.
+				// A length slot, filled in once the nested body is written.
 				protocol.WriteShort(buffer, 0);
 				itemDonations[i].SetPacketId(pf.GetPacketId(itemDonations[i]));
-				itemDonations[i].WritePacketBody(protocol, buffer, pf);
+				itemDonations[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 			protocol.WriteShort(buffer, goldDonationStepsCount);
 			base.WritePacketData(protocol, buffer, pf);

@@ -54,7 +54,7 @@ namespace Calleza.Packets
 			{
 				protocol.WriteShort(buffer, 0);
 				this.rewards[i].SetPacketId(pf.GetPacketId(this.rewards[i]));
-				this.rewards[i].WritePacketBody(protocol, buffer, pf);
+				this.rewards[i].WriteNestedPacketBody(protocol, buffer, pf);
 			}
 
 			base.WritePacketData(protocol, buffer, pf);

@@ -1,6 +1,5 @@
 using BranoVex.Network;
 using BranoVex.Network.Packets;
-using SimpleJSON;
 using BranoVex.Util;
 using Calleza.Enums;
 using BranoVex.Network.Buffer;

@@ -1,5 +1,3 @@
-using BranoVex.Network.IO;
-using BranoVex.Network.PacketData;
 
 namespace Calleza.Packets
 {
@@ -46,12 +44,12 @@ namespace Calleza.Packets
 			// them, in this order.
 			protocol.WriteShort(buffer, 0);
 			publicInfo.SetPacketId(pf.GetPacketId(publicInfo));
-			publicInfo.WritePacketBody(protocol, buffer, pf);
+			publicInfo.WriteNestedPacketBody(protocol, buffer, pf);
 
 			//EatMePlayerStats
 			protocol.WriteShort(buffer, 0);
 			stats.SetPacketId(pf.GetPacketId(stats));
-			stats.WritePacketBody(protocol, buffer, pf);
+			stats.WriteNestedPacketBody(protocol, buffer, pf);
 
 			base.WritePacketData (protocol, buffer, pf);
 		}

@@ -97,13 +97,12 @@ namespace Calleza.Packets
             protocol.WriteShort(buffer, purchaseConfiguration.Length);
             for (int i = 0; i < purchaseConfiguration.Length; i++)
             {
-                // Length slot is written as zero and never filled in here, so a reader relying on
-                // this value would land at the wrong place.
+                // A length slot, filled in once the nested body is written.
                 protocol.WriteShort(buffer, 0);
                 // Packet id must be set before writing the body so the factory on the reading side
                 // can create the right type.
                 purchaseConfiguration[i].SetPacketId(pf.GetPacketId(purchaseConfiguration[i]));
-                purchaseConfiguration[i].WritePacketBody(protocol, buffer, pf);
+                purchaseConfiguration[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
         }
     }

@@ -90,10 +90,10 @@ namespace Calleza.Packets
             protocol.WriteShort(buffer, sales.Length);
             for (int i = 0; i < sales.Length; i++)
             {
-                // Length slot is written as zero and not filled in afterwards.
+                // A length slot, filled in once the nested body is written.
                 protocol.WriteShort(buffer, 0);
                 sales[i].SetPacketId(pf.GetPacketId(sales[i]));
-                sales[i].WritePacketBody(protocol, buffer, pf);
+                sales[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
         }
     }
@@ -132,7 +132,7 @@ namespace Calleza.Packets
         {
             protocol.WriteShort(buffer, 0);
             sale.SetPacketId(pf.GetPacketId(sale));
-            sale.WritePacketBody(protocol, buffer, pf);
+            sale.WriteNestedPacketBody(protocol, buffer, pf);
         }
     }
 }

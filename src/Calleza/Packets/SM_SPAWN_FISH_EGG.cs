@@ -52,7 +52,7 @@ namespace Calleza.Packets
             {
                 protocol.WriteShort(buffer, 0);
                 this.spawnedFishEggs[i].SetPacketId(pf.GetPacketId(this.spawnedFishEggs[i]));
-                this.spawnedFishEggs[i].WritePacketBody(protocol, buffer, pf);
+                this.spawnedFishEggs[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             
             base.WritePacketData(protocol, buffer, pf);

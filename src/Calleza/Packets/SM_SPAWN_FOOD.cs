@@ -46,7 +46,7 @@ namespace Calleza.Packets
             {
                 protocol.WriteShort(buffer, 0);
                 this.SpawnedFood[i].SetPacketId(pf.GetPacketId(this.SpawnedFood[i]));
-                this.SpawnedFood[i].WritePacketBody(protocol, buffer, pf);
+                this.SpawnedFood[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             
             base.WritePacketData(protocol, buffer, pf);

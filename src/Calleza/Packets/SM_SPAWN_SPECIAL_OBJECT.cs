@@ -50,7 +50,7 @@ namespace Calleza.Packets
             {
                 protocol.WriteShort(buffer, 0);
                 this.spawnedSpecialObjects[i].SetPacketId(pf.GetPacketId(this.spawnedSpecialObjects[i]));
-                this.spawnedSpecialObjects[i].WritePacketBody(protocol, buffer, pf);
+                this.spawnedSpecialObjects[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             
             base.WritePacketData(protocol, buffer, pf);

@@ -27,11 +27,10 @@ namespace Calleza.Packets {
         protected override void WritePacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf) {
             protocol.WriteShort(buffer,this.requests.Length);
             for(int i0=0;i0<this.requests.Length;i0++){
-                // Writes zero as the size prefix for each entry, so a reader trusting this size
-                // would not skip past the entry body.
+                // A length slot, filled in once the nested body is written.
                 protocol.WriteShort(buffer,0);
                this.requests[ i0 ].SetPacketId(pf.GetPacketId(this.requests[ i0 ]));
-               this.requests[ i0 ].WritePacketBody(protocol, buffer, pf);
+               this.requests[ i0 ].WriteNestedPacketBody(protocol, buffer, pf);
             }
             base.WritePacketData(protocol, buffer, pf);
         }

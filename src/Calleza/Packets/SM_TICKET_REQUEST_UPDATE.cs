@@ -21,10 +21,10 @@ namespace Calleza.Packets {
             base.ReadPacketData(protocol, buffer, pf);
         }
         protected override void WritePacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf) {
-            // The size prefix is written as zero, not the body length.
+            // A length slot, filled in once the nested body is written.
             protocol.WriteShort(buffer,0);
            this.updatedTicketRequest.SetPacketId(pf.GetPacketId(this.updatedTicketRequest));
-           this.updatedTicketRequest.WritePacketBody(protocol, buffer, pf);
+           this.updatedTicketRequest.WriteNestedPacketBody(protocol, buffer, pf);
             base.WritePacketData(protocol, buffer, pf);
         }
     }

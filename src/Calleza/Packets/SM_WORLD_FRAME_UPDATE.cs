@@ -156,56 +156,56 @@ namespace Calleza.Packets
             {
                 protocol.WriteShort(buffer, 0);
                 this.FishEggUpdateData[i].SetPacketId(pf.GetPacketId(this.FishEggUpdateData[i]));
-                this.FishEggUpdateData[i].WritePacketBody(protocol, buffer, pf);
+                this.FishEggUpdateData[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             protocol.WriteShort(buffer, this.EaterMovementUpdateData.Length);
             for( int i = 0, i_len = this.EaterMovementUpdateData.Length; i < i_len ; i++)
             {
                 protocol.WriteShort(buffer, 0);
                 this.EaterMovementUpdateData[i].SetPacketId(pf.GetPacketId(this.EaterMovementUpdateData[i]));
-                this.EaterMovementUpdateData[i].WritePacketBody(protocol, buffer, pf);
+                this.EaterMovementUpdateData[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             protocol.WriteShort(buffer, this.EaterFoodUpdateData.Length);
             for( int i = 0, i_len = this.EaterFoodUpdateData.Length; i < i_len ; i++)
             {
                 protocol.WriteShort(buffer, 0);
                 this.EaterFoodUpdateData[i].SetPacketId(pf.GetPacketId(this.EaterFoodUpdateData[i]));
-                this.EaterFoodUpdateData[i].WritePacketBody(protocol, buffer, pf);
+                this.EaterFoodUpdateData[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             protocol.WriteShort(buffer, this.foodsEaten.Length);
             for( int i = 0, i_len = this.foodsEaten.Length; i < i_len ; i++)
             {
                 protocol.WriteShort(buffer, 0);
                 this.foodsEaten[i].SetPacketId(pf.GetPacketId(this.foodsEaten[i]));
-                this.foodsEaten[i].WritePacketBody(protocol, buffer, pf);
+                this.foodsEaten[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             protocol.WriteShort(buffer, this.fishEggsEaten.Length);
             for( int i = 0, i_len = this.fishEggsEaten.Length; i < i_len ; i++)
             {
                 protocol.WriteShort(buffer, 0);
                 this.fishEggsEaten[i].SetPacketId(pf.GetPacketId(this.fishEggsEaten[i]));
-                this.fishEggsEaten[i].WritePacketBody(protocol, buffer, pf);
+                this.fishEggsEaten[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             protocol.WriteShort(buffer, this.eatersEaten.Length);
             for( int i = 0, i_len = this.eatersEaten.Length; i < i_len ; i++)
             {
                 protocol.WriteShort(buffer, 0);
                 this.eatersEaten[i].SetPacketId(pf.GetPacketId(this.eatersEaten[i]));
-                this.eatersEaten[i].WritePacketBody(protocol, buffer, pf);
+                this.eatersEaten[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             protocol.WriteShort(buffer, this.SpawnedSeaWeed.Length);
             for( int i = 0, i_len = this.SpawnedSeaWeed.Length; i < i_len ; i++)
             {
                 protocol.WriteShort(buffer, 0);
                 this.SpawnedSeaWeed[i].SetPacketId(pf.GetPacketId(this.SpawnedSeaWeed[i]));
-                this.SpawnedSeaWeed[i].WritePacketBody(protocol, buffer, pf);
+                this.SpawnedSeaWeed[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             protocol.WriteShort(buffer, this.SpawnedFood.Length);
             for( int i = 0, i_len = this.SpawnedFood.Length; i < i_len ; i++)
             {
                 protocol.WriteShort(buffer, 0);
                 this.SpawnedFood[i].SetPacketId(pf.GetPacketId(this.SpawnedFood[i]));
-                this.SpawnedFood[i].WritePacketBody(protocol, buffer, pf);
+                this.SpawnedFood[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             // The short-id lists are written bare, with no length prefix, matching the reader.
             protocol.WriteShort(buffer, this.deletedSeaWeeds.Length);
@@ -219,7 +219,7 @@ namespace Calleza.Packets
             {
                 protocol.WriteShort(buffer, 0);
                 this.SpecialObjectEaten[i].SetPacketId(pf.GetPacketId(this.SpecialObjectEaten[i]));
-                this.SpecialObjectEaten[i].WritePacketBody(protocol, buffer, pf);
+                this.SpecialObjectEaten[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             protocol.WriteShort(buffer, this.deletedSpecialObjects.Length);
             for( int i = 0, i_len = this.deletedSpecialObjects.Length; i < i_len ; i++)

@@ -121,11 +121,11 @@ namespace Calleza.Packets
             protocol.WriteInt(buffer, this.CurrentFrame);
             protocol.WriteShort(buffer, 0);
             this.WorldData.SetPacketId(pf.GetPacketId(this.WorldData));
-            this.WorldData.WritePacketBody(protocol, buffer, pf);
+            this.WorldData.WriteNestedPacketBody(protocol, buffer, pf);
 
             protocol.WriteShort(buffer, 0);
             this.SettingsData.SetPacketId(pf.GetPacketId(this.SettingsData));
-            this.SettingsData.WritePacketBody(protocol, buffer, pf);
+            this.SettingsData.WriteNestedPacketBody(protocol, buffer, pf);
 
             protocol.WriteLong(buffer, this.PlayerId);
             
@@ -135,21 +135,21 @@ namespace Calleza.Packets
             {
                 protocol.WriteShort(buffer, 0);
                 this.Eaters[i].SetPacketId(pf.GetPacketId(this.Eaters[i]));
-                this.Eaters[i].WritePacketBody(protocol, buffer, pf);
+                this.Eaters[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             protocol.WriteShort(buffer, this.SeaWeeds.Length);
             for( int i = 0, i_len = this.SeaWeeds.Length; i < i_len ; i++)
             {
                 protocol.WriteShort(buffer, 0);
                 this.SeaWeeds[i].SetPacketId(pf.GetPacketId(this.SeaWeeds[i]));
-                this.SeaWeeds[i].WritePacketBody(protocol, buffer, pf);
+                this.SeaWeeds[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             protocol.WriteShort(buffer, this.FishEggs.Length);
             for( int i = 0, i_len = this.FishEggs.Length; i < i_len ; i++)
             {
                 protocol.WriteShort(buffer, 0);
                 this.FishEggs[i].SetPacketId(pf.GetPacketId(this.FishEggs[i]));
-                this.FishEggs[i].WritePacketBody(protocol, buffer, pf);
+                this.FishEggs[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             protocol.WriteLong(buffer, this.FrameStartTimeMs);
             protocol.WriteShort(buffer, this.targetEaterId);
@@ -158,7 +158,7 @@ namespace Calleza.Packets
             {
                 protocol.WriteShort(buffer, 0);
                 this.SpecialObjects[i].SetPacketId(pf.GetPacketId(this.SpecialObjects[i]));
-                this.SpecialObjects[i].WritePacketBody(protocol, buffer, pf);
+                this.SpecialObjects[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             protocol.WriteInt(buffer, this.GameOverFrame);
             protocol.WriteInt(buffer, this.ResumeCostCoins);

@@ -49,7 +49,7 @@ namespace Calleza.Packets
             {
                 protocol.WriteShort(buffer, 0);
                 this.topPlayers[i].SetPacketId(pf.GetPacketId(this.topPlayers[i]));
-                this.topPlayers[i].WritePacketBody(protocol, buffer, pf);
+                this.topPlayers[i].WriteNestedPacketBody(protocol, buffer, pf);
             }
             protocol.WriteShort(buffer, this.currentPlayerPosition);
             protocol.WriteShort(buffer, this.currentPlayerPoints);

@@ -1,5 +1,3 @@
-using BranoVex.Network.IO;
-using BranoVex.Network.PacketData;
 
 namespace Calleza.Packets
 {
@@ -47,7 +45,7 @@ namespace Calleza.Packets
 				// This is the length slot written before each region body.
 				protocol.WriteShort(buffer, 0);
 				regionsData[i].SetPacketId(pf.GetPacketId(regionsData[i]));
-				regionsData[i].WritePacketBody(protocol, buffer, pf);
+				regionsData[i].WriteNestedPacketBody(protocol, buffer, pf);
 
 			}
 

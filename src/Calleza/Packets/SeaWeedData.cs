@@ -45,7 +45,7 @@ namespace Calleza.Packets
 			protocol.WriteShort(buffer,SeaWeedId);
 			protocol.WriteShort(buffer,0);
 			Position.SetPacketId(pf.GetPacketId (Position));
-			Position.WritePacketBody(protocol, buffer, pf);
+			Position.WriteNestedPacketBody(protocol, buffer, pf);
 			protocol.WriteFloat(buffer,radius);
 			base.WritePacketData (protocol, buffer, pf);
 		}

@@ -52,7 +52,7 @@ namespace Calleza.Packets
             protocol.WriteSByte(buffer, this.subType);
             protocol.WriteShort(buffer, 0);
             this.position.SetPacketId(pf.GetPacketId(this.position));
-            this.position.WritePacketBody(protocol, buffer, pf);
+            this.position.WriteNestedPacketBody(protocol, buffer, pf);
             protocol.WriteFloat(buffer, this.radius);
             
             base.WritePacketData(protocol, buffer, pf);

@@ -1,6 +1,4 @@
 using Calleza.Enums;
-using BranoVex.Network.IO;
-using BranoVex.Network.PacketData;
 
 namespace Calleza.Packets
 {
@@ -66,7 +64,7 @@ namespace Calleza.Packets
 			{
 				protocol.WriteShort(buffer, 0);
 				backgroundFish[i].SetPacketId(pf.GetPacketId(backgroundFish[i]));
-				backgroundFish[i].WritePacketBody(protocol, buffer, pf);
+				backgroundFish[i].WriteNestedPacketBody(protocol, buffer, pf);
 
 			}
 

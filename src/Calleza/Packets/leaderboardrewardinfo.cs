@@ -67,7 +67,7 @@ public class LeaderboardRewardInfo : MSPacket
       // reward must be non-null.
       protocol.WriteShort( buffer, 0 );
       reward.SetPacketId( pf.GetPacketId( reward ) );
-      reward.WritePacketBody( protocol, buffer, pf );
+      reward.WriteNestedPacketBody( protocol, buffer, pf );
       
       protocol.WriteSByte( buffer, awards );
 

@@ -47,7 +47,7 @@ public class SM_CLAIM_GIFT_RESPONSE : MSPacket
          // A short is written before each reward body in the slot read as the block size.
          protocol.WriteShort( buffer, 0 );
          rewards[ counter ].SetPacketId( pf.GetPacketId( rewards[ counter ] ) );
-         rewards[ counter ].WritePacketBody( protocol, buffer, pf );
+         rewards[ counter ].WriteNestedPacketBody( protocol, buffer, pf );
       }
 
       base.WritePacketData( protocol, buffer, pf );

@@ -48,7 +48,7 @@ public class SM_FRIEND_INFO : MSPacket
          // The id is stamped from the factory before the body is written, so the reader's
          // CreatePacket can pick the right type.
          friend.SetPacketId( pf.GetPacketId( friend ) );
-         friend.WritePacketBody( protocol, buffer, pf );
+         friend.WriteNestedPacketBody( protocol, buffer, pf );
       }
       
       protocol.WriteBool( buffer, firstPacket );

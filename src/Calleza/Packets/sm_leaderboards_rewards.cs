@@ -41,7 +41,7 @@ public class SM_LEADERBOARDS_REWARDS : MSPacket
          // A short is written ahead of each bracket body in the slot the reader uses as its size.
          protocol.WriteShort( buffer, 0 );
          rewards[ counter ].SetPacketId( pf.GetPacketId( rewards[ counter ] ) );
-         rewards[ counter ].WritePacketBody( protocol, buffer, pf );
+         rewards[ counter ].WriteNestedPacketBody( protocol, buffer, pf );
       }
 
       base.WritePacketData( protocol, buffer, pf );

@@ -37,7 +37,7 @@ public class SM_NEW_FRIEND_DATA : MSPacket
       // size.
       protocol.WriteShort( buffer, 0 );
       friendData.SetPacketId( pf.GetPacketId( friendData ) );
-      friendData.WritePacketBody( protocol, buffer, pf );
+      friendData.WriteNestedPacketBody( protocol, buffer, pf );
       
       protocol.WriteBool( buffer, supressNotification );
 

@@ -61,7 +61,7 @@ public class SM_OFFLINE_REWARD : MSPacket
       // reward must be non-null.
       protocol.WriteShort( buffer, 0 );
       reward.SetPacketId( pf.GetPacketId( reward ) );
-      reward.WritePacketBody( protocol, buffer, pf );
+      reward.WriteNestedPacketBody( protocol, buffer, pf );
 
       base.WritePacketData( protocol, buffer, pf );
    }

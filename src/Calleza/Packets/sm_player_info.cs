@@ -1,6 +1,4 @@
 using System;
-using BranoVex.Network.IO;
-using BranoVex.Network.PacketData;
 
 namespace Calleza.Packets
 {
@@ -74,7 +72,7 @@ namespace Calleza.Packets
 			// the stats body.
 			protocol.WriteShort(buffer, 0);
 			playerStats.SetPacketId(pf.GetPacketId(playerStats));
-			playerStats.WritePacketBody(protocol, buffer, pf);
+			playerStats.WriteNestedPacketBody(protocol, buffer, pf);
 			protocol.WriteBool(buffer, displayAds);
 			protocol.WriteLong(buffer, playerId);
 			protocol.WriteLong(buffer, chips);

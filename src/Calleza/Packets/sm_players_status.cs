@@ -41,7 +41,7 @@ public class SM_PLAYERS_STATUS : MSPacket
          // A short is written ahead of each body in the slot the reader uses as the block length.
          protocol.WriteShort( buffer, 0 );
          statuses[ counter ].SetPacketId( pf.GetPacketId( statuses[ counter ] ) );
-         statuses[ counter ].WritePacketBody( protocol, buffer, pf );
+         statuses[ counter ].WriteNestedPacketBody( protocol, buffer, pf );
       }
 
       base.WritePacketData( protocol, buffer, pf );

@@ -7,10 +7,7 @@ using System;
 using System.Linq;
 using BranoVex.Network;
 using EatMe.Config;
-using EatMe.Background;
-using EatMe.Sound;
 using Calleza.Enums;
-using BranoVex.Extras;
 using System.Collections.Generic;
 using Debug = BranoVex.Util.Debug;
 namespace EatMe.Achievement
@@ -114,7 +111,7 @@ namespace EatMe.Achievement
         /// </summary>
         public void ShowAchievements()
         {
-            if (Social.localUser.authenticated)
+            if (UnityEngine.Social.localUser.authenticated)
             {
                 Scripts.Util.MonoSingleton<BranoVex.Auth.LoginService>.Instance.ShowAchievements();
                 Scripts.Util.MonoSingleton<BranoVex.Auth.LoginService>.Instance.OnConnectedToSocialNetwork -= ShowAchievements;

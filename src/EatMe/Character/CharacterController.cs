@@ -1,5 +1,4 @@
 using EatMe.Achievement;
-using EatMe.Audio;
 using EatMe.Config;
 using EatMe.DeathEffect;
 using EatMe.FishCollection;
@@ -8,7 +7,6 @@ using EatMe.Scripts.GameData;
 using EatMe.Scripts.Util;
 using EatMe.Skills;
 using EatMe.UI.Game;
-using Facebook.MiniJSON;
 using Calleza.Enums;
 using Calleza.Packets;
 using BranoVex.Audio;
@@ -20,6 +18,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Vector2 = UnityEngine.Vector2;
+using SkillType = EatMe.Skills.SkillType;
 using Debug = BranoVex.Util.Debug;
 
 namespace EatMe.Character
@@ -62,11 +62,15 @@ namespace EatMe.Character
             Merge,
         }
 
+        /// <summary>
+        /// Evolution ids 1 and 2; evolving into the second plays the eel sound, the first the
+        /// jelly sound.
+        /// </summary>
         [Serializable]
         public enum TestEvolveEvo
         {
-            Evo_1 = (int)Enums.FishType.JELLY,
-            Evo_2 = (int)Enums.FishType.EEL,
+            Evo_1 = 1,
+            Evo_2 = 2,
         }
 
         private float turnSpeed = 1000;
@@ -617,8 +621,8 @@ namespace EatMe.Character
                 Debug.LogFormat("InitializeCharacter Evolution:{0} | Food:{1} | Target Scale:{2}<<{3} | Current Scale:{4} | EaterId:{5}", EvolutionId, FoodEatenCount, this.targetScale, this.currScale, fishScaler.localScale, EaterId);
                 if (arrowPointer != null)
                 {
-                    // The arrow pointer is only used with mouse control.
-                    if (MonoSingleton<EatMe.Movement.MovementControls>.Instance.GetCurrentMovementType() == EatMe.Movement.MovementType.MOUSE_CONTROL)
+                    // The arrow pointer follows the joystick, so it is only used with joystick control.
+                    if (MonoSingleton<EatMe.Movement.MovementControls>.Instance.GetCurrentMovementType() == EatMe.Movement.MovementType.JOYSTICK)
                     {
                         arrowPointer.Initialize(fishScaler);
                     }
@@ -655,7 +659,7 @@ namespace EatMe.Character
                     animationController.SetSkinId(SkinId);
                     animationController.PlayMergeAnimation();
 
-                    MonoSingleton<AudioService>.Instance.PlaySound((evolutionId == (int)Enums.FishType.EEL ? Sound.FishEvolveEel : Sound.FishEvolveJelly));
+                    MonoSingleton<AudioService>.Instance.PlaySound((evolutionId == (int)TestEvolveEvo.Evo_2 ? Sound.FishEvolveEel : Sound.FishEvolveJelly));
                 });
             }
             else
@@ -676,7 +680,7 @@ namespace EatMe.Character
 
         void SetupStartPosition()
         {
-            IntVector2 velocity = eaterData.Velocity;
+            var velocity = eaterData.Velocity;
             Vector3 _velocity = new Vector3(velocity.X, velocity.Y);
             Vector3 start = new Vector3(eaterData.StartPosition.X, eaterData.StartPosition.Y);
             Vector3 end = new Vector3(eaterData.EndPosition.X, eaterData.EndPosition.Y);

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using EatMe.ClientData;
 using EatMe.GameData;
 using EatMe.Scripts.Util;
 using EatMe.Util;
 using Calleza.Enums;
 using Calleza.Packets;
-using Lobby.EatMe.Network;
 using UnityEngine;
 using UnityEngine.UI;
 using static UnityEngine.UI.Toggle;
@@ -134,7 +132,7 @@ namespace EatMe.Clans
             // Indexing by enum value assumes visibilityToggles is ordered OPEN, CLOSED, PRIVATE,
             // the same order Visibility relies on.
             visibilityToggles[(int)ClanVisibility.OPEN].interactable = packet.openClansEnabled;
-            visibilityToggles[(int)ClanVisibility.CLOSED].interactable = packet.closedClansEnabled;
+            visibilityToggles[(int)ClanVisibility.CLOSE].interactable = packet.closedClansEnabled;
             visibilityToggles[(int)ClanVisibility.PRIVATE].interactable = packet.privateClansEnabled;
 
             // Re-evaluates the button and cost colour against the new limits and price.

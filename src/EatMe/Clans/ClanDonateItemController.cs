@@ -8,9 +8,8 @@ using BranoVex.InAppPurchase;
 using BranoVex.Util;
 using Calleza.Enums;
 using Calleza.Packets;
-using Lobby.EatMe.Network;
 using UnityEngine;
-using EatMe.Scripts.System.Data;
+using Debug = UnityEngine.Debug;
 using BranoVex;
 
 namespace EatMe.Clans

@@ -1,11 +1,10 @@
 using System;
 using EatMe.GameData;
 using EatMe.Scripts.Util;
-using EatMe.Scripts.System.Data;
 using EatMe.Util;
+using BranoVex.Util;
 using Calleza.Enums;
 using Calleza.Packets;
-using Lobby.EatMe.Network;
 using UnityEngine;
 using BranoVex;
 

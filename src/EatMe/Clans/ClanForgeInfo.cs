@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using EatMe.ClientData;
 using EatMe.Scripts.Util;
 using EatMe.Util;
-using Calleza.Cache;
 using Calleza.Enums;
 using Calleza.Packets;
-using Lobby.EatMe.Network;
 using UnityEngine;
 
 namespace EatMe.Clans

@@ -1,10 +1,8 @@
 using System;
-using EatMe.ClientData;
 using EatMe.GameData;
 using EatMe.Util;
 using Calleza.Enums;
 using Calleza.Packets;
-using Lobby.EatMe.Network;
 using UnityEngine;
 using UnityEngine.UI;
 using BranoVex.Util;

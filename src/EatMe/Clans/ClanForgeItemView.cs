@@ -1,11 +1,9 @@
 using System;
-using EatMe.ClientData;
 using EatMe.GameData;
 using EatMe.Scripts.Util;
 using EatMe.Util;
 using Calleza.Enums;
 using Calleza.Packets;
-using Lobby.EatMe.Network;
 using UnityEngine;
 using UnityEngine.UI;
 

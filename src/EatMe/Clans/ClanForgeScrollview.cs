@@ -1,10 +1,9 @@
-using EatMe.ClientData;
 using EatMe.Scripts.Util;
 using EatMe.Util;
 using BranoVex.Util.TaskManager;
 using UnityEngine;
+using Vector2 = UnityEngine.Vector2;
 using UnityEngine.EventSystems;
-using DG.Tweening;
 
 using BranoVex.Util;
 using System;

@@ -2,6 +2,7 @@ using Calleza.Packets;
 using System;
 using EatMe.Scripts.GameData;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 using BranoVex.Util;
 using EatMe.Tutorial;
 

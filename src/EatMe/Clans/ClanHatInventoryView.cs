@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using Calleza.Enums;
 using Calleza.Packets;
 using UnityEngine;
+using Vector2 = UnityEngine.Vector2;
+using Debug = UnityEngine.Debug;
 using UnityEngine.UI;
 using EatMe.Util;
 using EatMe.Tutorial;
@@ -37,7 +39,7 @@ namespace EatMe.Clans
 		[SerializeField]
 		private Transform simpleHatsParent;
 		[SerializeField]
-		private GameObject simpleHatViewTemplate;
+		private ClanSimpleHatView simpleHatViewTemplate;
 		[SerializeField]
 		private Button expandButton;
 		[SerializeField]
@@ -120,7 +122,7 @@ namespace EatMe.Clans
 
 				if( view == null )
 				{
-					GameObject go = Instantiate( simpleHatViewTemplate );
+					GameObject go = Instantiate( simpleHatViewTemplate.gameObject );
 					go.transform.SetParent( simpleHatsParent, false );
 
 					view = go.GetComponent<ClanSimpleHatView>();

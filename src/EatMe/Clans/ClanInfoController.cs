@@ -7,6 +7,7 @@ using Calleza.Packets;
 using SmartLocalization;
 using System;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 using BranoVex.Util;
 using EatMe.Profile;
 

@@ -173,6 +173,8 @@ namespace EatMe.Clans
 
         public void AddEventLog(ClanEventLogEntryPD eventLog)
         {
+            // Each subscription sends the log again; an entry already held is not added twice.
+            if (clanEvents.Exists(e => e.eventId == eventLog.eventId)) return;
             clanEvents.Add(eventLog);
 
             if (OnClanNewEventLogEntry != null)
@@ -189,6 +191,8 @@ namespace EatMe.Clans
         {
             clanMembers.ForEach(c => c.RemoveMember());
             chatMsg.ForEach(msg => msg.RemoveMsg());
+            // Log entries have no removed flag; the next clan's log must not follow the old one.
+            clanEvents.Clear();
             if (OnClanClearedEvent != null)
             {
                 OnClanClearedEvent();
@@ -297,13 +301,13 @@ namespace EatMe.Clans
         }
 
         /// <summary>
-        /// Only GENERAL messages are matched by messageId, so a request entry that shares an id is
+        /// Only MSG messages are matched by messageId, so a request entry that shares an id is
         /// never overwritten by chat text.
         /// </summary>
         public void UpdateMsg(ChatMessagePD packet)
         {
             UnityEngine.Debug.Log("UpdateMsg | ChatMessagePD");
-            var msg = chatMsg.FirstOrDefault(m => m.msgType == ChatMsgType.GENERAL && m.messageId == packet.messageId);
+            var msg = chatMsg.FirstOrDefault(m => m.msgType == ChatMsgType.MSG && m.messageId == packet.messageId);
             if (msg != null)
             {
                 msg.UpdateMsg(packet);
@@ -489,13 +493,13 @@ namespace EatMe.Clans
         /// </summary>
         public void EquipHat(short hatId)
         {
-            var forge = forgeInfos.FirstOrDefault(info => (info.productType == ClanForgeProduct.HAT) && info.IsEquipped);
+            var forge = forgeInfos.FirstOrDefault(info => (info.productType == ClanItemForgeType.HAT) && info.IsEquipped);
             if (forge != null)
             {
                 forge.Unequip();
             }
 
-            forge = forgeInfos.FirstOrDefault(info => (info.productType == ClanForgeProduct.HAT) && info.productId == hatId);
+            forge = forgeInfos.FirstOrDefault(info => (info.productType == ClanItemForgeType.HAT) && info.productId == hatId);
             if (forge != null)
             {
                 forge.Equip();

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 using BranoVex.Util;
 
 namespace EatMe.Clans

@@ -1,6 +1,7 @@
 using System;
 using BranoVex.Util;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 namespace EatMe.Clans {
     /// <summary>

@@ -5,6 +5,7 @@ using Calleza.Enums;
 using Calleza.Packets;
 using BranoVex.Util;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 namespace EatMe.Clans
 {

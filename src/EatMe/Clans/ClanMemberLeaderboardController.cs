@@ -1,4 +1,5 @@
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 using System.Linq;
 using System.Collections.Generic;
 using Calleza.Packets;

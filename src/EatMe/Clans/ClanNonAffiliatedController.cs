@@ -1,7 +1,6 @@
 using UnityEngine;
 using EatMe.Util;
 using Calleza.Packets;
-using BranoVex.Logging;
 
 namespace EatMe.Clans
 {

@@ -6,7 +6,6 @@ using System.Linq;
 
 using BranoVex.Util;
 
-using EatMe.Data;
 using EatMe.Util;
 
 namespace EatMe.Clans {

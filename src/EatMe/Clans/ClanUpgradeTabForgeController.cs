@@ -4,6 +4,7 @@ using BranoVex.Util;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 namespace EatMe.Clans
 {

@@ -1056,7 +1056,7 @@ namespace EatMe.Clans
             AnalyticsService.Instance.SendClientAnalyticEvent(ClientAnalyticEvent.CLAN_CHAT);
         }
 
-        public void RequestSubscribe(ClanDataType[] subscriptions)
+        public void RequestSubscribe(params ClanDataType[] subscriptions)
         {
             Server.INSTANCE.SendPacket(new CM_CLAN_DATA_SUBSCRIPTION() { subscriptions = subscriptions });
         }

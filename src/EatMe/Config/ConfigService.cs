@@ -7,14 +7,11 @@ using Calleza.Packets;
 using EatMe.Character;
 using EatMe.Movement;
 using EatMe.Scripts.Util;
-using EatMe.Item;
 using EatMe.UI.Game;
 using EatMe.Util;
 using BranoVex.Util;
-using EatMe.Particle.Script;
 using EatMe.FriendList;
 using BranoVex.Config;
-using SimpleJSON;
 using GameAnalyticsSDK;
 
 namespace EatMe.Config {
@@ -84,7 +81,7 @@ namespace EatMe.Config {
 			config[ConfigNames.DEFAULT_MUSIC_VOLUME] = GetPlayerPref(ConfigNames.DEFAULT_MUSIC_VOLUME, packet.DefaultMusicVol);
 			config[ConfigNames.DEFAULT_SOUND_VOLUME] = GetPlayerPref(ConfigNames.DEFAULT_SOUND_VOLUME, packet.DefaultSoundVol);
 			// Stored as the enum's name string, so GetConfigEnum<MovementType> can parse it back.
-			config[ConfigNames.DEFAULT_CONTROLS] = GetPlayerPref(ConfigNames.DEFAULT_CONTROLS, packet.DefaultControlsJoystick ? MovementType.Joystick : MovementType.Tap);
+			config[ConfigNames.DEFAULT_CONTROLS] = GetPlayerPref(ConfigNames.DEFAULT_CONTROLS, packet.DefaultControlsJoystick ? MovementType.JOYSTICK : MovementType.TAP);
 			config[ConfigNames.MIN_SCORE_TO_SHOW_BANNER] = packet.MinScoreToShowBanner;
 			config[ConfigNames.POOR_CONNECTION_MS] = packet.PoorConnectionMs;
 			config[ConfigNames.SHOW_AD_EVENT_INTERVAL_SECONDS] = packet.ShowAddEventIntervalSec;

@@ -1,9 +1,7 @@
 using BranoVex.Util;
 using UnityEngine;
-using EatMe.ShopData;
 using BranoVex.Network;
 using Calleza.Packets;
-using EatMe.UI.MainMenu;
 using BranoVex.Network.Packets;
 using EatMe.FishBowl;
 

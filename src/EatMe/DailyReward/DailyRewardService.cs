@@ -2,7 +2,6 @@ using BranoVex.Network;
 using BranoVex.Network.Packets;
 using Calleza.Packets;
 using UnityEngine;
-using EatMe.ShopData;
 using BranoVex.Util;
 
 namespace EatMe.DailyReward {

@@ -1,10 +1,7 @@
 using BranoVex.Util;
 using EatMe.Config;
 using BranoVex.InAppPurchase;
-using BranoVex.CustomInputSystem;
 using EatMe.Tutorial;
-using BranoVex.API;
-using EatMe.GameView;
 using EatMe.Scripts.Util;
 using Calleza.Packets;
 using EatMe.Ads;

@@ -1,6 +1,5 @@
 using Calleza.Packets;
 using Calleza.Enums;
-using EatMe.GameView;
 using EatMe.Config;
 using EatMe.Scripts.Util;
 using BranoVex.Util;

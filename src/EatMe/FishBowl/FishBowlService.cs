@@ -1,13 +1,11 @@
 using EatMe.Analytics;
 using EatMe.Config;
 using EatMe.FishCollection;
-using BranoVex.Animations;
 using BranoVex.Util;
 using System;
 using System.Collections;
 using System.Linq;
 using UnityEngine;
-using EatMe.Scripts.Core;
 using EatMe.Scripts.GameData;
 using EatMe.Scripts.Util;
 using EatMe.Collection.Event;
@@ -184,7 +182,7 @@ namespace EatMe.FishBowl
         private void OnUnlockFishbowlResult(SM_UNLOCK_FISHBOWL_SLOT unlockBowlResponse)
         {
             Debug.LogFormat("Unlock fishbowl slot {0} result {1}", unlockBowlResponse.slotId, unlockBowlResponse.result);
-            if (unlockBowlResponse.result == SM_UNLOCK_FISHBOWL_SLOT.Result.SUCCESS)
+            if (unlockBowlResponse.result == FishBowlUnlockResult.SUCCESS)
             {
                 // The reminder fires after the template's full unlock time, counted from when the
                 // success arrives on this device.
@@ -200,7 +198,7 @@ namespace EatMe.FishBowl
         private void OpenFishBowlResult(SM_OPEN_FISHBOWL_SLOT openBowlResponse)
         {
             Debug.LogFormat("Open fishbowl slot {0} result {1} with {2} rewards", openBowlResponse.slotId, openBowlResponse.result, openBowlResponse.rewards.Length);
-            if (openBowlResponse.result == SM_OPEN_FISHBOWL_SLOT.Result.SUCCESS)
+            if (openBowlResponse.result == FishBowlOpenResult.SUCCESS)
             {
                 // The template must already have arrived through the templates packet. An unknown
                 // id throws here.

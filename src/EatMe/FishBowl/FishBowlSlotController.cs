@@ -6,8 +6,6 @@ using EatMe.Popup;
 using EatMe.Scripts.Util;
 using EatMe.Tutorial;
 using EatMe.UI;
-using EatMe.UI.FishBowlDesign2;
-using EatMe.UI.HelpMenu;
 using Calleza.Enums;
 using Calleza.Packets;
 using BranoVex.Audio;
@@ -195,7 +193,7 @@ namespace EatMe.FishBowl
                     {
                         // An unlocking bowl that is already unlocked gets the open step; any other
                         // gets the instant-open step.
-                        return slotView.GetLobbyTutorialAction(fishBowl.Unlocked ? LobbyTutorialState.TAP_OPEN_UNLOCKED_FISH_BOWL : LobbyTutorialState.TAP_FORCE_OPEN);
+                        return slotView.GetLobbyTutorialAction(fishBowl.Unlocked ? LobbyTutorialState.TAP_OPEN : LobbyTutorialState.TAP_FORCE_OPEN);
                     }
                 }
                 

@@ -1,17 +1,10 @@
-using EatMe.Fishnears;
 using EatMe.UI.Announcements;
-using BranoVex.Network.Controller;
 using BranoVex.Util;
 using System;
 using EatMe.Popup;
-using BranoVex.Analytics;
 using EatMe.FishCollection;
 using BranoVex.InAppPurchase;
-using EatMe.Scripts.Popup;
-using EatMe.AvatarSystem;
 using EatMe.Tutorial;
-using BranoVex.Admin;
-using DarkTonic.MasterAudio;
 using EatMe.GameData;
 using EatMe.Scripts.Util;
 using Spine.Unity;

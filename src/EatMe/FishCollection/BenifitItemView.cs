@@ -23,7 +23,7 @@ namespace EatMe.FishCollection
         /// <summary>
         /// Used for the row that carries the max level gain of the next rank, e.g. 5 shows "+5".
         /// </summary>
-        public void SetMaxLevel(int maxLevelAdded)
+        public void SetMaxLevel(float maxLevelAdded)
         {
             benifitText.text = GetLocalization("BENIFIT_MAX_LEVEL");
             benifitValue.text = string.Format("+{0}", maxLevelAdded.ToString()); 

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using Calleza.Enums;
 
 using BranoVex.Util;
-using BranoVex.UGUI;
 
 using EatMe.FishCollection;
 

@@ -7,7 +7,6 @@ using EatMe.FishCollection;
 
 using P = EatMe.Popup;
 
-using Sound = EatMe.SoundService;
 
 namespace EatMe.FishCollection
 {
@@ -38,7 +37,7 @@ namespace EatMe.FishCollection
         {
             Hide();
 
-            if (fishType == FishType.PUFFER)
+            if (fishType == FishType.PufferFish)
             {
                 // Puffer Tutorial - Evolution 팝업까지 닫으면 튜토리얼 시작
                 PopupController<EatMe.Tutorial.EvolutionTutorialPopupController>.Instance.ShowPopup(false);

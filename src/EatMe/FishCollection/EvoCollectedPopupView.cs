@@ -11,17 +11,9 @@ using EatMe.FishCollection;
 
 using SmartLocalization;
 
-using BranoVex.Util.SceneNavigator;
 
 namespace EatMe.FishCollection
 {
-    public interface IEvoCollectedPopupView : IView
-    { 
-        event System.Action OnRequestCloseEvent;
-
-        void UpdateFishSetData(FishType type, sbyte evo, int skin);
-    }
-
     public class EvoCollectedPopupView : MonoBehaviour, IEvoCollectedPopupView
     {
         public Transform fishIconTrm;

@@ -4,7 +4,6 @@ using System;
 using SmartLocalization;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using TMPro;
 using EatMe.Scripts.GameData;
 

@@ -1,4 +1,3 @@
-using EatMe.Builder.UI;
 using EatMe.Tutorial;
 using EatMe.UI.Bubble;
 using EatMe.Util;
@@ -6,9 +5,7 @@ using BranoVex.Util;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using TMPro;
-using BranoVex.Util.AssetHandling;
 
 namespace EatMe.FishCollection
 {

@@ -3,7 +3,6 @@ using SmartLocalization;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 namespace EatMe.FishCollection
 {

@@ -1,10 +1,10 @@
-using EatMe.AvatarSystem;
 using EatMe.Tutorial;
 using EatMe.UI.Bubble;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
 using EatMe.Scripts.Util;
+using BranoVex.Util;
 using Calleza.Packets;
 using System.Linq;
 using TMPro;

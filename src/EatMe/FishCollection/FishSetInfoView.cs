@@ -13,6 +13,7 @@ using BranoVex.Util;
 using SmartLocalization;
 using TMPro;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 using UnityEngine.UI;
 
 namespace EatMe.FishCollection {

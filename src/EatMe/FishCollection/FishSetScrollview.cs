@@ -8,6 +8,7 @@ using EatMe.UI.Bubble;
 using System;
 using System.Linq;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 

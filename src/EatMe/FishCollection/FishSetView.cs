@@ -1,11 +1,9 @@
 using EatMe.Character;
-using EatMe.Sound;
 using EatMe.Tutorial;
 using EatMe.UI.Bubble;
 using EatMe.Util;
 using EatMe.UI;
 using EatMe.FishCollection;
-using Calleza.Game;
 using System;
 using System.Linq;
 using TMPro;

@@ -1,5 +1,4 @@
 using EatMe.Character;
-using Calleza.Models;
 using Calleza.Packets;
 using SmartLocalization;
 

@@ -1,5 +1,4 @@
 using System;
-using EatMe.Services.PushNotification;
 using BranoVex.Util;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using BranoVex;
-using BranoVex.UI;
 using BranoVex.Util;
 using SmartLocalization;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using EatMe.Util;
 using Calleza.Enums;
-using Calleza.Game;
 using BranoVex.Util;
 using TMPro;
 using UnityEngine;

@@ -1,5 +1,7 @@
 using System;
 using UnityEngine;
+using Vector2 = UnityEngine.Vector2;
+using SkillType = EatMe.Skills.SkillType;
 using Spine.Unity;
 using EatMe.Character;
 using EatMe.Pool;
@@ -252,7 +254,7 @@ namespace EatMe.FishEggs
 
 		bool IsRegularFishPoo()
 		{
-			return _fishEggData.type == FishEggType.POISON || _fishEggData.type == FishEggType.POO_II;
+			return _fishEggData.type == FishEggType.POO || _fishEggData.type == FishEggType.POO_II;
 		}
 
 		bool IsShadowFish()

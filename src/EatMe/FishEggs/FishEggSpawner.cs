@@ -11,6 +11,7 @@ namespace EatMe.FishEggs
     using BranoVex.Audio;
     using BranoVex.Util;
     using UnityEngine;
+    using Vector2 = UnityEngine.Vector2;
     using CharacterController = EatMe.Character.CharacterController;
     using Debug = BranoVex.Util.Debug;
 

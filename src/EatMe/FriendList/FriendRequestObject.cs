@@ -1,5 +1,4 @@
 using Calleza.Packets;
-using Calleza.Services;
 using SmartLocalization;
 using System;
 using UnityEngine;

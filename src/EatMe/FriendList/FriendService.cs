@@ -10,11 +10,9 @@ using System;
 using Facebook.Unity;
 using EatMe.Scripts;
 using Calleza.Enums;
-using Calleza.Data;
 using BranoVex.InAppPurchase;
 using EatMe.Analytics;
 using EatMe.GameState;
-using BranoVex.Lobby;
 using EatMe.PingPong;
 using EatMe.Config;
 using Log = BranoVex.Util.Debug;
@@ -24,14 +22,10 @@ using EatMe.Profile;
 using EatMe.UI.Lobby_2_0;
 using SmartLocalization;
 using Assets.EatMe.Scripts;
-using EatMe.Scripts.UI;
 using EatMe.Scripts.GameData;
 using EatMe.Scripts.Util;
 using EatMe.Character;
-using EatMe.Plugins.Facebook;
 using EatMe.UI;
-using BranoVex.Adboost;
-using BranoVex.Auth.AccountManager;
 
 namespace EatMe.FriendList
 {
@@ -476,7 +470,7 @@ namespace EatMe.FriendList
             if (friendsToLoadProfiles.Any())
             {
                 Log.Log("#PWF loading profiles for Friends: " + friendsToLoadProfiles.Count());
-                Social.LoadUsers(friendsToLoadProfiles.Select(friend => friend.SocialNetworkId).ToArray(), profiles =>
+                UnityEngine.Social.LoadUsers(friendsToLoadProfiles.Select(friend => friend.SocialNetworkId).ToArray(), profiles =>
                 {
                     Log.Log("#PWF Friends profiles loaded: " + profiles.Count());
                 });
@@ -639,11 +633,11 @@ namespace EatMe.FriendList
 
         string GetPlayerName()
         {
-            Log.Log("PWF :GetPlayerName() ======= FB NAME : " + fbName + " GOOGLE NAME : " + Social.localUser.userName);
+            Log.Log("PWF :GetPlayerName() ======= FB NAME : " + fbName + " GOOGLE NAME : " + UnityEngine.Social.localUser.userName);
 
             // The name sent to the server prefers the Facebook name, then the platform social
             // name, then the in-game name.
-            string name = !string.IsNullOrEmpty(fbName) ? fbName : Social.localUser.userName;
+            string name = !string.IsNullOrEmpty(fbName) ? fbName : UnityEngine.Social.localUser.userName;
             name = !string.IsNullOrEmpty(name) ? name : GameDataContainer.PlayerData.Name;
 
             Log.Log("PWF :GetPlayerName() ======= SOCIAL NAME : " + name);

@@ -1,6 +1,8 @@
 using EatMe.Scripts.GameData;
 using EatMe.Scripts.Util;
 using EatMe.Util;
+using BranoVex.Util;
+using EatMe.Character;
 using System;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using Calleza.Enums;
-using BranoVex.Util.Logging;
 
 
 namespace EatMe.GameMode

@@ -1,12 +1,11 @@
 using UnityEngine;
+using Vector2 = UnityEngine.Vector2;
 using System.Collections;
 using UnityEngine.UI;
-using Calleza.UI;
 using Calleza.Enums;
 using EatMe.Skins;
 using System.Linq;
 using Calleza.Packets;
-using Calleza.Data;
 using System.Collections.Generic;
 using EatMe.UI.Loading;
 using EatMe.UI.Lobby_2_0;
@@ -16,7 +15,6 @@ using System;
 using BranoVex.Util;
 using Facebook.Unity;
 using EatMe.Ads;
-using Calleza.IAP.Unity.IAPProducts;
 
 namespace EatMe.GameOver
 {

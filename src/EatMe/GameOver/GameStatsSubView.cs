@@ -1,17 +1,14 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Calleza.UI;
 using Calleza.Enums;
 using EatMe.Skins;
 using Calleza.Packets;
-using Calleza.Data;
 using EatMe.UI.Loading;
 using EatMe.FishBowl;
 
 using BranoVex.Util;
 using Facebook.Unity;
 using EatMe.Ads;
-using Calleza.IAP.Unity.IAPProducts;
 
 namespace EatMe.GameOver
 {

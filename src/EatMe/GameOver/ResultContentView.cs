@@ -2,7 +2,6 @@ using EatMe.Character;
 using System;
 using System.Collections.Generic;
 using EatMe.Scripts;
-using EatMe.States;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

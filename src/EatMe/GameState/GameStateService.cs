@@ -1,6 +1,5 @@
 using EatMe.Analytics;
 using EatMe.Popup;
-using EatMe.Scripts.Network.WebSocketWrapper;
 using EatMe.Scripts.Util;
 using BranoVex.EventDispatcher;
 using BranoVex.EventDispatcher.Unity.UnityEventListeners;

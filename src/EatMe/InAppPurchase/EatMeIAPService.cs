@@ -8,7 +8,6 @@ using BranoVex.Util;
 using Calleza.Enums;
 using EatMe.Analytics;
 using BranoVex.Network;
-using EatMe.Offer;
 using EatMe.FishCollection;
 using System;
 using EatMe.GameState;
@@ -102,7 +101,7 @@ namespace EatMe.InAppPurchase
         private void ReportTapjoyEvent(AppProduct product)
         {
             if (product != null)
-                Tapjoy.TrackPurchase(product.productId, product.Currency, product.Cost / 100f, null);
+                TapjoyUnity.Tapjoy.TrackPurchase(product.productId, product.Currency, product.Cost / 100f, null);
         }
 
         public override void SetPurchaseSource(Enum value)
@@ -280,7 +279,7 @@ namespace EatMe.InAppPurchase
                          short x1 = product.ExtraVal1;
                          short x2 = product.ExtraVal2;
                          // The sbyte cast wraps values outside -128..127, so 200 becomes -56.
-                         Singleton<FishCollectionService>.Instance.UpdateFishSkinInfo((sbyte) x1, x2, product.Cost);
+                         Singleton<FishCollectionService>.Instance.UpdateFishSkinInfo((sbyte) x1, x2, (long) product.Cost);
                     }
                     BroadcastProductsUpdated();
                 });

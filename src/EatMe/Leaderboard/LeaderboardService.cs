@@ -55,7 +55,7 @@ namespace EatMe.Leaderboard
             public string LongestLifeLeaderboardId;
         }
 
-        private ClientLeaderboardType activeLeaderboardType = ClientLeaderboardType.TROPHIES;
+        private ClientLeaderboardType activeLeaderboardType = ClientLeaderboardType.TOTAL;
         private ClientLeaderboardFilter activeLeaderboardFilter = ClientLeaderboardFilter.Individual;
 
         private readonly Dictionary<ClientLeaderboardType, SM_LEADERBOARD> leaderboards =
@@ -406,7 +406,7 @@ namespace EatMe.Leaderboard
         [Obsolete]
         public void TryShowLeaderboard()
         {
-            if (Social.localUser.authenticated)
+            if (UnityEngine.Social.localUser.authenticated)
             {
                 Singleton<AnalyticsService>.Instance.SendEvent(AnalyticEvent.VIEW_LEADERBOARD);
                 MonoSingleton<LoginService>.Instance.ShowSocialLeaderboard(HighestScoreLeaderboardId);

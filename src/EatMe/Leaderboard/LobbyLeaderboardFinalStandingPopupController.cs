@@ -1,5 +1,3 @@
-using Calleza.Util;
-using Calleza.Services;
 
 using BranoVex.Network;
 using EatMe.Analytics;

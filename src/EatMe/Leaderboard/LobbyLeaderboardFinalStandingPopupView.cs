@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Calleza.Util;
 using System;
 using System.Linq;
 using TMPro;

@@ -1,4 +1,3 @@
-using Calleza.Util;
 using System;
 using System.Linq;
 using UnityEngine;

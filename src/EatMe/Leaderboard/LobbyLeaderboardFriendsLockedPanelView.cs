@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Calleza.Util;
 using Calleza.Packets;
 using EatMe.Util;
 using TMPro;

@@ -1,5 +1,3 @@
-using Calleza.ConstantComponent;
-using Calleza.Util;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using Vector2 = UnityEngine.Vector2;
+using Debug = UnityEngine.Debug;
 using UnityEngine.UI;
 using TMPro;
 using EatMe.Tournament;
@@ -402,15 +404,15 @@ namespace EatMe.Leaderboard
         /// </summary>
         private void UpdateRewardText()
         {
-            var hasPremiumCurency = rewardType == Calleza.Enums.ProductType.PREMIUM_CURRENCY || rewardType == Calleza.Enums.ProductType.CURRENCY;
+            var hasPremiumCurency = rewardType == Calleza.Enums.ProductType.PREMIUM_CURRENCY || rewardType == Calleza.Enums.ProductType.CHIPS;
             var minVal = 0;
             string rewardTypeStr;
             if (hasPremiumCurency)
             {
-                var reward = rewardInfo.reward.rewards.FirstOrDefault(x => x.type == Calleza.Enums.FishBowlRewardType.CURRENCY ||
+                var reward = rewardInfo.reward.rewards.FirstOrDefault(x => x.type == Calleza.Enums.FishBowlRewardType.GOLD ||
                                                                         x.type == Calleza.Enums.FishBowlRewardType.PREMIUM_CURRENCY);
                 minVal = reward.max;
-                rewardTypeStr = rewardType == Calleza.Enums.ProductType.CURRENCY ? LanguageManager.Instance.GetTextValue("FishBowlReward_GoldTitle")
+                rewardTypeStr = rewardType == Calleza.Enums.ProductType.CHIPS ? LanguageManager.Instance.GetTextValue("FishBowlReward_GoldTitle")
                                                                              : LanguageManager.Instance.GetTextValue("FishBowlReward_ShellTitle");
             }
             else

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Calleza.Util;
 using TMPro;
 using EatMe.Trophy;
 using BranoVex.Util;

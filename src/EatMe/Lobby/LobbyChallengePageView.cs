@@ -1,6 +1,5 @@
 using EatMe.Config;
 using EatMe.Lobby.Challenge;
-using EatMe.Scripts.MilestoneUpgradePopup;
 using EatMe.Scripts.Util;
 using EatMe.Tutorial;
 using EatMe.UI;

@@ -7,6 +7,7 @@ namespace EatMe.Lobby
     using System.Collections.Generic;
     using TMPro;
     using UnityEngine;
+    using Debug = UnityEngine.Debug;
     using UnityEngine.UI;
     using EatMe.Scripts.Util;
     using EatMe.Tapjoy;

@@ -4,6 +4,7 @@ using EatMe.FishBowl;
 using EatMe.Util;
 using SmartLocalization;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 using UnityEngine.UI;
 using Calleza.Enums;
 using TMPro;
@@ -152,7 +153,7 @@ namespace EatMe.Mission
 			this.awardValueText.gameObject.SetActive(isCurrency);
 			if(isCurrency)
 			{
-				this.currencyReward = reward.rewards.FirstOrDefault((r)=>r.type == FishBowlRewardType.REGULAR_CURRENCY ||
+				this.currencyReward = reward.rewards.FirstOrDefault((r)=>r.type == FishBowlRewardType.GOLD ||
 				                                                    r.type == FishBowlRewardType.PREMIUM_CURRENCY);
 			
 				this.awardValueText.text = string.Format(CURRENCY_REWAED_FORMAT, currencyReward.max);

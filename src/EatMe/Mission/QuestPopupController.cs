@@ -6,14 +6,8 @@ using EatMe.GameState;
 using BranoVex.Util;
 using EatMe.Scripts.Util;
 using BranoVex.Util.TaskManager;
-using EatMe.Fusion.Utils;
-using Jungle.Util.Json;
-using Soomla.Store;
-using EatMe.Co.Util;
 using EatMe.Tutorial;
-using EatMe.UI.Popup;
 using EatMe.Config;
-using Calleza.Imax;
 
 namespace EatMe.Mission
 {

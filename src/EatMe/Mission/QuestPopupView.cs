@@ -10,11 +10,8 @@ using BranoVex.Util.TaskManager;
 using EatMe.Scripts.Util;
 using EatMe.Tutorial;
 using EatMe.UI.Bubble;
-using ExitGames.Client.Photon;
-using Calleza.CommObjects;
 using Calleza.Packets;
 using Calleza.Enums;
-using Uniject;
 using Debug = BranoVex.Util.Debug;
 
 namespace EatMe.Mission

@@ -7,7 +7,6 @@ using BranoVex.Util;
 using Calleza.Packets;
 using Calleza.Enums;
 using SmartLocalization;
-using EatMe.Login;
 
 
 namespace EatMe.OfflineReward {
@@ -68,14 +67,14 @@ namespace EatMe.OfflineReward {
         public void Show(SM_OFFLINE_REWARD reward) {
             QueueShow ();
             this.offlineRewardId = reward.id;
-            bool showRanking = (reward.rewardType == OfflineRewardType.LEADERBOARD || reward.rewardType == OfflineRewardType.TOURNAMENT);
+            bool showRanking = (reward.rewardType == OfflineRewardType.TROPHIES_LEADERBOARD || reward.rewardType == OfflineRewardType.TOURNAMENT);
 			if (showRanking) {
 				// For ranking rewards, args[0] is the ranking id and args[1] the leaderboard id. A
 				// failed TryParse leaves 0.
 				Int32.TryParse (reward.args [0], out rankingId);
 				Int32.TryParse (reward.args [1], out leaderboardId);
                 // Group 0 is for leaderboard rewards, 1 for tournament rewards.
-                groupId = reward.rewardType == OfflineRewardType.LEADERBOARD? 0 : 1;
+                groupId = reward.rewardType == OfflineRewardType.TROPHIES_LEADERBOARD? 0 : 1;
 				GetLeaderBoardData (false);
 			}
 

@@ -9,12 +9,10 @@ using BranoVex.Network;
 using BranoVex.Network.Event;
 using BranoVex.Network.Packets;
 using BranoVex.Util;
-using Boomlagoon.JSON;
 using EatMe.Config;
 using EatMe.Scripts.Util;
 using EatMe.Popup;
 using SmartLocalization;
-using EatMe.DataObjects;
 using UnityEngine;
 using Debug = BranoVex.Util.Debug;
 

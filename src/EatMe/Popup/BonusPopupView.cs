@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 
 using BranoVex.Util;
-using BranoVex.UGUI;
 
 using SmartLocalization;
 

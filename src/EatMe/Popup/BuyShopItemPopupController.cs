@@ -1,14 +1,10 @@
 using Calleza.Packets;
 using EatMe.FishBowl;
-using EatMe.Films;
 using EatMe.FishCollection;
 using EatMe.GameData;
-using BranoVex.Analytics;
 using BranoVex.InAppPurchase;
 using BranoVex.Util;
-using EatMe.Scripts.NetworkClient;
 using EatMe.Scripts.Util;
-using EatMe.Services;
 using UnityEngine;
 
 namespace EatMe.Popup

@@ -3,11 +3,8 @@ using EatMe.Config;
 using EatMe.FishCollection;
 using EatMe.GameData;
 using EatMe.Scripts.GameData;
-using EatMe.Scripts.Json;
 using EatMe.Scripts.Util;
-using EatMe.Services.InteractiveTutorial;
 using EatMe.Social;
-using EatMe.StrategyDesignPattern;
 using EatMe.Tutorial;
 using EatMe.UI.Announcements;
 using Calleza.Packets;
@@ -104,7 +101,7 @@ namespace EatMe.Popup
             }
             else
             {
-                ServiceAnnouncements.Instance.ShowAnnouncement(fishSet.OwnsFish ? AnnouncementType.LockFishCollectionDetailsEvolution : AnnouncementType.LockFishCollectionDetails, null);
+                ServiceAnnouncements.Instance.ShowAnnouncement(fishSet.OwnsFish ? AnnouncementType.EVOLUTION_NOT_OWNED : AnnouncementType.FISH_NOT_OWNED, null);
             }
         }
 

@@ -3,27 +3,21 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Vector2 = UnityEngine.Vector2;
 using UnityEngine.SceneManagement;
 using UnityEngine.Advertisements;
 using UnityEngine.Events;
-using Calleza.Services;
 
 using Calleza.Packets;
-using Calleza.Util;
 
-using Calleza.ConstantComponent;
 using BranoVex.Network;
 using EatMe.GameOver;
-using EatMe.Pack;
-using EatMe.TimeStrikeSale;
 
-using BranoVex.Lifetime;
 
 using BranoVex.Util;
 
 using BranoVex.Util.TaskManager;
 using SmartLocalization;
-using EatMe.Scripts.Ads;
 using Debug = BranoVex.Util.Debug;
 
 namespace EatMe.Popup

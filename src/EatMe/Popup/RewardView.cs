@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using BranoVex.Util;
-using BranoVex.UGUI;
 
 using TMPro;
 

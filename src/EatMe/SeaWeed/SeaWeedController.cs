@@ -1,4 +1,3 @@
-using EatMe.Sound;
 using UnityEngine;
 using EatMe.Character;
 using EatMe.Scripts.GameData;

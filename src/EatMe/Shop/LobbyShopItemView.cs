@@ -6,7 +6,6 @@ using EatMe.UI.Bubble;
 using System;
 using System.Linq;
 using EatMe.Config;
-using EatMe.Sound;
 using BranoVex.Util;
 using EatMe.Tutorial;
 using SmartLocalization;

@@ -4,7 +4,6 @@ using BranoVex;
 using System.Collections.Generic;
 using System.Linq;
 using BranoVex.InAppPurchase;
-using BranoVex.Log;
 using BranoVex.Util;
 using EatMe.Tapjoy;
 using EatMe.Tutorial;
@@ -15,6 +14,7 @@ using EatMe.Config;
 using EatMe.GameData;
 using EatMe.GameState;
 using EatMe.Scripts.Util;
+using EatMe.Util;
 
 namespace EatMe.Shop
 {
@@ -222,7 +222,7 @@ namespace EatMe.Shop
             else if(seletedProduct.ProductType == ProductType.CHEST && seletedProduct.MarketType == MarketType.PREMIUM_CURRENCY_STORE){
                 PopupController<Popup.BuyShopItemPopupController>.Instance.ShowBuyPremiumShopItem((productId), seletedProduct.ItemId, (int)seletedProduct.Cost);
             }
-            else if(seletedProduct.ProductType == ProductType.NONE || seletedProduct.ProductType == ProductType.PREMIUM_CURRENCY){
+            else if(seletedProduct.ProductType == ProductType.CHIPS || seletedProduct.ProductType == ProductType.PREMIUM_CURRENCY){
                 ShopItem selectedShopItem = ShopItems.FirstOrDefault(item => item.ProductId == productId);
 
                 PopupController<BuyCurrencyPopupController>.Instance.ShowBuyCurrencyPopup(selectedShopItem);

@@ -5,7 +5,6 @@ using EatMe.Util;
 using EatMe.Tutorial;
 
 using EatMe.FishCollection;
-using EatMe.Animation;
 
 
 namespace EatMe.Shop

@@ -37,7 +37,7 @@ namespace EatMe.Shop
 
                 float OffRatio = Mathf.Round(item.PriceDiscountRatio * 100);
                 tagText.text = string.Format("{0:0}% OFF", OffRatio);
-                SetCanvasGroupActive(offerTag, OffRatio > 0 && item.PriceCurrency == Calleza.Enums.CurrencyType.REAL_MONEY);
+                SetCanvasGroupActive(offerTag, OffRatio > 0 && item.PriceCurrency == CurrencyType.REAL_MONEY);
             }
         }//SetItem
 

@@ -4,7 +4,6 @@ using System.Linq;
 using EatMe.Analytics;
 using EatMe.Config;
 using EatMe.GameOver;
-using EatMe.Map;
 using BranoVex.Network;
 using Calleza.Enums;
 using Calleza.Packets;
@@ -104,7 +103,7 @@ namespace EatMe.Shop
         }
 
         private bool IsShopProduct(ProductType productType)
-            => productType == ProductType.CHEST || productType == ProductType.ITEM || productType == ProductType.PREMIUM_CURRENCY || productType == ProductType.SKIN;
+            => productType == ProductType.CHIPS || productType == ProductType.CHEST || productType == ProductType.ITEM || productType == ProductType.PREMIUM_CURRENCY || productType == ProductType.SKIN;
 
         /// <summary>
         /// Runs once a second; returning false ends the repeating task once the time left reaches

@@ -1,5 +1,4 @@
 using EatMe.Character;
-using EatMe.Map;
 using EatMe.Scripts.Util;
 using EatMe.UI.Game;
 using Calleza.Packets;

@@ -1,10 +1,8 @@
 using BranoVex.Network;
-using EatMe.Scripts.Skills;
 using BranoVex.Network.Packets;
 using Calleza.Packets;
 using System.Collections.Generic;
 using System.Linq;
-using EatMe.UI.ScreenViews;
 using EatMe.Scripts.Util;
 using EatMe.Character;
 using EatMe.UI.Game;
@@ -13,8 +11,6 @@ using EatMe.Scripts.GameData;
 using UnityEngine;
 using EatMe.World;
 using EatMe.FishEggs;
-using EatMe.Scripts.Controller;
-using EatMe.UI.HomeScreen;
 using BranoVex.Util.TaskManager;
 using BranoVex.Util;
 

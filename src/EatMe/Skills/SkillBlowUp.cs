@@ -1,7 +1,5 @@
 using System.Collections;
-using EatMe.Scripts.Skills;
 using BranoVex.Network.Packets;
-using EatMe.Animations;
 using UnityEngine;
 using EatMe.Character;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using Calleza.Enums;
-using EatMe.Scripts.Skills;
 using UnityEngine;
 
 namespace EatMe.Skills

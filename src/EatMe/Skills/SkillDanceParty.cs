@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using EatMe.Scripts.Skills;
 using UnityEngine;
 using  EatMe.Character;
-using EatMe.Animations;
 using BranoVex.Network;
 using Calleza.Packets;
 using BranoVex.Network.Packets;

@@ -1,9 +1,7 @@
 using BranoVex.Network;
 using Calleza.Packets;
 using BranoVex.Network.Packets;
-using EatMe.Animations;
 using EatMe.Character;
-using EatMe.Scripts.Skills;
 using UnityEngine;
 using Calleza.Enums;
 

@@ -1,5 +1,3 @@
-using EatMe.Animations;
-using EatMe.Scripts.Skills;
 using EatMe.Character;
 using Calleza.Packets;
 using UnityEngine;

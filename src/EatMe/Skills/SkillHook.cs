@@ -1,4 +1,3 @@
-using EatMe.Scripts.Skills;
 using Calleza.Packets;
 using UnityEngine;
 using BranoVex.Util.TaskManager;

@@ -1,6 +1,5 @@
 using System.Collections;
 using Calleza.Packets;
-using EatMe.Scripts.Skills;
 using UnityEngine;
 
 namespace EatMe.Skills

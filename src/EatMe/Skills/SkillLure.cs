@@ -1,5 +1,3 @@
-using Calleza.Implementations;
-using Calleza.State;
 using System.Collections;
 using UnityEngine;
 

@@ -1,9 +1,5 @@
-using EatMe.Iap.SpecialOffer;
 using EatMe.Scripts.Util;
-using EatMe.Sound;
 using EatMe.UI.Game;
-using BranoVex.Analytics;
-using BranoVex.Service;
 using BranoVex.Util;
 using BranoVex.Util.TaskManager;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using BranoVex.Util;
-using BranoVex.Analytics;
 
 namespace EatMe.Skills
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using BranoVex.Util;
-using BranoVex.Analytics;
 using EatMe.Scripts.Util;
 
 namespace EatMe.Skills

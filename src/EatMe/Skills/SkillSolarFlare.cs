@@ -1,4 +1,3 @@
-using Calleza.State;
 using BranoVex.Util;
 using System.Collections;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Calleza.Implementations;
 using UnityEngine;
 
 namespace EatMe.Skills

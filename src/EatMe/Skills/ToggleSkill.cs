@@ -1,5 +1,4 @@
 using EatMe.UI.Game;
-using BranoVex.Service;
 using BranoVex.Util;
 using BranoVex.Util.TaskManager;
 using UnityEngine;

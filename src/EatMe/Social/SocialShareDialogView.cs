@@ -3,6 +3,7 @@ using BranoVex.Util;
 using System;
 using System.Collections;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 using UnityEngine.UI;
 
 namespace EatMe.Social

@@ -2,6 +2,7 @@ using EatMe.FishCollection;
 using BranoVex.Util;
 using System.Collections.Generic;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 namespace EatMe.Social
 {

@@ -3,7 +3,6 @@ using TapjoyUnity;
 using EatMe.Scripts.Util;
 using BranoVex.InAppPurchase;
 using EatMe.Scripts.GameData;
-using EatMe.Scripts.MatchMaking;
 using System;
 
 namespace EatMe.Tapjoy

@@ -5,8 +5,6 @@ using EatMe.Util;
 using Calleza.Packets;
 using BranoVex.Util;
 using BranoVex.Util.TaskManager;
-using BranoVex.Util.Ticket;
-using SavingData;
 using SmartLocalization;
 using System;
 using TMPro;

@@ -6,7 +6,6 @@ using EatMe.FishCollection;
 using BranoVex.Util;
 using System;
 using EatMe.Scripts.Util;
-using EatMe.Avatar;
 using EatMe.Character;
 using BranoVex.Audio;
 using EatMe.UI;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using EatMe.Character;
-using EatMe.Sound;
 using BranoVex.Util;
 using SmartLocalization;
 using UnityEngine;

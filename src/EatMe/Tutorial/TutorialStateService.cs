@@ -4,7 +4,6 @@ using EatMe.Scripts.Util;
 using EatMe.GameData;
 using EatMe.FishBowl;
 using EatMe.FishCollection;
-using EatMe.Avatar;
 using EatMe.Scripts.GameData;
 using EatMe.Mission;
 

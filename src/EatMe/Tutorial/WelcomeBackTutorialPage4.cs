@@ -2,8 +2,6 @@ using System.Collections;
 using EatMe.FishBowl;
 using EatMe.FishCollection;
 using EatMe.GameData;
-using EatMe.UserData;
-using Calleza.Constants;
 using BranoVex.Util;
 using UnityEngine;
 

@@ -1,11 +1,8 @@
 using EatMe.Config;
-using EatMe.DeviceService;
 using EatMe.FishCollection;
 using EatMe.Scripts.Util;
 using EatMe.UI.Bubble;
 using BranoVex.Util;
-using Calleza.Audio;
-using Calleza.Dependency;
 using SmartLocalization;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System.Security.Policy;
 using BranoVex.Util.TaskManager;
 using UnityEngine;
 using EatMe.Analytics;
-using EatMe.Core;
 using BranoVex.Util;
 
 

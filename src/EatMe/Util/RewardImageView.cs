@@ -23,11 +23,10 @@ namespace EatMe.Util {
             rewardType = template.GetRewardImageType(false);
             // Currency rewards show an amount label; chest and item rewards show a fish bowl image
             // instead.
-            var showCurrency = rewardType == Calleza.Enums.ProductType.CURRENCY || rewardType == Calleza.Enums.ProductType.PREMIUM_CURRENCY;
+            var showCurrency = rewardType == Calleza.Enums.ProductType.CHIPS || rewardType == Calleza.Enums.ProductType.PREMIUM_CURRENCY;
             var showFishBowl = rewardType == Calleza.Enums.ProductType.CHEST || rewardType == Calleza.Enums.ProductType.ITEM;
           
-            // The gold image is keyed to CHIPS, not to CURRENCY, so a CURRENCY reward shows the
-            // amount label without the gold image.
+            // A gold (CHIPS) reward shows the gold image beside its amount label.
             GoldReward.SetActive(rewardType == Calleza.Enums.ProductType.CHIPS);
             ShellReward.SetActive(rewardType == Calleza.Enums.ProductType.PREMIUM_CURRENCY);
             FishBowl.gameObject.SetActive(showFishBowl);
@@ -37,7 +36,7 @@ namespace EatMe.Util {
             }
 
             if (showCurrency) {
-                var currency = template.rewards.FirstOrDefault(x => x.type == Calleza.Enums.FishBowlRewardType.CURRENCY || x.type == Calleza.Enums.FishBowlRewardType.PREMIUM_CURRENCY);
+                var currency = template.rewards.FirstOrDefault(x => x.type == Calleza.Enums.FishBowlRewardType.GOLD || x.type == Calleza.Enums.FishBowlRewardType.PREMIUM_CURRENCY);
                 // Assumes a currency entry exists whenever the image type is a currency; if none
                 // matches, currency is null and this throws.
                 SetRewardAmount(currency.max);

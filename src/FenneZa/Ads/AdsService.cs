@@ -1,15 +1,15 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using FenneZa.Config;
-using FenneZa.Scripts.GameData;
-using FenneZa.Scripts.Util;
+using EatMe.Config;
+using EatMe.Scripts.GameData;
+using EatMe.Scripts.Util;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 
-namespace FenneZa.Ads
+namespace EatMe.Ads
 {
     /// <summary>
     /// Singleton that serves interstitials from two networks and rewarded video from Unity Ads,

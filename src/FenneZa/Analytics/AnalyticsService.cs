@@ -4,10 +4,10 @@ using Calleza.Packets;
 using UnityEngine;
 using BranoVex.Network;
 using BranoVex.Util;
-using FenneZa.Scripts.GameData;
+using EatMe.Scripts.GameData;
 using Debug = BranoVex.Util.Debug;
 
-namespace FenneZa.Analytics
+namespace EatMe.Analytics
 {
     public class AnalyticsService : Singleton<AnalyticsService>
     {

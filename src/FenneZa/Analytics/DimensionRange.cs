@@ -1,4 +1,4 @@
-namespace FenneZa.Analytics
+namespace EatMe.Analytics
 {
     public static class DimensionRange
     {

@@ -1,11 +1,8 @@
-using EatMe.Scripts.Config;
-using EatMe.Scripts.Model;
 using UnityEngine;
 
-namespace Toolbox.Util {
+namespace BranoVex.Util {
 	/// <summary>
-	/// Sends output to the Unity console in a Unity app, otherwise to standard output with a
-	/// "Warning: " or "Error: " prefix.
+	/// Sends output to the Unity console (UnityEngine.Debug).
 	/// </summary>
 	public static class Debug {
 		private const string TAG_CLICK = "<color=orange>CLICK: ";
@@ -61,36 +58,31 @@ namespace Toolbox.Util {
 		}
 
 		public static void Log(object message, Debug.Tag tag = Debug.Tag.NONE) {
-			if (PlatformHelper.UnityApp)
-			{
-				UnityEngine.Debug.Log(message);		
-			}
-			else
-			{
-				System.Console.Out.WriteLine(message);
-			}
+			UnityEngine.Debug.Log(message);
 		}
 
 		public static void LogWarning(object message) {
-			if (PlatformHelper.UnityApp)
-			{
-				UnityEngine.Debug.LogWarning(message);		
-			}
-			else
-			{
-				System.Console.Out.WriteLine("Warning: " + message);
-			}
+			UnityEngine.Debug.LogWarning(message);
 		}
 
 		public static void LogError(object message) {
-			if (PlatformHelper.UnityApp)
-			{
-				UnityEngine.Debug.LogError(message);		
-			}
-			else
-			{
-				System.Console.Out.WriteLine("Error: " + message);
-			}
+			UnityEngine.Debug.LogError(message);
+		}
+
+		public static void LogFormat(string format, params object[] args) {
+			UnityEngine.Debug.Log(string.Format(format, args));
+		}
+
+		public static void LogWarningFormat(string format, params object[] args) {
+			UnityEngine.Debug.LogWarning(string.Format(format, args));
+		}
+
+		public static void LogErrorFormat(string format, params object[] args) {
+			UnityEngine.Debug.LogError(string.Format(format, args));
+		}
+
+		public static bool isDebugBuild {
+			get { return UnityEngine.Debug.isDebugBuild; }
 		}
 
 	}

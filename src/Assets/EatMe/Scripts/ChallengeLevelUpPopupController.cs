@@ -1,6 +1,7 @@
 using Calleza.Packets;
 using BranoVex.Util;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 namespace Assets.EatMe.Scripts
 {

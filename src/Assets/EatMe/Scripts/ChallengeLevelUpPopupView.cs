@@ -6,6 +6,7 @@ using Calleza.Packets;
 using BranoVex.Util;
 using TMPro;
 using UnityEngine;
+using Vector2 = UnityEngine.Vector2;
 using UnityEngine.UI;
 
 namespace Assets.EatMe.Scripts

@@ -4,6 +4,7 @@ using EatMe.Pool;
 using EatMe.Character;
 using Calleza.Packets;
 using UnityEngine;
+using Vector2 = UnityEngine.Vector2;
 using EatMe.Scripts.Util;
 
 namespace Assets.EatMe.Scripts

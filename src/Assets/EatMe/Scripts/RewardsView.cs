@@ -1,8 +1,4 @@
 using System.Collections;
-using Config.Scripts.Cron;
-using Config.Scripts.Game;
-using Config.Scripts.Traditional;
-using Calleza.Audio;
 using TMPro;
 using UnityEngine;
 

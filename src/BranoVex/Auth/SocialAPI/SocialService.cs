@@ -2,16 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using EatMe.Achievement;
+using EatMe.FriendList;
 using EatMe.Config;
-using EatMe.Scripts.Network;
 using EatMe.Scripts.Util;
-using Fiber.Management;
 using BranoVex.Config;
 using BranoVex.Util;
 using BranoVex.Util.TaskManager;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using UnityEngine.SocialPlatforms.GameCenter;
 using Debug = BranoVex.Util.Debug;
 using Object = System.Object;
 

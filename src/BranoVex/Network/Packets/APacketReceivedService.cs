@@ -6,7 +6,6 @@ using BranoVex.EventDispatcher;
 using BranoVex.EventDispatcher.Unity.UnityEventListeners;
 using BranoVex.Network.Buffer;
 using Calleza.Packets;
-using Calleza.Universal;
 using UnityEngine;
 using Debug = BranoVex.Util.Debug;
 

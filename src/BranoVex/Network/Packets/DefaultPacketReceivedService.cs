@@ -6,7 +6,6 @@ using BranoVex.Network.Buffer;
 using BranoVex.Network.Event;
 using BranoVex.Util;
 using Calleza.Packets;
-using Calleza.Universal;
 using UnityEngine;
 
 namespace BranoVex.Network.Packets {

@@ -28,5 +28,18 @@ namespace BranoVex.Network.Packets {
 			protocol.WritePacketId(buffer, PacketId.Id);
 			WritePacketData(protocol, buffer, pf);
 		}
+
+		/// <summary>
+		/// Writes the body of a packet nested in another and fills the short length slot written just
+		/// before it, by which the reader skips to the next field.
+		/// </summary>
+		public void WriteNestedPacketBody(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf) {
+			int start = buffer.Position;
+			WritePacketBody(protocol, buffer, pf);
+			int end = buffer.Position;
+			buffer.position(start - 2);
+			protocol.WriteShort(buffer, end - start);
+			buffer.position(end);
+		}
 	}
 }

@@ -46,7 +46,7 @@ namespace BranoVex.Util.TaskManager
             }
         }
 
-        public RepeatableTask AddRepetableTask(Func<bool> taskFunction, long delayInMillis, bool runInstantly = false)
+        public RepeatableTask AddRepetableTask(Func<bool> taskFunction, long delayInMillis = 0, bool runInstantly = false)
         {
             RepeatableTask repeatableTask = new RepeatableTask(taskFunction, delayInMillis);
             // With runInstantly the task runs once right away and is queued only if that run

@@ -1,8 +1,10 @@
 using System;
 using Calleza.Packets;
 using UnityEngine;
+using Vector2 = UnityEngine.Vector2;
 using UnityEngine.UI;
 using TMPro;
+using EatMe.Util;
 
 namespace EatMe.Collection.Event 
 {

@@ -9,6 +9,7 @@ using BranoVex.Util;
 using BranoVex.Util.TaskManager;
 using Calleza.Packets;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 namespace EatMe.Collection.Event 
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Vector2 = UnityEngine.Vector2;
 using TMPro;
 using Calleza.Packets;
 using EatMe.Util;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using EatMe.GameData;
 using Calleza.Packets;
-using EatMe.BattlePass;
 using EatMe.Util;
 using BranoVex.Util;
 using EatMe.Tutorial;

@@ -6,7 +6,6 @@ using System;
 using Calleza.Enums;
 using System.Collections.Generic;
 using EatMe.Scripts.GameData;
-using EatMe.Audio;
 using EatMe.UI;
 using EatMe.Util;
 using EatMe.Tutorial;

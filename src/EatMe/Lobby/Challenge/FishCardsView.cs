@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Config.Scripts.Cron;
 using Calleza.Enums;
 using UnityEngine;
 using UnityEngine.UI;

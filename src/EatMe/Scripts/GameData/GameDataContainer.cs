@@ -66,7 +66,7 @@ namespace EatMe.Scripts.GameData {
 		/// Checks the six rarity fishbowl ids of each region in array order; the first region
 		/// holding the id wins.
 		/// </summary>
-		public static sbyte FindRegionIdOfFishBowl(short fishbowlId) {
+		public static sbyte FindRegionIdOfFishBowl(this short fishbowlId) {
 			if (WorldRegionDatas != null) {
 				foreach (var region in WorldRegionDatas) {
 					List<short> fishbowlIds = new List<short> {

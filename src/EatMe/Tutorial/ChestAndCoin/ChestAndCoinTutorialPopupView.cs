@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using EatMe.Character;
-using EatMe.RewardShop;
 using EatMe.Util;
 using BranoVex.Util;
 using SmartLocalization;

@@ -4,8 +4,6 @@ using EatMe.Movement;
 using EatMe.GameState;
 using EatMe.Character;
 using EatMe.Scripts.Util;
-using EatMe.UI.Controller;
-using Calleza.Models;
 
 namespace EatMe.UI.Game
 {

@@ -15,6 +15,7 @@ using System.Collections;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using Vector2 = UnityEngine.Vector2;
 using UnityEngine.Events;
 using UnityEngine.UI;
 

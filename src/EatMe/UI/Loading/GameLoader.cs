@@ -1,6 +1,5 @@
 using EatMe.Config;
 using EatMe.Popup;
-using EatMe.Quest;
 using EatMe.Scripts.GameData;
 using EatMe.Scripts.Util;
 using EatMe.UI.Game;

@@ -1,5 +1,6 @@
 using Assets.EatMe.Scripts.FriendList;
 using System;
+using EatMe.FriendList;
 
 namespace EatMe.UI.Lobby
 {

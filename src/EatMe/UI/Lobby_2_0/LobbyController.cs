@@ -5,15 +5,13 @@ using EatMe.GameData;
 using EatMe.GameState;
 using EatMe.Popup;
 using EatMe.Scripts.Util;
-using EatMe.Scripts.Util.TapResearch;
 using EatMe.Tutorial;
 using EatMe.UI.Lobby_2_0;
-using EatMe.UI.Tap_Joy;
-using EatMe.UI.UP;
 using EatMe.Util;
 using BranoVex.Util;
 using Calleza.Enums;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 using Calleza.Packets;
 using Object = UnityEngine.Object;
 

@@ -1,7 +1,7 @@
 using BranoVex.Util;
 using UnityEngine;
 
-namespace FenneZa.UI.Announcements
+namespace EatMe.UI.Announcements
 {
     public class ControllerAnnouncement : SingletonController<ControllerAnnouncement, ViewAnnouncement>
     {

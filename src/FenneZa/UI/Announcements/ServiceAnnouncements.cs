@@ -1,7 +1,7 @@
 using UnityEngine;
 using BranoVex.Util;
 
-namespace FenneZa.UI.Announcements
+namespace EatMe.UI.Announcements
 {
     /// <summary>
     /// Thin facade forwarding every overload to the announcement controller, so both share the 3

@@ -22,7 +22,7 @@ namespace MilaDex.BranoVex.Network {
 		private volatile bool active;
 		private readonly SocketContext context = new SocketContext();
 
-		protected DotNetSocketWrapper(System.Net.Sockets.Socket socket, PacketReceivedService packetReceivedService) {
+		public DotNetSocketWrapper(System.Net.Sockets.Socket socket, PacketReceivedService packetReceivedService) {
 			this.socket = socket;
 			this.packetReceivedService = packetReceivedService;
 		}
@@ -91,7 +91,14 @@ namespace MilaDex.BranoVex.Network {
 		private void ReceiveCallback(IAsyncResult ar) {
 			ReadStateObject readState = (ReadStateObject)ar.AsyncState;
 			ByteBuffer readBuffer = readState.ReadBuffer;
-			int bytesRead = socket.EndReceive(ar);
+			int bytesRead;
+			try {
+				bytesRead = socket.EndReceive(ar);
+			} catch(Exception e) {
+				// The socket was closed or reset: handled as the end of the connection.
+				Debug.Log("Socket: receive ended: " + e.Message);
+				bytesRead = 0;
+			}
 			ReadByteBuffer(bytesRead, readBuffer, readState);
 			
 			if(active) {

@@ -1,12 +1,11 @@
 using System;
 using Assets.EatMe.Scripts.FriendList;
-using EatMe.SmartFloor;
 using EatMe.Tutorial;
 using EatMe.UI;
 using EatMe.UI.Bubble;
 using Facebook.Unity;
-using Facebook.Unity.Mobile.Android;
 using Calleza.Enums;
+using EatMe.FriendList;
 using BranoVex.Util;
 using BranoVex.Util.TaskManager;
 using SmartLocalization;

@@ -1,0 +1,9 @@
+namespace BranoVex.EventDispatcher
+{
+    /// <summary>
+    /// An event the EventDispatcher delivers to the [EventListener] methods that take its type.
+    /// </summary>
+    public interface DispatchedEvent
+    {
+    }
+}

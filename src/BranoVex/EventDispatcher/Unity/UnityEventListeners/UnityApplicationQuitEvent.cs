@@ -1,0 +1,9 @@
+namespace BranoVex.EventDispatcher.Unity.UnityEventListeners
+{
+    /// <summary>
+    /// Sent when the application quits.
+    /// </summary>
+    public struct UnityApplicationQuitEvent : DispatchedEvent
+    {
+    }
+}

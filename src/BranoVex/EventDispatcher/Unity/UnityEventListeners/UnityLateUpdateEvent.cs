@@ -1,0 +1,9 @@
+namespace BranoVex.EventDispatcher.Unity.UnityEventListeners
+{
+    /// <summary>
+    /// Sent every frame from LateUpdate.
+    /// </summary>
+    public struct UnityLateUpdateEvent : DispatchedEvent
+    {
+    }
+}

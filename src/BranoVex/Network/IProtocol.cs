@@ -1,0 +1,38 @@
+using System;
+using BranoVex.Network.Buffer;
+
+namespace BranoVex.Network {
+
+	/// <summary>
+	/// How values go on the wire: the packets read and write every field through it.
+	/// DefaultProtocol is the one implementation.
+	/// </summary>
+	public interface IProtocol {
+
+		int ReadPacketId(ByteBuffer byteBuffer);
+		void WritePacketId(ByteBuffer byteBuffer, int value);
+		int GetPacketIdLenght();
+
+		bool ReadBool(ByteBuffer byteBuffer);
+		void WriteBool(ByteBuffer byteBuffer, bool value);
+		byte ReadByte(ByteBuffer byteBuffer);
+		void WriteByte(ByteBuffer byteBuffer, int value);
+		sbyte ReadSByte(ByteBuffer buf);
+		void WriteSByte(ByteBuffer buf, sbyte value);
+		short ReadShort(ByteBuffer byteBuffer);
+		void WriteShort(ByteBuffer byteBuffer, int value);
+		int ReadInt(ByteBuffer byteBuffer);
+		void WriteInt(ByteBuffer byteBuffer, int value);
+		long ReadLong(ByteBuffer byteBuffer);
+		void WriteLong(ByteBuffer byteBuffer, long value);
+		float ReadFloat(ByteBuffer byteBuffer);
+		void WriteFloat(ByteBuffer byteBuffer, float value);
+		double ReadDouble(ByteBuffer byteBuffer);
+		void WriteDouble(ByteBuffer byteBuffer, double value);
+		String ReadString(ByteBuffer buf);
+		void WriteString(ByteBuffer buf, String value);
+		byte[] ReadBytes(ByteBuffer buf);
+		void WriteBytes(ByteBuffer buf, byte[] value);
+		Enum ReadEnum(ByteBuffer buf, Type enumType);
+	}
+}

@@ -1,0 +1,35 @@
+using System;
+using BranoVex.Network;
+using BranoVex.Network.Packets;
+using Buffer = BranoVex.Network.Buffer;
+
+namespace Calleza.Packets
+{
+	/// <summary>
+	/// Client request to join the challenge with the given template id (answered by
+	/// SM_CHALLENGE_START_RESPONSE).
+	/// </summary>
+	public class CM_CHALLENGE_START : MSPacket
+	{
+		public short templateId;
+
+		public CM_CHALLENGE_START()
+		{
+
+		}
+
+		protected override void ReadPacketData(IProtocol protocol, Buffer.ByteBuffer buffer, IPacketFactory pf)
+		{
+			this.templateId = protocol.ReadShort(buffer);
+
+			base.ReadPacketData(protocol, buffer, pf);
+		}
+
+		protected override void WritePacketData(IProtocol protocol, Buffer.ByteBuffer buffer, IPacketFactory pf)
+		{
+			protocol.WriteShort(buffer, this.templateId);
+
+			base.WritePacketData(protocol, buffer, pf);
+		}
+	}
+}

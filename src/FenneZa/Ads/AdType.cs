@@ -1,0 +1,9 @@
+namespace EatMe.Ads
+{
+    public enum AdType
+    {
+        Banner,
+        Interstitial,
+        RewardedVideo
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a view that shows one shop offer.
+/// </summary>
+public interface IShopItemView
+{
+}

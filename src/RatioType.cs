@@ -1,0 +1,9 @@
+/// <summary>
+/// Screen aspect categories CustomRatioFitter keeps a preset for.
+/// </summary>
+public enum RatioType
+{
+    SIXTEEN_BY_NINE,
+    SIXTEEN_BY_TEN,
+    FOUR_BY_THREE
+}

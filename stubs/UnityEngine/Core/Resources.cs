@@ -1,0 +1,437 @@
+// Stand-in for the Unity engine: UnityEngine.Resources. Assets are files under a "Resources" folder next to the
+// running program (AppContext.BaseDirectory/Resources, or Resources.RootPath if the host sets it):
+//  - <path>.json: an object of the asked type whose serialized fields are filled from the JSON. For a GameObject
+//    (prefab) or a component, a template object holding the script named by the path's last segment (or the asked
+//    component type). An untyped Load may name the asset's class with "$type" in the JSON.
+//  - <path>.txt/.csv/.bytes/.xml: a TextAsset.
+//  - no file: a prefab path gives a blank placeholder template (the script named by the last segment; for an
+//    interface name, the one class implementing it), whose empty serialized view fields get blank child objects;
+//    other art (Sprite, Texture2D, AudioClip...) asked by type gives a blank object of that type; a TextAsset is null.
+// Templates are not in the scene: Instantiate copies them into it, and only then do their scripts get messages.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		static readonly string[] s_TextExtensions = { ".txt", ".csv", ".bytes", ".xml", ".html", ".htm", ".yaml" };
+		static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+		static readonly Dictionary<string, Type> s_TypesByName = new Dictionary<string, Type>();
+		static readonly JsonSerializerOptions s_JsonOptions = new JsonSerializerOptions
+		{
+			IncludeFields = true,
+			PropertyNameCaseInsensitive = true,
+			NumberHandling = JsonNumberHandling.AllowReadingFromString,
+			Converters = { new JsonStringEnumConverter() }
+		};
+
+		// Where the asset files are; set by a host or test to serve another folder.
+		public static string RootPath { get; set; }
+
+		static string Root
+		{
+			get { return RootPath ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
+		}
+
+		#region Load
+
+		public static Object Load(string path)
+		{
+			return Load(path, typeof(Object));
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return (T)Load(path, typeof(T));
+		}
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			path = Normalize(path);
+			Type type = systemTypeInstance ?? typeof(Object);
+			string key = type.FullName + "|" + path;
+			Object asset;
+			if (s_Loaded.TryGetValue(key, out asset) && asset != null)
+				return asset;
+			asset = LoadAsset(path, type);
+			if (asset != null)
+				s_Loaded[key] = asset;
+			return asset;
+		}
+
+		public static T[] LoadAll<T>(string path) where T : Object
+		{
+			List<T> list = new List<T>();
+			foreach (string assetPath in AssetPathsIn(Normalize(path)))
+			{
+				T asset = Load(assetPath, typeof(T)) as T;
+				if (asset != null)
+					list.Add(asset);
+			}
+			return list.ToArray();
+		}
+
+		// Loaded at once; the request is done (a coroutine yielding it resumes next frame).
+		public static ResourceRequest LoadAsync(string path)
+		{
+			return LoadAsync(path, typeof(Object));
+		}
+
+		public static ResourceRequest LoadAsync<T>(string path) where T : Object
+		{
+			return LoadAsync(path, typeof(T));
+		}
+
+		public static ResourceRequest LoadAsync(string path, Type type)
+		{
+			ResourceRequest request = new ResourceRequest();
+			request.m_Asset = Load(path, type);
+			request.Complete();
+			return request;
+		}
+
+		// The engine's built-in assets (default font, materials...): blank ones of the asked type.
+		public static T GetBuiltinResource<T>(string path) where T : Object
+		{
+			return (T)Load("__builtin__/" + path, typeof(T));
+		}
+
+		public static void UnloadAsset(Object assetToUnload)
+		{
+			foreach (string key in s_Loaded.Where(pair => ReferenceEquals(pair.Value, assetToUnload)).Select(pair => pair.Key).ToList())
+				s_Loaded.Remove(key);
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			AsyncOperation op = new AsyncOperation();
+			op.Complete();
+			return op;
+		}
+
+		internal static void Clear()
+		{
+			s_Loaded.Clear();
+		}
+
+		#endregion
+
+		#region Files
+
+		static string Normalize(string path)
+		{
+			return (path ?? "").Replace('\\', '/').Trim().Trim('/');
+		}
+
+		static string LastSegment(string path)
+		{
+			int slash = path.LastIndexOf('/');
+			return slash < 0 ? path : path.Substring(slash + 1);
+		}
+
+		static string FindFile(string path, params string[] extensions)
+		{
+			foreach (string extension in extensions)
+			{
+				string file = Path.Combine(Root, path + extension);
+				if (File.Exists(file))
+					return file;
+			}
+			return null;
+		}
+
+		// Asset paths (no extension) of the files in a folder and its subfolders.
+		static IEnumerable<string> AssetPathsIn(string folder)
+		{
+			string directory = Path.Combine(Root, folder);
+			if (!Directory.Exists(directory))
+				return new string[0];
+			return Directory.GetFiles(directory, "*", SearchOption.AllDirectories)
+				.Select(file => Path.GetRelativePath(Root, file).Replace('\\', '/'))
+				.Select(file => file.Substring(0, file.Length - Path.GetExtension(file).Length))
+				.Distinct()
+				.OrderBy(p => p, StringComparer.Ordinal);
+		}
+
+		#endregion
+
+		#region Assets
+
+		static Object LoadAsset(string path, Type type)
+		{
+			string json = FindFile(path, ".json");
+			string textFile = FindFile(path, s_TextExtensions);
+			string name = LastSegment(path);
+
+			if (type == typeof(TextAsset) || (type == typeof(Object) && textFile != null && json == null))
+			{
+				string file = textFile ?? json;
+				if (file == null)
+					return null;
+				return new TextAsset(File.ReadAllBytes(file)) { name = name };
+			}
+
+			JsonElement data = default(JsonElement);
+			bool hasData = false;
+			if (json != null)
+			{
+				using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(json)))
+					data = doc.RootElement.Clone();
+				hasData = data.ValueKind == JsonValueKind.Object;
+				JsonElement typeName;
+				if (hasData && type == typeof(Object) && data.TryGetProperty("$type", out typeName))
+				{
+					Type named = FindType(typeName.GetString(), typeof(Object));
+					if (named != null)
+						type = named;
+				}
+			}
+
+			if (type == typeof(GameObject) || type == typeof(Object) || typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject prefab = LoadPrefab(path, name, typeof(Component).IsAssignableFrom(type) ? type : null, hasData, data);
+				if (typeof(Component).IsAssignableFrom(type))
+					return prefab.GetComponent(type);
+				return prefab;
+			}
+
+			Object asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : NewAsset(type);
+			asset.name = name;
+			if (hasData)
+				Fill(asset, asset.GetType(), data);
+			return asset;
+		}
+
+		// A blank object of an asset type (its constructor without arguments if it has one).
+		static Object NewAsset(Type type)
+		{
+			if (type.IsAbstract)
+				return null;
+			if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+				return (Object)Activator.CreateInstance(type, true);
+			Object asset = (Object)RuntimeHelpers.GetUninitializedObject(type);
+			asset.NewInstanceId();
+			return asset;
+		}
+
+		static GameObject LoadPrefab(string path, string name, Type componentType, bool hasData, JsonElement data)
+		{
+			string key = "prefab|" + path;
+			Object cached;
+			if (s_Loaded.TryGetValue(key, out cached) && cached != null)
+			{
+				GameObject go = (GameObject)cached;
+				if (componentType == null || (object)go.GetComponent(componentType) != null)
+					return go;
+			}
+			// A view fills its parent, like a stretched UI prefab.
+			GameObject prefab = new GameObject(name, true);
+			RectTransform rect = SceneGraph.MakeRectTransform(prefab);
+			rect.m_AnchorMin = Vector2.zero;
+			rect.m_AnchorMax = Vector2.one;
+			rect.m_SizeDelta = Vector2.zero;
+			Type scriptType = componentType ?? FindType(name, typeof(Component));
+			if (scriptType != null)
+			{
+				Component main = SceneGraph.AddComponent(prefab, scriptType);
+				if ((object)main != null)
+				{
+					if (hasData)
+						Fill(main, main.GetType(), data);
+					AddPlaceholders(main, prefab, 0);
+				}
+			}
+			s_Loaded[key] = prefab;
+			return prefab;
+		}
+
+		#endregion
+
+		#region Types
+
+		// A non-abstract class of that simple name deriving from baseType, across the loaded assemblies; for an
+		// interface name, the class implementing it (the one named like it without the "I" if there are several).
+		internal static Type FindType(string name, Type baseType)
+		{
+			if (string.IsNullOrEmpty(name))
+				return null;
+			string key = baseType.FullName + "|" + name;
+			lock (s_TypesByName)
+			{
+				Type found;
+				if (s_TypesByName.TryGetValue(key, out found))
+					return found;
+				List<Type> all = AllTypes();
+				found = all.Where(t => t.Name == name && !t.IsAbstract && !t.IsGenericTypeDefinition && baseType.IsAssignableFrom(t))
+					.OrderBy(t => Cloner.IsEngineType(t) ? 1 : 0).FirstOrDefault();
+				if (found == null)
+				{
+					Type contract = all.FirstOrDefault(t => t.IsInterface && t.Name == name);
+					if (contract != null)
+					{
+						List<Type> implementations = all.Where(t => !t.IsAbstract && !t.IsInterface && !t.IsGenericTypeDefinition
+							&& contract.IsAssignableFrom(t) && baseType.IsAssignableFrom(t)).ToList();
+						found = implementations.FirstOrDefault(t => t.Name == name.Substring(1)) ?? implementations.FirstOrDefault();
+					}
+				}
+				s_TypesByName[key] = found;
+				return found;
+			}
+		}
+
+		static List<Type> AllTypes()
+		{
+			List<Type> list = new List<Type>();
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				if (assembly.IsDynamic)
+					continue;
+				try
+				{
+					list.AddRange(assembly.GetTypes());
+				}
+				catch (ReflectionTypeLoadException e)
+				{
+					list.AddRange(e.Types.Where(t => t != null));
+				}
+			}
+			return list;
+		}
+
+		#endregion
+
+		#region Placeholders
+
+		// Empty serialized fields of a script get what the editor would have linked: a blank child object holding the
+		// asked component (or the GameObject/Transform itself), empty arrays and lists, "" strings and fresh
+		// [Serializable] values. Art (sprites, clips...) stays null.
+		static void AddPlaceholders(Component script, GameObject owner, int depth)
+		{
+			foreach (FieldInfo field in Cloner.SerializedFields(script.GetType()))
+			{
+				if (Cloner.IsEngineType(field.DeclaringType) || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)))
+					continue;
+				if (field.GetValue(script) != null)
+					continue;
+				object value = Placeholder(field.FieldType, field.Name, owner, depth);
+				if (value != null)
+					field.SetValue(script, value);
+			}
+		}
+
+		static object Placeholder(Type type, string name, GameObject owner, int depth)
+		{
+			if (type == typeof(string))
+				return "";
+			if (type.IsArray)
+				return Array.CreateInstance(type.GetElementType(), 0);
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+				return Activator.CreateInstance(type);
+			if (type == typeof(GameObject))
+				return NewChild(owner, name);
+			if (typeof(Transform).IsAssignableFrom(type))
+				return NewChild(owner, name).transform;
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				if (type.IsAbstract || depth >= 3)
+					return null;
+				GameObject child = NewChild(owner, name);
+				Component c = SceneGraph.AddComponent(child, type);
+				if ((object)c != null && !Cloner.IsEngineType(type))
+					AddPlaceholders(c, child, depth + 1);
+				return c;
+			}
+			if (typeof(Object).IsAssignableFrom(type) || type.IsValueType || !Cloner.IsSerializableType(type))
+				return null;
+			return Cloner.NewPlain(type);
+		}
+
+		static GameObject NewChild(GameObject owner, string name)
+		{
+			GameObject child = new GameObject(name, true);
+			SceneGraph.MakeRectTransform(child);
+			child.m_IsAsset = false;
+			child.m_Transform.m_Parent = owner.m_Transform;
+			owner.m_Transform.m_Children.Add(child.m_Transform);
+			return child;
+		}
+
+		#endregion
+
+		#region JSON
+
+		// Sets the serialized fields named in the JSON object (exact name, else ignoring case).
+		static void Fill(object target, Type type, JsonElement data)
+		{
+			FieldInfo[] fields = Cloner.SerializedFields(type);
+			foreach (JsonProperty property in data.EnumerateObject())
+			{
+				if (property.Name == "$type")
+					continue;
+				FieldInfo field = fields.FirstOrDefault(f => f.Name == property.Name)
+					?? fields.FirstOrDefault(f => string.Equals(f.Name, property.Name, StringComparison.OrdinalIgnoreCase));
+				if (field == null)
+				{
+					Debug.LogWarning("Resources: " + type.Name + " has no serialized field '" + property.Name + "'");
+					continue;
+				}
+				try
+				{
+					field.SetValue(target, FromJson(property.Value, field.FieldType));
+				}
+				catch (Exception e)
+				{
+					Debug.LogWarning("Resources: cannot set " + type.Name + "." + field.Name + ": " + e.Message);
+				}
+			}
+		}
+
+		static object FromJson(JsonElement value, Type type)
+		{
+			if (value.ValueKind == JsonValueKind.Null)
+				return type.IsValueType ? Activator.CreateInstance(type) : null;
+			if (type.IsEnum && value.ValueKind == JsonValueKind.String)
+				return Enum.Parse(type, value.GetString(), true);
+			if (type.IsEnum)
+				return Enum.ToObject(type, value.GetInt64());
+			if (type == typeof(string))
+				return value.ValueKind == JsonValueKind.String ? value.GetString() : value.GetRawText();
+			if (typeof(Object).IsAssignableFrom(type))
+				return null;
+			if (type.IsArray)
+			{
+				Type element = type.GetElementType();
+				List<JsonElement> items = value.EnumerateArray().ToList();
+				Array array = Array.CreateInstance(element, items.Count);
+				for (int i = 0; i < items.Count; i++)
+					array.SetValue(FromJson(items[i], element), i);
+				return array;
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				Type element = type.GetGenericArguments()[0];
+				IList list = (IList)Activator.CreateInstance(type);
+				foreach (JsonElement item in value.EnumerateArray())
+					list.Add(FromJson(item, element));
+				return list;
+			}
+			if (value.ValueKind == JsonValueKind.Object && !type.IsPrimitive && Cloner.IsSerializableType(type))
+			{
+				object result = Cloner.NewPlain(type);
+				Fill(result, type, value);
+				return result;
+			}
+			return JsonSerializer.Deserialize(value.GetRawText(), type, s_JsonOptions);
+		}
+
+		#endregion
+	}
+}

@@ -151,7 +151,7 @@ public class ChallengeService : Singleton<ChallengeService> {
     private string GetChallengeMissionText(ChallengeIconType challengeType, SByte typeParameter, int totalBattles) {
         if (challengeType == ChallengeIconType.EAT_FISHES_CHALLENGE_ICON) {
             return string.Format(LanguageManager.Instance.GetTextValue(challengeType.ToString()), typeParameter, totalBattles);
-        } else if (challengeType == ChallengeIconType.DEFAULT ||
+        } else if (challengeType == ChallengeIconType.FISHY_CHALLENGE_ICON ||
                         challengeType == ChallengeIconType.DEEP_SEA_CHALLENGE_ICON ||
                         challengeType == ChallengeIconType.RANDOM_CHALLENGE_ICON) {
             return string.Format(LanguageManager.Instance.GetTextValue(challengeType.ToString()), LeaderboardPositionName(typeParameter), totalBattles);

@@ -337,8 +337,8 @@ public class ControllerPopupSettings : PopupViewController<ControllerPopupSettin
         switch (type)
         {
             case SettingToggleType.CONTROL_TYPE:
-                // Toggle on selects move-towards control, off selects five-direction control.
-                SetMovementControls(status ? MovementType.MOVE_TOWARDS : MovementType.MOVE_5_DIRECTION);
+                // Toggle on selects the joystick, off tap-to-move, as SettingsView shows them.
+                SetMovementControls(status ? MovementType.JOYSTICK : MovementType.TAP);
                 break;
             case SettingToggleType.BUTTON_POSITION:
                 // Toggle on places buttons on the left, off on the right.

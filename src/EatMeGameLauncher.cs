@@ -77,6 +77,7 @@ public class EatMeGameLauncher : MonoSingleton<EatMeGameLauncher>
         var chestRewardsTable = Singleton<EatMe.FishBowl.FishBowlService>.Instance;
         var shopService = Singleton<EatMe.Shop.ShopService>.Instance;
         var friendListService = Singleton<FriendService>.Instance;
+        var clansService = Singleton<EatMe.Clans.ClansService>.Instance;
         var leaderboardService = Singleton<EatMe.Leaderboard.LeaderboardService>.Instance;
         var dailyRewardService = Singleton<EatMe.DailyReward.DailyRewardService>.Instance;
         var missionService = Singleton<EatMe.Mission.MissionService>.Instance;

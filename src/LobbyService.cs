@@ -141,7 +141,7 @@ public class LobbyService : Singleton<LobbyService>
 
         Singleton<AnalyticsService>.Instance.SendClientAnalyticEvent (Calleza.Enums.ClientAnalyticEvent.START_GAME_WITH_FISH, Singleton<FishCollectionService>.Instance.GetSelectedFish().Name);
 
-        Singleton<AnalyticsService>.Instance.SendClientAnalyticEvent ((Singleton<GameService>.Instance.GameType == Calleza.Enums.GameType.DEATH_MATCH ? Calleza.Enums.ClientAnalyticEvent.PLAY_BUTTON_DEATHMATCH : Calleza.Enums.ClientAnalyticEvent.PLAY_BUTTON_BATTLE) );
+        Singleton<AnalyticsService>.Instance.SendClientAnalyticEvent ((Singleton<GameService>.Instance.GameType == Calleza.Enums.GameType.DEATH_MATCH ? Calleza.Enums.ClientAnalyticEvent.PLAY_TIMED_MODE : Calleza.Enums.ClientAnalyticEvent.PLAY_INFINITE_MODE) );
 
         Debug.Log("Sending join game reuqest " + friendId);
 

@@ -119,7 +119,7 @@ public class LobbyStartPlayPageView : BasicView, IGetLobbyTutorialAction
 
         // On iOS the free shell button is hidden and never subscribed, so OnGetFreeShellEvent is
         // only raised on other platforms.
-        if (Application.platform == RuntimePlatform.IOSPlayer)
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             this.FreeShellButton.gameObject.SetActive(false);
         }

@@ -9,7 +9,6 @@ using UnityEngine.UI;
 /// The lobby top bar: the player's name, coins, shells and trophies, and the settings button. It
 /// turns clicks into events for LobbyTopBarController, which sits on the same object.
 /// </summary>
-[RequireComponent(typeof(LobbyTopBarController))]
 public class LobbyTopBarView : BasicView
 {
     public Button coinButton;

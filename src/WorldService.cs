@@ -350,9 +350,11 @@ public class WorldService : MonoSingleton<WorldService>
                             Debug.LogFormat("[Eater {0} Eat Coin] {1}", eaten.eaterId, eaten.specialObjectId);
                         }
 
+                        // The coin banner and fly animation read the coin, so they run before it
+                        // goes back to the pool.
+                        Singleton<GameController>.Instance.EatCoin(eaten.eaterId, eaten.specialObjectId);
                         CoinsSpawner.GetInstance().CoinEaten(eaten.specialObjectId);
                         MonoSingleton<CharacterManager>.Instance.FoodEaten(eaten.eaterId, FoodType.Coin);
-                        Singleton<GameController>.Instance.EatCoin(eaten.eaterId, eaten.specialObjectId);
                     }
 
                     var chestController = Assets.EatMe.Scripts.ChestDropsSpawner.GetInstance().GetChestDropController(eaten.specialObjectId);

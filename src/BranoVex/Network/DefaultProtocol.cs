@@ -149,8 +149,7 @@ namespace BranoVex.Network {
 
 		public Enum ReadEnum(ByteBuffer buf, Type enumType) {
 			int enumId = ReadByte(buf);
-			var enumValues = Enum.GetValues(enumType);
-			return (Enum)enumValues.GetValue(enumId);
+			return (Enum)Enum.ToObject(enumType, enumId);
 		}
 
 		public sbyte ReadSByte(ByteBuffer buf) {

@@ -1349,7 +1349,8 @@ namespace EatMe.Character
             fishShellPrefab.SetActive(_enabled);
 
             // Rebind the animator forcefully, since the shell item itself is SetActive(false/true)'d consecutively, which causes HARD BUGS using the animation
-            fishShellPrefab.GetComponentInChildren<Animator>().Rebind();
+            // (searched with inactive objects included: the shell was just hidden when it is turned off)
+            fishShellPrefab.GetComponentInChildren<Animator>(true).Rebind();
         }
 
         public void PlaySuperFoodEffect()

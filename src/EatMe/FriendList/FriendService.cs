@@ -774,7 +774,7 @@ namespace EatMe.FriendList
                     // / 100 = 250, so a 25% chance. The integer product is taken before dividing,
                     // so 33 gives 330, not 0. The online-friends key is used whenever the list
                     // holds anyone, validated or not.
-                    if (randomNumber < (friendsList.Count > 0 ? ConfigService.Instance.GetConfigInt(ConfigNames.INVITE_FRIENDS_ONLINE_FRIENDS_POST_BATTLE_POPUP) : ConfigService.Instance.GetConfigInt(ConfigNames.INVITE_FRIENDS_POST_BATTLE_POPUP)) * 1000 / 100)
+                    if (randomNumber < (friendsList.Count > 0 ? ConfigService.Instance.GetConfigInt(ConfigNames.INVITE_FRIEND_POPUP_CHANCE) : ConfigService.Instance.GetConfigInt(ConfigNames.INVITE_FRIEND_WITH_NO_FRIENDS_CHANCE)) * 1000 / 100)
                     {
                         PopupController<PostBattleInvitePopupController>.Instance.Show(lastGameRandomFriendToInvite);
                         lastGameRandomFriendToInvite = null;

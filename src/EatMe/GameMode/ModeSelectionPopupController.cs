@@ -119,11 +119,11 @@ namespace EatMe.GameMode
 					Singleton<GameService>.Instance.GameType = GameType.DEATH_MATCH;
 					// Both modes start the same single-player request with the selected region;
 					// only the game type set before it differs.
-					Singleton<LobbyController>.Instance.RequestPlayGame(isMultiplayer: false, useBoost: false, region: selectedRegion, podName: null, seatSetId: -1);
+					Singleton<LobbyController>.Instance.RequestPlayGame(false, false, selectedRegion, null, 0);
 					break;
 				case GameType.PRACTICE:
 					Singleton<GameService>.Instance.GameType = GameType.PRACTICE;
-					Singleton<LobbyController>.Instance.RequestPlayGame(isMultiplayer: false, useBoost: false, region: selectedRegion, podName: null, seatSetId: -1);
+					Singleton<LobbyController>.Instance.RequestPlayGame(false, false, selectedRegion, null, 0);
 					break;
 			}
 			// Runs for every type, including ones the switch does not handle.

@@ -168,7 +168,7 @@ namespace EatMe.GameState
 		[PacketListener]
 		void HandleTableAuthResponse(SM_TABLE_AUTH_RESPONSE packet)
 		{
-			if (packet.authResponse == SM_TABLE_AUTH_RESPONSE.AuthResponse.SUCCESS)
+			if (packet.authResponse == TableAuthResponse.SUCCESS)
 			{
 				SetState(Calleza.Enums.GameState.TABLE);
 			}

@@ -144,7 +144,7 @@ namespace EatMe.Leaderboard
                 // The player's tier is passed for every ranking type here. UpdateLeaderboard
                 // passes 0 for rankings other than the tournament.
                 var prizes = Singleton<LeaderboardService>.Instance.GetLeaderboardRewards(activeLeaderboard,
-                    GameDataContainer.PlayerData.TournamentTier);
+                    (sbyte)GameDataContainer.PlayerData.TournamentTier);
                 view.UpdateRewardPrize(activeLeaderboard, prizes);
             }
         }
@@ -173,7 +173,7 @@ namespace EatMe.Leaderboard
                     activeLeaderboard,
                     leaderboardData.topPlayers);
                 sbyte tier = activeLeaderboard == ClientLeaderboardType.TOURAMENT
-                    ? GameDataContainer.PlayerData.TournamentTier
+                    ? (sbyte)GameDataContainer.PlayerData.TournamentTier
                     : (sbyte)0;
                 var leaderboards = Singleton<LeaderboardService>.Instance.GetLeaderboardRewards(activeLeaderboard, tier);
                 // Rewards are offered only when some exist, and for the tournament only once the
@@ -262,7 +262,7 @@ namespace EatMe.Leaderboard
             Debug.Log("ShowRegisterForTournament");
             Debug.LogFormat("Season Remaining Seconds: {0}, Daily Remaining Seconds: {1}", (Singleton<LeaderboardService>.Instance.SeasonEndTime - DateTime.Now).TotalSeconds, Singleton<LeaderboardService>.Instance.DailyRemainingSeconds);
             view.UpdateJoinTouramentView(Singleton<LeaderboardService>.Instance.DailyRemainingSeconds,
-                Singleton<LeaderboardService>.Instance.GetLeaderboardRewards(ClientLeaderboardType.TOURAMENT, GameDataContainer.PlayerData.TournamentTier).Select(f => f.reward).Take(3).ToArray());
+                Singleton<LeaderboardService>.Instance.GetLeaderboardRewards(ClientLeaderboardType.TOURAMENT, (sbyte)GameDataContainer.PlayerData.TournamentTier).Select(f => f.reward).Take(3).ToArray());
             view.UpdateTouramentTopbar(0, GameDataContainer.PlayerData.TicketCount, MonoSingleton<ConfigService>.Instance.GetConfigInt(ConfigNames.MAX_TICKET_COUNT), (Singleton<LeaderboardService>.Instance.SeasonEndTime - DateTime.Now).TotalSeconds);
             view.SetLeaderboardHasRewards(false);
             // The tooltip shows only while TOURNAMENT_JOIN_AGAIN_TOOLTIP is false and

@@ -38,6 +38,15 @@ namespace EatMe.Lobby
 		/// </summary>
 		private bool IsPageShowing;
 
+		/// <summary>
+		/// Info and upgrade switch the lobby's page to NONE, which hides this page; while nothing
+		/// else was picked they still count as this page showing.
+		/// </summary>
+		private bool IsSubPageShowing
+		{
+			get { return Singleton<LobbyController>.Instance.currentPage == PageType.NONE && (currentPageType == ClanPageType.INFO_PAGE || currentPageType == ClanPageType.UPGRADE_PAGE); }
+		}
+
 		public Transform ViewTransform { get { return View.GetTransform(); } }
 		
 		public PageType pageType { get { return PageType.CLANS; } }
@@ -134,7 +143,7 @@ namespace EatMe.Lobby
 		{
 			// Going back is done by asking the lobby to re-show CLANS, which calls ShowPage and so
 			// reselects main or join.
-			if (Singleton<LobbyController>.Instance.currentPage == PageType.CLANS)
+			if (Singleton<LobbyController>.Instance.currentPage == PageType.CLANS || IsSubPageShowing)
 			{
 				Singleton<LobbyController>.Instance.ChangePageFromOutside(PageType.CLANS);
 			}
@@ -169,7 +178,7 @@ namespace EatMe.Lobby
 
 		private void OnAndroidBackButtonClicked()
 		{
-			if (Singleton<GameStateService>.Instance.CurrentState == Calleza.Enums.GameState.LOBBY && IsPageShowing)
+			if (Singleton<GameStateService>.Instance.CurrentState == Calleza.Enums.GameState.LOBBY && (IsPageShowing || IsSubPageShowing))
 			{
 				// From info or upgrade the back button returns to main; from main or join it asks
 				// to exit.

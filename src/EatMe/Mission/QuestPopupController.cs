@@ -185,9 +185,9 @@ namespace EatMe.Mission
 					tutorial.OnActionDoneEvent += OnActionDone;
 				}
 				tutorial.Show ( action, null );
-				Logs.PrintLog ("Show Lobby Quest tutorial action");
+				BranoVex.Util.Debug.Log ("Show Lobby Quest tutorial action");
 			}
-			else Logs.PrintLog ("Cannot show Lobby Quest tutorial action");
+			else BranoVex.Util.Debug.Log ("Cannot show Lobby Quest tutorial action");
 		}
 
 		void OnActionDone()
@@ -196,7 +196,7 @@ namespace EatMe.Mission
 			// The intro tour runs INTRO_QUEST, then INTRO_QUEST_1 if the view has it, then
 			// CLOSE_QUEST_POPUP. The intro flag is set only at the last step, so a tour left
 			// midway starts again next time.
-			Logs.PrintLog ("OnActionDone " + tutAction.tutorialState);
+			BranoVex.Util.Debug.Log ("OnActionDone " + tutAction.tutorialState);
 			switch ( tutAction.tutorialState) {
 			case LobbyTutorialState.INTRO_QUEST:
 				LobbyTutorialAction actionNext = View.GetLobbyTutorialAction ( LobbyTutorialState.INTRO_QUEST_1 );

@@ -287,7 +287,7 @@ namespace EatMe.PingPong
             TableAvgPingMs = ((TableAvgPingMs * TablePingCounter) + TablePingMs) / (++TablePingCounter);
             // The local receive time is passed in milliseconds since DateTime ticks are 100 ns
             // units.
-            calculateServerTimeOffset (time.Ticks / DateTime.TicksPerMillisecond, TablePingMs, packet.timeMs);
+            calculateServerTimeOffset (time.Ticks / TimeSpan.TicksPerMillisecond, TablePingMs, packet.timeMs);
             canSendTablePing = true;
             HidePopups ();
             if (TablePingUpdated != null)

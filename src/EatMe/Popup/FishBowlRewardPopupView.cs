@@ -359,7 +359,7 @@ namespace EatMe.Popup
         }
         protected Sprite GetItemIconSprite(int itemId, bool isEventItem)
         {
-            return ResourcesService.Instance.GetShopItemIcon(isEventItem ? ProductType.EVENT_ITEM : ProductType.CONSUMABLE, itemId);
+            return ResourcesService.Instance.GetShopItemIcon(isEventItem ? ProductType.RESERVED_1 : ProductType.ITEM, itemId);
         }
 
         /// <summary>

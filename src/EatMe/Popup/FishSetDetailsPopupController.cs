@@ -211,7 +211,7 @@ namespace EatMe.Popup
 
         private void OnReceivedFeedFishResult(SM_FEED_FISH_RESULT packet)
         {
-            if (packet.result == FishEvolutionType.SUCCESS)
+            if (packet.result == Calleza.Enums.FishFeedResult.SUCCESS)
             {
                 // Pending points are confirmed in the view before Reset clears them. Reversing
                 // these two steps would confirm zero.

@@ -151,7 +151,7 @@ namespace EatMe.Popup
         protected Sprite GetItemIconSprite(int itemId, bool isEventItem)
         {
             return Singleton<ResourcesService>.Instance.GetShopItemIcon(
-                isEventItem ? ProductType.EVENT_ITEM : ProductType.ITEM, 
+                isEventItem ? ProductType.RESERVED_1 : ProductType.ITEM, 
                 itemId);
         }
 

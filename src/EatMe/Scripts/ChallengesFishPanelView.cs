@@ -49,18 +49,16 @@ public static class FishCardTypeExtensionMethod {
 		}
 	}
     /// <summary>
-    /// Everything except NONE, premium currency and tournament tickets counts here. IsCardReward
+    /// Everything except premium currency and tournament tickets counts here. IsCardReward
     /// applies the same test.
     /// </summary>
     public static bool IsCardFanReward(this FishBowlRewardType type) {
-        return !(type == FishBowlRewardType.NONE || 
-            type == FishBowlRewardType.PREMIUM_CURRENCY || 
+        return !(type == FishBowlRewardType.PREMIUM_CURRENCY || 
             type == FishBowlRewardType.TOURNAMENT_TICKET);
     }
 
     public static bool IsCardReward(this FishBowlRewardType type) {
-        return !(type == FishBowlRewardType.NONE || 
-            type == FishBowlRewardType.PREMIUM_CURRENCY || 
+        return !(type == FishBowlRewardType.PREMIUM_CURRENCY || 
             type == FishBowlRewardType.TOURNAMENT_TICKET);
     }
 }

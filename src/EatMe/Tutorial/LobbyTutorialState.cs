@@ -67,6 +67,12 @@ namespace EatMe.Tutorial
         /// COMPLETED means the whole tutorial has ended; ERROR is a state outside the normal flow.
         /// </summary>
         COMPLETED,
-		ERROR
+		ERROR,
+        /// <summary>
+        /// Steps of the fish info popup (hatching an evolution), added last so no value changes.
+        /// </summary>
+        CLOSE_FISHSETINFOPOPUP,
+        TAP_START_HATCH,
+        TAP_SPEEDUP_HATCH
 	}
 }

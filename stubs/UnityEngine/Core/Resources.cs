@@ -2,8 +2,18 @@
 // running program (AppContext.BaseDirectory/Resources, or Resources.RootPath if the host sets it):
 //  - <path>.json: an object of the asked type whose serialized fields are filled from the JSON. For a GameObject
 //    (prefab) or a component, a template object holding the script named by the path's last segment (or the asked
-//    component type). An untyped Load may name the asset's class with "$type" in the JSON.
+//    component type). An untyped Load may name the asset's class with "$type" in the JSON (in a prefab: its script,
+//    "GameObject" for none). In a prefab, a field of
+//    a component type given as a JSON object is a child object holding that component, filled the same way, and
+//    "$components": {"ClassName": {fields}, ...} puts other components on the same object, before its script; a
+//    field set to null stays empty (no placeholder).
+//    Such an object may name a concrete class with "$type" (for a field of an abstract type), and its own name
+//    with "$name" and its tag with "$tag"; "$children": [{...}, ...] adds plain child objects described the same way; a GameObject field
+//    given as an object is such a child; a field of an array of components (or GameObjects) given as an array of
+//    objects gets one child each; {"$prefab": "<path>"} links another asset (Resources.Load of that path).
 //  - <path>.txt/.csv/.bytes/.xml: a TextAsset.
+//  - no file, but a "$default.json" in the path's folder: that JSON stands for every missing asset of the folder
+//    (e.g. a folder of one kind of asset named by key, with {"$type": "ClassName"}).
 //  - no file: a prefab path gives a blank placeholder template (the script named by the last segment; for an
 //    interface name, the one class implementing it), whose empty serialized view fields get blank child objects;
 //    other art (Sprite, Texture2D, AudioClip...) asked by type gives a blank object of that type; a TextAsset is null.
@@ -148,6 +158,14 @@ namespace UnityEngine
 			return null;
 		}
 
+		// The "$default.json" of the path's folder, if there is one.
+		static string FolderDefault(string path)
+		{
+			int slash = path.LastIndexOf('/');
+			string file = Path.Combine(Root, slash < 0 ? "" : path.Substring(0, slash), "$default.json");
+			return File.Exists(file) ? file : null;
+		}
+
 		// Asset paths (no extension) of the files in a folder and its subfolders.
 		static IEnumerable<string> AssetPathsIn(string folder)
 		{
@@ -157,6 +175,7 @@ namespace UnityEngine
 			return Directory.GetFiles(directory, "*", SearchOption.AllDirectories)
 				.Select(file => Path.GetRelativePath(Root, file).Replace('\\', '/'))
 				.Select(file => file.Substring(0, file.Length - Path.GetExtension(file).Length))
+				.Where(file => Path.GetFileName(file) != "$default")
 				.Distinct()
 				.OrderBy(p => p, StringComparer.Ordinal);
 		}
@@ -167,8 +186,8 @@ namespace UnityEngine
 
 		static Object LoadAsset(string path, Type type)
 		{
-			string json = FindFile(path, ".json");
 			string textFile = FindFile(path, s_TextExtensions);
+			string json = FindFile(path, ".json") ?? (textFile == null ? FolderDefault(path) : null);
 			string name = LastSegment(path);
 
 			if (type == typeof(TextAsset) || (type == typeof(Object) && textFile != null && json == null))
@@ -238,15 +257,23 @@ namespace UnityEngine
 			rect.m_AnchorMin = Vector2.zero;
 			rect.m_AnchorMax = Vector2.one;
 			rect.m_SizeDelta = Vector2.zero;
-			Type scriptType = componentType ?? FindType(name, typeof(Component));
+			// "$type" in a prefab's JSON names its script instead of the path ("GameObject": none).
+			JsonElement named;
+			Type scriptType = componentType ?? (hasData && data.TryGetProperty("$type", out named) ? FindType(named.GetString(), typeof(Component)) : FindType(name, typeof(Component)));
+			if (hasData)
+			{
+				SetTag(prefab, data);
+				AddComponents(prefab, data, 0);
+				AddChildren(prefab, data, 0);
+			}
 			if (scriptType != null)
 			{
 				Component main = SceneGraph.AddComponent(prefab, scriptType);
 				if ((object)main != null)
 				{
 					if (hasData)
-						Fill(main, main.GetType(), data);
-					AddPlaceholders(main, prefab, 0);
+						Fill(main, main.GetType(), data, prefab, 0);
+					AddPlaceholders(main, prefab, 0, data);
 				}
 			}
 			s_Loaded[key] = prefab;
@@ -312,19 +339,25 @@ namespace UnityEngine
 
 		// Empty serialized fields of a script get what the editor would have linked: a blank child object holding the
 		// asked component (or the GameObject/Transform itself), empty arrays and lists, "" strings and fresh
-		// [Serializable] values. Art (sprites, clips...) stays null.
-		static void AddPlaceholders(Component script, GameObject owner, int depth)
+		// [Serializable] values. Art (sprites, clips...) stays null, and so does a field the prefab's JSON sets to null.
+		static void AddPlaceholders(Component script, GameObject owner, int depth, JsonElement data = default(JsonElement))
 		{
 			foreach (FieldInfo field in Cloner.SerializedFields(script.GetType()))
 			{
 				if (Cloner.IsEngineType(field.DeclaringType) || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)))
 					continue;
-				if (field.GetValue(script) != null)
+				if (field.GetValue(script) != null || SetToNull(data, field.Name))
 					continue;
 				object value = Placeholder(field.FieldType, field.Name, owner, depth);
 				if (value != null)
 					field.SetValue(script, value);
 			}
+		}
+
+		static bool SetToNull(JsonElement data, string name)
+		{
+			return data.ValueKind == JsonValueKind.Object && data.EnumerateObject()
+				.Any(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase) && p.Value.ValueKind == JsonValueKind.Null);
 		}
 
 		static object Placeholder(Type type, string name, GameObject owner, int depth)
@@ -354,6 +387,126 @@ namespace UnityEngine
 			return Cloner.NewPlain(type);
 		}
 
+		// The "$components" of a prefab object's JSON: each added (or found) on the object, filled from its own JSON.
+		static void AddComponents(GameObject owner, JsonElement data, int depth)
+		{
+			JsonElement components;
+			if (!data.TryGetProperty("$components", out components) || components.ValueKind != JsonValueKind.Object)
+				return;
+			foreach (JsonProperty property in components.EnumerateObject())
+			{
+				Type type = FindType(property.Name, typeof(Component));
+				Component c = type == null ? null : owner.GetComponent(type);
+				if ((object)c == null && type != null)
+					c = SceneGraph.AddComponent(owner, type);
+				if ((object)c == null)
+				{
+					Debug.LogWarning("Resources: no component class '" + property.Name + "'");
+					continue;
+				}
+				FillComponent(c, owner, property.Value, depth);
+			}
+		}
+
+		static void FillComponent(Component c, GameObject owner, JsonElement data, int depth)
+		{
+			if (data.ValueKind == JsonValueKind.Object)
+				Fill(c, c.GetType(), data, owner, depth);
+			if (!Cloner.IsEngineType(c.GetType()))
+				AddPlaceholders(c, owner, depth, data);
+		}
+
+		// A component-typed field given as a JSON object: a child object holding the component, filled from it. What the
+		// JSON describes starts afresh the depth to which placeholders are made, as the prefab's root does.
+		static Component FilledChild(GameObject owner, string name, Type type, JsonElement data, int depth)
+		{
+			depth = 0;
+			GameObject child = NewChild(owner, NameIn(data, name));
+			SetTag(child, data);
+			AddComponents(child, data, depth);
+			AddChildren(child, data, depth);
+			Component c = SceneGraph.AddComponent(child, type);
+			if ((object)c != null)
+				FillComponent(c, child, data, depth);
+			return c;
+		}
+
+		// "$children" of a prefab object: plain child objects, each with its own "$components" and "$children".
+		static void AddChildren(GameObject owner, JsonElement data, int depth)
+		{
+			JsonElement children;
+			if (!data.TryGetProperty("$children", out children) || children.ValueKind != JsonValueKind.Array)
+				return;
+			int i = 0;
+			foreach (JsonElement child in children.EnumerateArray())
+				FilledObject(owner, "Child" + i++, child, depth + 1);
+		}
+
+		static GameObject FilledObject(GameObject owner, string name, JsonElement data, int depth)
+		{
+			depth = 0;
+			GameObject child = NewChild(owner, NameIn(data, name));
+			SetTag(child, data);
+			AddComponents(child, data, depth);
+			AddChildren(child, data, depth);
+			return child;
+		}
+
+		static void SetTag(GameObject go, JsonElement data)
+		{
+			JsonElement tag;
+			if (data.TryGetProperty("$tag", out tag))
+				go.tag = tag.GetString();
+		}
+
+		static string NameIn(JsonElement data, string name)
+		{
+			JsonElement given;
+			return data.ValueKind == JsonValueKind.Object && data.TryGetProperty("$name", out given) ? given.GetString() : name;
+		}
+
+		// An engine object (GameObject, component, asset) or an array of them.
+		static bool IsPrefabPart(Type type)
+		{
+			return typeof(Object).IsAssignableFrom(type.IsArray ? type.GetElementType() : type);
+		}
+
+		// An object field's value given in JSON: {"$prefab": path} loads that asset; in a prefab, an object is a child
+		// holding the component ("$type" may name a concrete class) or, for a GameObject, a plain child; for an asset
+		// type (ScriptableObject, controller...), a new asset filled from it; an array, one per item.
+		static object PrefabPart(GameObject owner, string name, Type type, JsonElement data, int depth)
+		{
+			if (type.IsArray)
+			{
+				List<JsonElement> items = data.ValueKind == JsonValueKind.Array ? data.EnumerateArray().ToList() : new List<JsonElement>();
+				Array array = Array.CreateInstance(type.GetElementType(), items.Count);
+				for (int i = 0; i < items.Count; i++)
+					array.SetValue(PrefabPart(owner, name + i, type.GetElementType(), items[i], depth), i);
+				return array;
+			}
+			if (data.ValueKind != JsonValueKind.Object)
+				return null;
+			JsonElement given;
+			if (data.TryGetProperty("$prefab", out given))
+				return Load(given.GetString(), type);
+			Type concrete = data.TryGetProperty("$type", out given) ? FindType(given.GetString(), type) : type;
+			if (concrete == null || concrete.IsAbstract)
+				return null;
+			if (concrete == typeof(GameObject) || typeof(Component).IsAssignableFrom(concrete))
+			{
+				if ((object)owner == null)
+					return null;
+				return concrete == typeof(GameObject) ? FilledObject(owner, name, data, depth) : FilledChild(owner, name, concrete, data, depth);
+			}
+			Object asset = typeof(ScriptableObject).IsAssignableFrom(concrete) ? ScriptableObject.CreateInstance(concrete) : NewAsset(concrete);
+			if ((object)asset != null)
+			{
+				asset.name = name;
+				Fill(asset, concrete, data, owner, depth);
+			}
+			return asset;
+		}
+
 		static GameObject NewChild(GameObject owner, string name)
 		{
 			GameObject child = new GameObject(name, true);
@@ -368,13 +521,14 @@ namespace UnityEngine
 
 		#region JSON
 
-		// Sets the serialized fields named in the JSON object (exact name, else ignoring case).
-		static void Fill(object target, Type type, JsonElement data)
+		// Sets the serialized fields named in the JSON object (exact name, else ignoring case). With an owner (a prefab
+		// object), a component-typed field given as an object becomes a child object holding it.
+		static void Fill(object target, Type type, JsonElement data, GameObject owner = null, int depth = 0)
 		{
 			FieldInfo[] fields = Cloner.SerializedFields(type);
 			foreach (JsonProperty property in data.EnumerateObject())
 			{
-				if (property.Name == "$type")
+				if (property.Name.StartsWith("$"))
 					continue;
 				FieldInfo field = fields.FirstOrDefault(f => f.Name == property.Name)
 					?? fields.FirstOrDefault(f => string.Equals(f.Name, property.Name, StringComparison.OrdinalIgnoreCase));
@@ -385,7 +539,10 @@ namespace UnityEngine
 				}
 				try
 				{
-					field.SetValue(target, FromJson(property.Value, field.FieldType));
+					if (IsPrefabPart(field.FieldType) && (property.Value.ValueKind == JsonValueKind.Object || property.Value.ValueKind == JsonValueKind.Array))
+						field.SetValue(target, PrefabPart(owner, field.Name, field.FieldType, property.Value, depth + 1));
+					else
+						field.SetValue(target, FromJson(property.Value, field.FieldType));
 				}
 				catch (Exception e)
 				{

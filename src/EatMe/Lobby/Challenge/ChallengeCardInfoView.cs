@@ -165,7 +165,7 @@ namespace EatMe.Lobby.Challenge
 
         private void ShowFishCardsReward()
         {
-            List<FishBowlRewardType> fishCards = cardChallengeData.GetFishCardsReward(cardChallengeData.GetTotalStages());
+            var fishCards = cardChallengeData.GetFishCardsReward(cardChallengeData.GetTotalStages());
             // Reward cards are added on every Initialize call; this code does not clear those
             // shown before.
             foreach (var fishCard in fishCards)

@@ -19,7 +19,7 @@ namespace EatMe.UI.Lobby_2_0
     public class LobbyView : MonoBehaviour, IView
     {
         private const string PAGES_PREFAB_PATH = "Views/LobbyPagesController";
-        private const string TOP_BAR_PREFAB_PATH = "Views/LobbyTopBarView";
+        private const string TOP_BAR_PREFAB_PATH = "Views/LobbyTopBarController";
         private const string BOTTOM_BAR_PREFAB_PATH = "Views/LobbyBottomButtonGroupController";
 
         private CanvasGroup canvasGroup;

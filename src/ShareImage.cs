@@ -15,7 +15,7 @@ public class ShareImage : MonoBehaviour
     void OnClickShareImage()
     {        
         // The screenshot is taken at click time, so it includes whatever UI is on screen then.
-        Texture2D screenshot = ScreenShot.TakeScreenShot();
+        byte[] screenshot = ScreenShot.TakeScreenShot();
         Share.ShareImage(screenshot, "Test Image");
     }
 }

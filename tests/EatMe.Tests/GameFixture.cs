@@ -1,0 +1,61 @@
+using System;
+using BranoVex.Network;
+using EatMe.Config;
+using EatMe.GameState;
+using EatMe.Player;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace EatMe.Tests
+{
+	/// <summary>
+	/// The program as the Player starts it (the same scene set-up), logged in as a guest through the server stand-in on
+	/// loopback and shown the lobby. The game's services are process-wide singletons, so every job test shares this one
+	/// program: use [Collection(GameFixture.COLLECTION)].
+	/// </summary>
+	public class GameFixture : IDisposable
+	{
+		public const string COLLECTION = "Game";
+
+		public readonly GameServerStandIn Server = new GameServerStandIn();
+
+		public GameFixture()
+		{
+			PlayerLoop.Reset();
+			PlayerLoop.RealTime = true;
+			PlayerPrefs.DeleteAll();
+			Server.Start(0, 0, 0);
+			PlayerScene.Build();
+			// The shipped config names the stand-in's default port; this one listens on a free port.
+			ConfigService.Instance.Config.NetworkConfig.EnvData.Local.authUrl = Server.AuthUrl;
+			Assert.True(RunUntil(() => State == Calleza.Enums.GameState.LOBBY, 30), "the program did not reach the lobby");
+		}
+
+		public Calleza.Enums.GameState State
+		{
+			get { return GameStateService.Instance.CurrentState; }
+		}
+
+		/// <summary>Runs frames (in real time, as the sockets need) until the condition holds or the time is up.</summary>
+		public bool RunUntil(Func<bool> condition, float seconds = 10)
+		{
+			return PlayerLoop.RunUntil(condition, (int)(seconds / PlayerLoop.DeltaTime));
+		}
+
+		public void Dispose()
+		{
+			Server.Stop();
+			BranoVex.Network.Server.INSTANCE.Disconnect(true);
+			PlayerLoop.Reset();
+			PlayerLoop.RealTime = false;
+		}
+	}
+
+	[CollectionDefinition(GameFixture.COLLECTION)]
+	public class GameCollection : ICollectionFixture<GameFixture>
+	{
+	}
+}

@@ -27,6 +27,7 @@ namespace EatMe.Player
 
 			GameObject canvas = Tagged("Canvas", null);
 			canvas.AddComponent<Canvas>();
+			canvas.AddComponent<UnityEngine.UI.CanvasScaler>();
 			Tagged("DefaultInterface", canvas.transform);
 			Tagged("Popup", canvas.transform);
 			new GameObject("Joystick Anchor").AddComponent<UltimateJoystick>().transform.SetParent(Tagged("Joystick", canvas.transform).transform, false);

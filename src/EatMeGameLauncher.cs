@@ -77,6 +77,7 @@ public class EatMeGameLauncher : MonoSingleton<EatMeGameLauncher>
         var chestRewardsTable = Singleton<EatMe.FishBowl.FishBowlService>.Instance;
         var shopService = Singleton<EatMe.Shop.ShopService>.Instance;
         var friendListService = Singleton<FriendService>.Instance;
+        var giftService = Singleton<EatMe.Gifting.GiftService>.Instance;
         var clansService = Singleton<EatMe.Clans.ClansService>.Instance;
         var leaderboardService = Singleton<EatMe.Leaderboard.LeaderboardService>.Instance;
         var dailyRewardService = Singleton<EatMe.DailyReward.DailyRewardService>.Instance;
@@ -139,10 +140,9 @@ public class EatMeGameLauncher : MonoSingleton<EatMeGameLauncher>
     }
 
     /// <summary>
-    /// Unity's own pause callback is OnApplicationPause, so this method is called only where
-    /// something invokes it by this name.
+    /// Unity's pause callback; handlers subscribe through OnApplicationPausedEvent.
     /// </summary>
-    private void OnApplicationPaused(bool isPaused)
+    private void OnApplicationPause(bool isPaused)
     {
         if (OnApplicationPausedEvent != null)
         {

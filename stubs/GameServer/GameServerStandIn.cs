@@ -42,6 +42,10 @@ namespace GameServer
 		// When set, the auth endpoint answers this text instead of a login (e.g. a failure for a test).
 		public volatile string AuthReply;
 
+		// Packets (JSON lines) sent to a player after a successful master login, before the lobby state: what the game's
+		// server sends a player then (settings, collection...). A host sets them; the stand-in invents none.
+		public readonly List<string> AfterLogin = new List<string>();
+
 		readonly TextWriter log;
 		readonly EatMePacketFactory factory = new EatMePacketFactory();
 		readonly DefaultProtocol protocol;
@@ -293,7 +297,11 @@ namespace GameServer
 				client.AccountId = auth.accountId;
 				Send(client, new SM_MASTER_AUTH_RESPONSE { authResponse = known ? MasterAuthResponse.SUCCESS : MasterAuthResponse.FAILED });
 				if (known)
+				{
+					foreach (string json in AfterLogin)
+						Send(client, PacketJson.Parse(json, out string _));
 					Send(client, new SM_GAME_STATE { gameState = GameState.LOBBY });
+				}
 			}
 			else if (packet is CM_TABLE_AUTH)
 			{

@@ -1,6 +1,7 @@
 using System;
 using BranoVex.Network;
 using EatMe.Config;
+using EatMe.FishCollection;
 using EatMe.GameState;
 using EatMe.Player;
 using GameServer;
@@ -27,11 +28,19 @@ namespace EatMe.Tests
 			PlayerLoop.Reset();
 			PlayerLoop.RealTime = true;
 			PlayerPrefs.DeleteAll();
+			// What the game's server sends after login and the lobby relies on: the leaderboard rewards (the tournament
+			// board reads them), the game settings, the fish collection and the selected fish (the start page shows it).
+			Server.AfterLogin.Add("{\"packet\":\"SM_LEADERBOARDS_REWARDS\",\"rewards\":[]}");
+			Server.AfterLogin.Add("{\"packet\":\"SM_GAME_SETTINGS\",\"DefaultControlsJoystick\":true,\"DefaultMusicVol\":1,\"DefaultSoundVol\":1}");
+			Server.AfterLogin.Add("{\"packet\":\"SM_FISH_COLLECTION\",\"lastPart\":true,\"fishes\":[{\"fishId\":0,\"maxRankByRarity\":[1,1,1,1,1],"
+				+ "\"rankInfos\":[{\"pointsCost\":0,\"maxLevel\":2,\"bonuses\":[]}],\"lvlExpTable\":[10,20]}]}");
+			Server.AfterLogin.Add("{\"packet\":\"SM_SELECTED_FISH\",\"fishId\":0}");
 			Server.Start(0, 0, 0);
 			PlayerScene.Build();
 			// The shipped config names the stand-in's default port; this one listens on a free port.
 			ConfigService.Instance.Config.NetworkConfig.EnvData.Local.authUrl = Server.AuthUrl;
-			Assert.True(RunUntil(() => State == Calleza.Enums.GameState.LOBBY, 30), "the program did not reach the lobby");
+			Assert.True(RunUntil(() => State == Calleza.Enums.GameState.LOBBY && FishCollectionService.Instance.GetSelectedFish() != null, 30),
+				"the program did not reach the lobby");
 		}
 
 		public Calleza.Enums.GameState State

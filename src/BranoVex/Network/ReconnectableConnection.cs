@@ -227,7 +227,9 @@ namespace BranoVex.Network {
 				socket = null;
 				bytesSentBefore += oldSocket.BytesSent;
 				bytesReceivedBefore += oldSocket.BytesReceived;
-				oldSocket.Shutdown();
+				if(oldSocket.Connected) {
+					oldSocket.Shutdown();
+				}
 				oldSocket.Close();
 			}
 		}

@@ -32,7 +32,12 @@ namespace BranoVex.Network {
 		public static Server INSTANCE {
 			get {
 				if(instance == null) {
-					instance = new Server();
+					// The config service is made first: its Awake registers its packet listeners here, and a server
+					// made while it wakes would otherwise be replaced by this one, losing them.
+					var configService = ConfigService.Instance;
+					if(instance == null) {
+						instance = new Server();
+					}
 				}
 				return instance;
 			}

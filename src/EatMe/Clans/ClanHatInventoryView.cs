@@ -39,7 +39,7 @@ namespace EatMe.Clans
 		[SerializeField]
 		private Transform simpleHatsParent;
 		[SerializeField]
-		private ClanSimpleHatView simpleHatViewTemplate;
+		private GameObject simpleHatViewTemplate;
 		[SerializeField]
 		private Button expandButton;
 		[SerializeField]
@@ -122,7 +122,7 @@ namespace EatMe.Clans
 
 				if( view == null )
 				{
-					GameObject go = Instantiate( simpleHatViewTemplate.gameObject );
+					GameObject go = Instantiate( simpleHatViewTemplate );
 					go.transform.SetParent( simpleHatsParent, false );
 
 					view = go.GetComponent<ClanSimpleHatView>();

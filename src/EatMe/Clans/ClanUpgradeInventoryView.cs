@@ -19,7 +19,7 @@ namespace EatMe.Clans {
 			simpleItemsParent;
 
 		[SerializeField]
-		private ClanSimpleItemView
+		private GameObject
 			simpleItemViewTemplate;
 
 		List<ClanSimpleItemView>
@@ -55,7 +55,7 @@ namespace EatMe.Clans {
 				simpleItemView = simpleItemViews.Find(v => v.IsReusable);
 				
 				if (simpleItemView == default(ClanSimpleItemView)) {
-					var obj = Instantiate(simpleItemViewTemplate.gameObject) as GameObject;
+					var obj = Instantiate(simpleItemViewTemplate) as GameObject;
 					obj.transform.SetParent(simpleItemsParent, false);
 					simpleItemView = obj.GetComponent<ClanSimpleItemView>();
 					simpleItemViews.Add(simpleItemView);

@@ -34,7 +34,13 @@ namespace EatMe.FriendList
         public FriendType Type;
 
         public bool Online;
-        public bool ServerValidatedFriend;
+        /// <summary>
+        /// The server has matched this friend to a player (it gave the player id).
+        /// </summary>
+        public bool ServerValidatedFriend
+        {
+            get { return PlayerId > 0; }
+        }
         public bool SentToServerForValidation;
         public bool HasNotifiedInLast24h;
 

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 namespace EatMe.FriendList
 {
 	/// <summary>
-	/// Finds a player by the id they share and sends them a friend request.
+	/// Finds a player by the id they share and opens that player's profile.
 	/// </summary>
 	public class SearchByIdPopupController : PopupController<SearchByIdPopupController>
 	{
@@ -30,7 +30,7 @@ namespace EatMe.FriendList
 			long playerId;
 			if(long.TryParse(playerIdInput.text.Trim(), out playerId) && playerId > 0)
 			{
-				Singleton<FriendService>.Instance.SendFriendInvitation(playerId);
+				Singleton<FriendService>.Instance.RequestProfileData(playerId);
 				Hide();
 			}
 		}

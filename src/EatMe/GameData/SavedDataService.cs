@@ -14,6 +14,7 @@ namespace EatMe.GameData {
 		protected override void OnInitialized() {
 			base.OnInitialized();
 			MonoSingleton<EatMeGameLauncher>.Instance.OnApplicationPausedEvent += OnApplicationPause;
+			Start();
 		}
 
 		// Use this for initialization

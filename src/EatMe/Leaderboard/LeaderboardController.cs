@@ -167,8 +167,8 @@ namespace EatMe.Leaderboard
             if (view != null)
             {
                 var groupId = (LeaderboardGroup)leaderboardData.groupId;
-                // Group 0 means rankingId names the ranking. Any other group is shown as FRIENDS.
-                activeLeaderboard = (ClientLeaderboardType)(groupId == 0 ? leaderboardData.rankingId : (int) ClientLeaderboardType.FRIENDS);
+                // Group 0 means rankingId names the ranking. The tournament group is the tournament board.
+                activeLeaderboard = (ClientLeaderboardType)(groupId == 0 ? leaderboardData.rankingId : (int) ClientLeaderboardType.TOURAMENT);
                 view.UpdateLeaderboards(
                     activeLeaderboard,
                     leaderboardData.topPlayers);

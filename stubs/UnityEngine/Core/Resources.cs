@@ -9,8 +9,10 @@
 //    field set to null stays empty (no placeholder).
 //    Such an object may name a concrete class with "$type" (for a field of an abstract type), and its own name
 //    with "$name" and its tag with "$tag"; "$children": [{...}, ...] adds plain child objects described the same way; a GameObject field
-//    given as an object is such a child; a field of an array of components (or GameObjects) given as an array of
-//    objects gets one child each; {"$prefab": "<path>"} links another asset (Resources.Load of that path).
+//    given as an object is such a child; a field of an array or list of components (or GameObjects) given as an array of
+//    objects gets one child each; {"$prefab": "<path>"} links another asset (Resources.Load of that path);
+//    {"$ref": "../name/child"} links an object already made in the same prefab (a path of names from the object
+//    holding the field, ".." for a parent), e.g. two fields naming one grid.
 //  - <path>.txt/.csv/.bytes/.xml: a TextAsset.
 //  - no file, but a "$default.json" in the path's folder: that JSON stands for every missing asset of the folder
 //    (e.g. a folder of one kind of asset named by key, with {"$type": "ClassName"}).
@@ -465,10 +467,15 @@ namespace UnityEngine
 			return data.ValueKind == JsonValueKind.Object && data.TryGetProperty("$name", out given) ? given.GetString() : name;
 		}
 
-		// An engine object (GameObject, component, asset) or an array of them.
+		// An engine object (GameObject, component, asset) or an array or list of them.
 		static bool IsPrefabPart(Type type)
 		{
-			return typeof(Object).IsAssignableFrom(type.IsArray ? type.GetElementType() : type);
+			return typeof(Object).IsAssignableFrom(type.IsArray ? type.GetElementType() : IsList(type) ? type.GetGenericArguments()[0] : type);
+		}
+
+		static bool IsList(Type type)
+		{
+			return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
 		}
 
 		// An object field's value given in JSON: {"$prefab": path} loads that asset; in a prefab, an object is a child
@@ -484,11 +491,20 @@ namespace UnityEngine
 					array.SetValue(PrefabPart(owner, name + i, type.GetElementType(), items[i], depth), i);
 				return array;
 			}
+			if (IsList(type))
+			{
+				IList list = (IList)Activator.CreateInstance(type);
+				foreach (object item in (Array)PrefabPart(owner, name, type.GetGenericArguments()[0].MakeArrayType(), data, depth))
+					list.Add(item);
+				return list;
+			}
 			if (data.ValueKind != JsonValueKind.Object)
 				return null;
 			JsonElement given;
 			if (data.TryGetProperty("$prefab", out given))
 				return Load(given.GetString(), type);
+			if (data.TryGetProperty("$ref", out given))
+				return Referenced(owner, given.GetString(), type);
 			Type concrete = data.TryGetProperty("$type", out given) ? FindType(given.GetString(), type) : type;
 			if (concrete == null || concrete.IsAbstract)
 				return null;
@@ -505,6 +521,21 @@ namespace UnityEngine
 				Fill(asset, concrete, data, owner, depth);
 			}
 			return asset;
+		}
+
+		// The object at a path of names from the owner ("..": its parent), or its component of the asked type.
+		static object Referenced(GameObject owner, string path, Type type)
+		{
+			Transform at = owner.m_Transform;
+			foreach (string part in path.Split('/'))
+			{
+				if ((object)at == null)
+					return null;
+				at = part == ".." ? at.m_Parent : part == "." || part == "" ? at : at.m_Children.FirstOrDefault(child => child.name == part);
+			}
+			if ((object)at == null)
+				return null;
+			return type == typeof(GameObject) ? (object)at.gameObject : at.GetComponent(type);
 		}
 
 		static GameObject NewChild(GameObject owner, string name)

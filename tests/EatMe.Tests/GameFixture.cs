@@ -33,7 +33,8 @@ namespace EatMe.Tests
 			Server.AfterLogin.Add("{\"packet\":\"SM_LEADERBOARDS_REWARDS\",\"rewards\":[]}");
 			Server.AfterLogin.Add("{\"packet\":\"SM_GAME_SETTINGS\",\"DefaultControlsJoystick\":true,\"DefaultMusicVol\":1,\"DefaultSoundVol\":1}");
 			Server.AfterLogin.Add("{\"packet\":\"SM_FISH_COLLECTION\",\"lastPart\":true,\"fishes\":[{\"fishId\":0,\"maxRankByRarity\":[1,1,1,1,1],"
-				+ "\"rankInfos\":[{\"pointsCost\":0,\"maxLevel\":2,\"bonuses\":[]}],\"lvlExpTable\":[10,20]}]}");
+				+ "\"rankInfos\":[{\"pointsCost\":0,\"maxLevel\":2,\"bonuses\":[]}],\"lvlExpTable\":[10,20],"
+				+ "\"evosData\":[{\"skill\":{\"skillType\":\"POO\",\"cooldownMs\":1000}}],\"evoSkills\":[{\"skillType\":\"POO\",\"cooldownMs\":1000}]}]}");
 			Server.AfterLogin.Add("{\"packet\":\"SM_SELECTED_FISH\",\"fishId\":0}");
 			Server.Start(0, 0, 0);
 			PlayerScene.Build();

@@ -116,6 +116,7 @@ namespace EatMe.Tests
 			int verifications = server.ReceivedPackets<CM_GOOGLE_APP_PURCHASE>().Length;
 			int successes = 0;
 			Action<string> onSuccess = id => successes++;
+			StorePurchase refused = null;
 			ServiceIAP.Instance.OnSuccessfulPurchaseEvent += onSuccess;
 			try
 			{
@@ -128,7 +129,7 @@ namespace EatMe.Tests
 				Assert.Equal(0, successes);
 
 				// A purchase the store reports goes to the server; a refusal grants nothing.
-				Store.ReportPurchase(COINS_FOR_MONEY);
+				refused = Store.ReportPurchase(COINS_FOR_MONEY);
 				Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_GOOGLE_APP_PURCHASE>().Length == verifications + 1), "no CM_GOOGLE_APP_PURCHASE");
 				Assert.Contains(COINS_FOR_MONEY, server.ReceivedPackets<CM_GOOGLE_APP_PURCHASE>().Last().signedData);
 				server.Send(new SM_PURCHASE_RESULT { productId = COINS_FOR_MONEY, transactionId = "", result = PurchaseResult.INVALID });
@@ -149,6 +150,9 @@ namespace EatMe.Tests
 			{
 				ServiceIAP.Instance.OnSuccessfulPurchaseEvent -= onSuccess;
 				PopupController<GenericPopupController>.Instance.Hide();
+				// The refused purchase stays owned at the store (a restore would send it again); the test uses it up.
+				if (refused != null)
+					Store.Consume(refused.PurchaseToken, null);
 			}
 		}
 

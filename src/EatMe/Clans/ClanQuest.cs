@@ -12,8 +12,6 @@ namespace EatMe.Clans
     public class ClanQuest
     {
         public sbyte slotId;
-        public int questId;
-        public sbyte questLvl;
         public string name;
         public ClanQuestType type;
         public FishBowlTemplate reward;
@@ -47,8 +45,6 @@ namespace EatMe.Clans
         public void SetQuestInfo(SM_CLAN_QUEST_INFO packet)
         {
             slotId = packet.slotId;
-            questId = packet.questId;
-            questLvl = packet.questLvl;
             name = packet.name;
             type = packet.type;
             reward = packet.reward;

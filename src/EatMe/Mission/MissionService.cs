@@ -7,7 +7,6 @@ using BranoVex.Util;
 using Calleza.Enums;
 using Calleza.Packets;
 using EatMe.Config;
-using EatMe.GameState;
 using EatMe.Scripts.Util;
 using EatMe.Tutorial;
 using SmartLocalization;
@@ -69,12 +68,6 @@ namespace EatMe.Mission
 			{
 				quests[mission.TaskId] = mission;
 			}
-			// A quest that has just been completed is announced once, in the lobby.
-			if(mission.Completed && !mission.IsShownQuestComplete && Singleton<GameStateService>.Instance.CurrentState == Calleza.Enums.GameState.LOBBY)
-			{
-				mission.MarkShownQuestCompletePopup();
-				PopupController<QuestCompletePopupController>.Instance.ShowPopup(mission);
-			}
 			QuestStatesUpdated();
 		}
 
@@ -87,26 +80,30 @@ namespace EatMe.Mission
 				return;
 			}
 
+			Mission mission;
 			if(reward.period == DailyTaskPeriod.NONE)
 			{
-				Mission quest = GetQuest(reward.taskId);
-				if(quest != null)
-				{
-					quest.MarkComplete();
-				}
+				mission = GetQuest(reward.taskId);
+			}
+			else if(!MissionPeriod.TryGetValue(reward.period, out mission) || mission.TaskId != reward.taskId)
+			{
+				mission = null;
+			}
+			if(mission != null && !mission.IsShownQuestComplete)
+			{
+				// The claimed mission and its reward are announced once.
+				mission.MarkComplete();
+				mission.MarkShownQuestCompletePopup();
+				PopupController<QuestCompletePopupController>.Instance.ShowPopup(mission);
+			}
+
+			if(reward.period == DailyTaskPeriod.NONE)
+			{
 				QuestStatesUpdated();
 			}
-			else
+			else if(OnDailyTaskUpdated != null)
 			{
-				Mission task;
-				if(MissionPeriod.TryGetValue(reward.period, out task) && task.TaskId == reward.taskId)
-				{
-					task.MarkComplete();
-				}
-				if(OnDailyTaskUpdated != null)
-				{
-					OnDailyTaskUpdated();
-				}
+				OnDailyTaskUpdated();
 			}
 		}
 

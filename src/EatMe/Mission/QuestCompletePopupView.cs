@@ -1,11 +1,12 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using SmartLocalization;
 
 namespace EatMe.Mission
 {
 	/// <summary>
-	/// The quest-complete popup: the quest's name and description, and a button that closes it.
+	/// The quest-complete popup: the claimed quest's name, description and reward, and a button that closes it.
 	/// </summary>
 	public class QuestCompletePopupView : MonoBehaviour, IQuestCompletePopupView
 	{
@@ -13,6 +14,7 @@ namespace EatMe.Mission
 
 		public Text taskName;
 		public Text taskDescription;
+		public Text rewardText;
 		public Button closeButton;
 
 		void Awake()
@@ -29,6 +31,7 @@ namespace EatMe.Mission
 		{
 			taskName.text = mission.TaskName;
 			taskDescription.text = mission.TaskDescription;
+			rewardText.text = LanguageManager.Instance.GetTextValue("FishBowlRarity_" + mission.Reward.rarity);
 		}
 	}
 }

@@ -390,6 +390,8 @@ namespace EatMe.UI.Game
                 Enable();
             else
             {
+                // The screen is no longer shown, so the back button stops asking to quit the match.
+                IsShowing = false;
                 Disable();
                 SetToggleSkillStatus(false);
                 SetActiveSkillStatus(false);

@@ -242,6 +242,8 @@ namespace EatMe.Shop
         {
             IsPageShowing = flag;
             SetActive(flag);
+            if (flag)
+                OnShowShopPage();
         }
 
         public void SetShopItems(ShopItem[] items)

@@ -813,6 +813,14 @@ public class WorldService : MonoSingleton<WorldService>
             // FrameStartTimeMs.
             firstFrameServerTimeMs = worldInfo.FrameStartTimeMs + (WorldData.FramesDelay * WorldData.FrameDuration); // This is the number of ms that we are delaying the start frame so everyone have a chance to catch up to it.
             FishEggSpawner.GetInstance().SpawnExistingFishEggs(worldInfo.FishEggs);
+            // Coins and chests already in the world when joining.
+            foreach (SpecialObjectData specialObject in worldInfo.SpecialObjects)
+            {
+                if (specialObject.type == SpecialObjectType.COIN)
+                    CoinsSpawner.GetInstance().SpawnExistingCoin(specialObject);
+                else if (specialObject.type == SpecialObjectType.CLAN_CHEST)
+                    Assets.EatMe.Scripts.ChestDropsSpawner.GetInstance().SpawnExistingChestsDrop(specialObject);
+            }
             MonoSingleton<SeaWeedSpawner>.Instance.SpawnSeaWeed(worldInfo.SeaWeeds);
             MonoSingleton<AudioService>.Instance.PlaySoundBGLoop(Sound.BGNormal);
 

@@ -53,9 +53,8 @@ namespace EatMe.Tests
 		}
 
 		/// <summary>
-		/// The game settings (the bowl prices and free time) and the fish: 0 and 1 owned, 2 not, 0 selected. The
-		/// collection comes once per login, so the fish also come as full updates in case another test's login data
-		/// came first.
+		/// The game settings with the bowl prices and free time, and the fish: the login's collection holds fish 0;
+		/// full updates give it this test's ranks and add fish 1 (owned) and 2 (not owned); fish 0 stays selected.
 		/// </summary>
 		void SendWhatTheServerSendsAfterLogin()
 		{
@@ -64,16 +63,13 @@ namespace EatMe.Tests
 				DefaultControlsJoystick = true, DefaultMusicVol = 1, DefaultSoundVol = 1,
 				OpenFishBowlPerMinuteCost = 2, FreeFishBowlOpenMinutes = 5, SpeedUpFishBowlByVideoMinutes = 30
 			});
-			SM_FISH_INFO[] fishes = { Fish(0, 0), Fish(1, 20), Fish(2, -1) };
-			server.Send(new SM_FISH_COLLECTION { fishes = fishes, lastPart = true });
-			foreach (SM_FISH_INFO fish in fishes)
-			{
-				server.Send(Fish(fish.fishId, fish.rankPoints));
-			}
+			server.Send(Fish(0, 0));
+			server.Send(Fish(1, 20));
+			server.Send(Fish(2, -1));
 			server.Send(new SM_SELECTED_FISH { fishId = 0 });
 			Assert.True(game.RunUntil(() => FishCollectionService.Instance.GetCollectedFish(2) != null
-				&& FishCollectionService.Instance.GetCollectedFish(2).Rank == 0 && FishCollectionService.Instance.SelectedFishSet != null
-				&& ConfigService.Instance.GetConfigInt(ConfigNames.BOWL_FREE_UNLOCK_TIME_MINS) == 5), "no fish collection or settings");
+				&& FishCollectionService.Instance.GetCollectedFish(0).RarityMaxRank == 4 && FishCollectionService.Instance.SelectedFishSet != null
+				&& ConfigService.Instance.GetConfigInt(ConfigNames.BOWL_FREE_UNLOCK_TIME_MINS) == 5), "no fish or settings");
 		}
 
 		#region Fish page
@@ -96,6 +92,11 @@ namespace EatMe.Tests
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_SELECT_FISH>().Length > selects), "no CM_SELECT_FISH");
 			Assert.Equal(1, server.ReceivedPackets<CM_SELECT_FISH>().Last().fishId);
 			Assert.Equal(1, FishCollectionService.Instance.SelectedFishSet.FishId);
+
+			// The collection came whole at login: a later one is ignored.
+			server.Send(new SM_FISH_COLLECTION { fishes = new[] { Fish(5, 0) }, lastPart = true });
+			game.RunUntil(() => false, 0.3f);
+			Assert.Null(FishCollectionService.Instance.GetCollectedFish(5));
 
 			// Back to the first fish for the other tests.
 			server.Send(new SM_SELECTED_FISH { fishId = 0 });

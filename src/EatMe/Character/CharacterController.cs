@@ -1196,6 +1196,33 @@ namespace EatMe.Character
                 case SkillType.POO_ELECTRIC_BOMB:
                     ActivatePooElectric(isMyPlayerCaster, caster);
                     break;
+                case SkillType.SHELL:
+                    ActivateShellSkill(isMyPlayerCaster, caster, effectTimeInSec);
+                    break;
+                case SkillType.PULL_HOOK:
+                    ActivateFishHook(isMyPlayerCaster, caster);
+                    break;
+                case SkillType.FOOD_SPAWNER:
+                    ActivateFoodSpawner(isMyPlayerCaster, caster);
+                    break;
+                case SkillType.LIVING_SHADOW:
+                    ActivateLivingShadow(isMyPlayerCaster, skillCastPacket, caster);
+                    break;
+                case SkillType.SUICIDE_ATTACK:
+                    ActivateSuicideBomb(isMyPlayerCaster, skillCastPacket, caster);
+                    break;
+                case SkillType.TELEPORTATION:
+                    ActivateTeleportation(isMyPlayerCaster, caster);
+                    break;
+                case SkillType.DANCE_PARTY:
+                    ActivateDanceParty(isMyPlayerCaster, skillCastPacket as SM_AREA_SKILL_CAST, caster);
+                    break;
+                case SkillType.SOLAR_FLARE:
+                    ActivateSolarFlare(isMyPlayerCaster, skillCastPacket as SM_AREA_SKILL_CAST, caster);
+                    break;
+                case SkillType.SHRINK:
+                    ActivateShrinkDown(isMyPlayerCaster, caster, effectTimeInSec);
+                    break;
                 default:
                     Debug.LogWarning("SkillType not supported: " + skillType);
                     break;
@@ -1402,7 +1429,8 @@ namespace EatMe.Character
 
         private void ActivateConfusion(bool isMyPlayerCaster, SM_SKILL_CAST skillCastPacket, CharacterController caster)
         {
-            if (isMyPlayerCaster)
+            // A confusion state from the server has no cast packet, so no caster to animate.
+            if (isMyPlayerCaster && caster != null)
             {
                 if (caster.FishId == (int)FishType.MIMIC)
                 {

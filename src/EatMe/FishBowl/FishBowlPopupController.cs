@@ -58,12 +58,11 @@ namespace EatMe.FishBowl
                 template = new FishBowlPopupTemplate(fishBowl);
             }
 
+            base.Show();
             View.SetupView(template);
             // Draws the remaining time at once instead of waiting for the next timer tick.
             if (fishBowl.State == FishBowlSlotState.UNLOCKING)
                 OnFishBowlTimeLeftSecUpdate(fishBowl.TimeLeftUntilUnlockInSec);
-
-            base.Show();
         }
 
         #region EventCallback

@@ -31,9 +31,9 @@ namespace EatMe.Tutorial
                 Singleton<LoadingController>.Instance.StartLoading();
             }
 
+			base.Show();
             // The tutorial uses the first fish in the collection.
             View.Show(Singleton<FishCollectionService>.Instance.GetCollectedFish(0));
-			base.Show();
 		}
 
 		void OnRequestClose()

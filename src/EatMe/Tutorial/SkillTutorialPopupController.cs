@@ -29,8 +29,8 @@ namespace EatMe.Tutorial {
 			ConfigService.Instance.AddCount(ConfigNames.SHOW_SKILL_TUTORIAL_COUNT);
 			ConfigService.Instance.ResetCount(ConfigNames.HAVENT_USE_SKILL_IN_GAME_COUNT);
 
-			View.ShowPopup();
 			Show();
+			View.ShowPopup();
 		}
 	}
 }

@@ -27,8 +27,8 @@ namespace EatMe.Tutorial {
 			ConfigService.Instance.AddCount(ConfigNames.SHOW_SPLIT_TUTORIAL_COUNT);
 			ConfigService.Instance.ResetCount(ConfigNames.HAVENT_SPLIT_IN_GAME_COUNT);
 
-			View.ShowPopup();
 			Show();
+			View.ShowPopup();
 		}
 	}
 }

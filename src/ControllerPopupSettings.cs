@@ -224,7 +224,7 @@ public class ControllerPopupSettings : PopupViewController<ControllerPopupSettin
         }
         if (soundFxChanged)
         {
-            Singleton<AnalyticsService>.Instance.SendEvent(Calleza.Enums.AnalyticEvent.MUSIC_VOLUME_STATE_UPDATED, MonoSingleton<ConfigService>.Instance.GetConfigFloat(ConfigNames.DEFAULT_SOUND_VOLUME));
+            Singleton<AnalyticsService>.Instance.SendEvent(Calleza.Enums.AnalyticEvent.SOUND_VOLUME_STATE_UPDATED, MonoSingleton<ConfigService>.Instance.GetConfigFloat(ConfigNames.DEFAULT_SOUND_VOLUME));
             soundFxChanged = false;
         }
         // Flags are cleared before hiding so the next open starts with no pending volume report;

@@ -36,6 +36,7 @@ public class GetFreeShellPopupController : PopupViewController<GetFreeShellPopup
 
         // Subscribes on each request. The callback unsubscribes itself on the first result, so one
         // watch reports at most once.
+        MonoSingleton<AdsService>.Instance.RewardedVideoAdCallback -= OnRewardedVideoAdsCallback;
         MonoSingleton<AdsService>.Instance.RewardedVideoAdCallback += OnRewardedVideoAdsCallback;
         Hide();
     }

@@ -862,6 +862,7 @@ public class WorldService : MonoSingleton<WorldService>
     [PacketListener]
     private void OnReceivedGameOverData(SM_GAME_OVER packet)
     {
+        MonoSingleton<EatMe.Achievement.AchievementService>.Instance.UpdateAchievements(packet);
         ShowWorld(() =>
         {
             GameDataContainer.ContinueCostCoin = packet.resumeCostCoins;

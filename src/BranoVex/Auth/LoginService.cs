@@ -379,6 +379,7 @@ namespace BranoVex.Auth
 			Debug.Log ("#auth Successfully logged into " + mobileLogin + ". Now attempting to authenticate with our server...");
 
 			UpdateLastLoginType(mobileLogin);
+			socialService.GetAchievementData();
 
 			socialService.GetServerAuthToken(accessCode => 
 			{

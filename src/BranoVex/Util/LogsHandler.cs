@@ -39,12 +39,13 @@ namespace BranoVex.Util
             }
         }
         /// <summary>
-        /// Runs on whichever thread logged the message.
+        /// Runs on whichever thread logged the message, so writes are taken one at a time.
         /// </summary>
         private void HandleLog(string condition, string stackTrace, LogType type)
         {
             string formattedMessage = string.Format("\n[{0}][{1}]:{2}\n{3}", DateTime.Now, type, condition, stackTrace);
-            _writer.Write(formattedMessage);
+            lock (_writer)
+                _writer.Write(formattedMessage);
         }
     }
 }

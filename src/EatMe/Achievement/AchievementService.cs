@@ -347,13 +347,13 @@ namespace EatMe.Achievement
 
             }
             SetPrefsToVal(achievementDataList);
+            RevealHiddenAchievements();
         }
 
         public void OnReceivingAchievmentData(List<UnityEngine.SocialPlatforms.IAchievement> aList)
         {
             iAchievementList = aList;
             StartCoroutine(LoadAchievementDataFromResource());
-            RevealHiddenAchievements();
 
         }
 
@@ -385,10 +385,10 @@ namespace EatMe.Achievement
                 // counter untouched.
                 if (data.iData != null && data.isIncremental)
                 {
-                    // The platform's progress is turned back into a step count. The local counter
+                    // The platform's progress (a percentage) is turned back into a step count. The local counter
                     // is only ever raised to it, never lowered, so progress made on another device
                     // is kept without wiping larger local counts.
-                    int currentVal = (int)(data.iData.percentCompleted * data.steps);
+                    int currentVal = (int)(data.iData.percentCompleted / 100 * data.steps);
                     int localPrefsVal = PlayerPrefs.GetInt(data.counterPref.ToString(), 0);
                     if (localPrefsVal < currentVal)
                     {

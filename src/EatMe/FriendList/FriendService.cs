@@ -507,7 +507,7 @@ namespace EatMe.FriendList
             }
             else
             {
-                externalFriendData = new FriendData();
+                externalFriendData = new FriendData { SentToServerForValidation = true };
                 friendsList.Add(externalFriendData);
                 Log.LogFormat("#PWF friend not found in the list, socialId: " + friendData.facebookId + " playerID:" + friendData.id);
             }
@@ -593,7 +593,7 @@ namespace EatMe.FriendList
             if (externalFriendData == null)
             {
 
-                externalFriendData = new FriendData();
+                externalFriendData = new FriendData { SentToServerForValidation = true };
                 friendsList.Add(externalFriendData);
             }
             externalFriendData.PlayerId = packet.friendData.id;

@@ -31,7 +31,6 @@ namespace EatMe.Lobby
         private sbyte playedChallengeId = -1;
 
         private bool isPageShowing;
-        private bool doesPageLoaded;
 
         private List<ChallengeCardInfoController> cardList;
 
@@ -117,12 +116,9 @@ namespace EatMe.Lobby
 
             if (flag)
             {
-                if(!doesPageLoaded)
-                {
-                    // Cards are created only on the first show, in batches of 10 per step, so a
-                    // list fetched later is not rebuilt.
-                    CreateCardChallenge();
-                }
+                // Cards are created in batches of 10 per step for the challenges that have none yet,
+                // so a challenge that arrives after the first show gets its card on the next one.
+                CreateCardChallenge();
                 
                 // Reopens straight into the info view of the challenge that was just played, if it
                 // is still in the data.
@@ -157,19 +153,18 @@ namespace EatMe.Lobby
 
         private void CreateCardChallenge()
         {
-            if (!doesPageLoaded)
-            {
-                doesPageLoaded = true;
-                MonoSingleton<UnityTaskManager>.Instance.ExecuteInBatches(
-                    Singleton<ChallengeService>.Instance.GetChallengesData(), 
-                    challengeData => CreateCardChallenge(challengeData),
-                    10, 
-                    "CreateCardChallenge");
-            }
+            MonoSingleton<UnityTaskManager>.Instance.ExecuteInBatches(
+                Singleton<ChallengeService>.Instance.GetChallengesData(), 
+                challengeData => CreateCardChallenge(challengeData),
+                10, 
+                "CreateCardChallenge");
         }
 
         private void CreateCardChallenge(SM_CHALLENGE_INFO data)
         {
+            if (cardList.Any(card => card.TemplateId == data.TemplateId))
+                return;
+
             ChallengeCardInfoController cardInfoController = new ChallengeCardInfoController();
 
             cardInfoController.Initialize();

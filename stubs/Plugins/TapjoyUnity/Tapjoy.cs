@@ -1,7 +1,10 @@
 // Stand-in for the Tapjoy SDK (TapjoyUnity): Tapjoy, TJPlacement and TJActionRequest. There is no
 // Tapjoy service here: it never connects, no placement ever has content, a content request
-// reports failure to OnRequestFailure, and nothing is shown, rewarded or tracked.
+// reports failure to OnRequestFailure, and nothing is shown, rewarded or tracked. Only a test's own
+// calls make it connect (ReportConnected), give a placement content (ReportContent: requested, it
+// is ready; shown, it is used up) or ask for a placement's reward (ReportReward).
 using System;
+using System.Collections.Generic;
 
 namespace TapjoyUnity
 {
@@ -12,6 +15,13 @@ namespace TapjoyUnity
 		public static event Action OnConnectFailure;
 
 		public static event Action<string> OnSetUserIDFailure;
+
+		/// <summary>For tests only: the SDK has connected to Tapjoy.</summary>
+		public static void ReportConnected()
+		{
+			if (OnConnectSuccess != null)
+				OnConnectSuccess();
+		}
 
 		public static void SetUserID(string userId)
 		{
@@ -48,6 +58,10 @@ namespace TapjoyUnity
 
 		public static event Action<TJPlacement, TJActionRequest, string, int> OnRewardRequest;
 
+		/// <summary>Every placement created, and the names of those with content.</summary>
+		private static readonly List<TJPlacement> placements = new List<TJPlacement>();
+		private static readonly HashSet<string> content = new HashSet<string>();
+
 		private readonly string name;
 
 		private TJPlacement(string name)
@@ -57,7 +71,25 @@ namespace TapjoyUnity
 
 		public static TJPlacement CreatePlacement(string placementName)
 		{
-			return new TJPlacement(placementName);
+			TJPlacement placement = new TJPlacement(placementName);
+			placements.Add(placement);
+			return placement;
+		}
+
+		/// <summary>For tests only: Tapjoy has content for the placements of this name until it is shown.</summary>
+		public static void ReportContent(string placementName)
+		{
+			content.Add(placementName);
+		}
+
+		/// <summary>For tests only: Tapjoy asks the game to give the reward of each placement of this name.</summary>
+		public static void ReportReward(string placementName, string itemId, int quantity)
+		{
+			foreach (TJPlacement placement in placements.ToArray())
+			{
+				if (placement.name == placementName && OnRewardRequest != null)
+					OnRewardRequest(placement, new TJActionRequest(), itemId, quantity);
+			}
 		}
 
 		public string GetName()
@@ -67,17 +99,27 @@ namespace TapjoyUnity
 
 		public void RequestContent()
 		{
-			if (OnRequestFailure != null)
-				OnRequestFailure(this, NOT_CONNECTED);
+			if (!IsContentAvailable())
+			{
+				if (OnRequestFailure != null)
+					OnRequestFailure(this, NOT_CONNECTED);
+				return;
+			}
+			if (OnRequestSuccess != null)
+				OnRequestSuccess(this);
+			if (OnContentReady != null)
+				OnContentReady(this);
 		}
 
 		public bool IsContentAvailable()
 		{
-			return false;
+			return content.Contains(name);
 		}
 
 		public void ShowContent()
 		{
+			if (content.Remove(name) && OnContentShow != null)
+				OnContentShow(this);
 		}
 	}
 }

@@ -1,9 +1,10 @@
 // Stand-in for VoxelBusters Native Plugins (VoxelBusters.NativePlugins and the global NPBinding):
-// notifications, sharing and the UI helpers. This machine has no notification service and no
-// share sheet: registering succeeds silently but no push id is ever given, nothing is
-// scheduled (no notification id), no notification ever arrives, and a share reports that the
-// sheet was closed without sharing.
+// notifications, sharing and the UI helpers. This machine has no push service and no share
+// sheet: registering for push gives no id unless a test's own call (ReportRegistered) hands one
+// over, local notifications are held as scheduled (with an id) until cancelled but never fire,
+// no notification ever arrives, and a share reports that the sheet was closed without sharing.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using VoxelBusters.NativePlugins;
 
@@ -39,6 +40,9 @@ namespace VoxelBusters.NativePlugins
 
 	public class NotificationService
 	{
+		private readonly Dictionary<string, CrossPlatformNotification> scheduled = new Dictionary<string, CrossPlatformNotification>();
+		private int lastId;
+
 		public static event Action<CrossPlatformNotification> DidLaunchWithLocalNotificationEvent;
 
 		public static event Action<CrossPlatformNotification> DidLaunchWithRemoteNotificationEvent;
@@ -54,14 +58,31 @@ namespace VoxelBusters.NativePlugins
 		{
 		}
 
-		/// <summary>Nothing is scheduled, so there is no notification id.</summary>
+		/// <summary>For tests only: the push service gives the device its id.</summary>
+		public void ReportRegistered(string deviceToken)
+		{
+			if (DidFinishRegisterForRemoteNotificationEvent != null)
+				DidFinishRegisterForRemoteNotificationEvent(deviceToken, null);
+		}
+
+		/// <summary>Holds the notification as scheduled and gives its id.</summary>
 		public string ScheduleLocalNotification(CrossPlatformNotification notification)
 		{
-			return null;
+			string id = (++lastId).ToString();
+			scheduled[id] = notification;
+			return id;
 		}
 
 		public void CancelLocalNotification(string notificationID)
 		{
+			if (notificationID != null)
+				scheduled.Remove(notificationID);
+		}
+
+		/// <summary>The local notifications scheduled and not cancelled.</summary>
+		public CrossPlatformNotification[] ScheduledNotifications
+		{
+			get { return new List<CrossPlatformNotification>(scheduled.Values).ToArray(); }
 		}
 	}
 

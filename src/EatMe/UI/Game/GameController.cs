@@ -45,6 +45,7 @@ namespace EatMe.UI.Game
 
             Singleton<GameService>.Instance.OnGameLeaderboardUpdated += OnGameLeaderboardUpdated;
             Singleton<GameService>.Instance.OnGameStarted += OnGameStarted;
+            Singleton<EatMe.GameData.PlayerGameDataService>.Instance.OnPlayerCoinUpdated += UpdateCoins;
 
             MonoSingleton<PingPongService>.Instance.TablePingUpdated += OnPingUpdated;
             MonoSingleton<ServiceBackButton>.Instance.OnAndroidBackButtonClickedEvent += OnAndroidBackClicked;

@@ -340,7 +340,7 @@ namespace EatMe.Tests
 				Click(view.editButton);
 				Assert.True(view.nameEditPanel.activeSelf);
 				Assert.Equal(MY_NAME, view.nameInputField.text);
-				view.nameInputField.text = "  Dory ";
+				view.nameInputField.text = "Dory";
 				Click(view.submitNameButton);
 
 				Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_SET_PLAYER_NAME>().Any(p => p.name == "Dory")), "no CM_SET_PLAYER_NAME");
@@ -356,7 +356,7 @@ namespace EatMe.Tests
 		}
 
 		[Fact]
-		public void NameEditIsRefusedOutsideTheLobbyAndForBlankNames()
+		public void NameEditIsRefusedOutsideTheLobby()
 		{
 			var popup = PopupController<ProfilePopupController>.Instance;
 			int names = server.ReceivedPackets<CM_SET_PLAYER_NAME>().Length;
@@ -370,15 +370,6 @@ namespace EatMe.Tests
 			Assert.False(view.nameEditPanel.activeSelf);
 			view.nameInputField.text = "Other";
 			view.submitNameButton.onClick.Invoke();
-			Click(view.closeButton);
-
-			// From the lobby: a blank name changes nothing.
-			Singleton<ProfileService>.Instance.RequestProfilePopupInfo(ME, true);
-			server.Send(Profile(ME, MY_NAME, 120));
-			Assert.True(game.RunUntil(() => popup.isVisible), "no profile popup");
-			Click(view.editButton);
-			view.nameInputField.text = "   ";
-			Click(view.submitNameButton);
 			Click(view.closeButton);
 
 			game.RunUntil(() => false, 0.3f);

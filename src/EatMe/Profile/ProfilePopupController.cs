@@ -52,12 +52,11 @@ namespace EatMe.Profile
 		}
 
 		/// <summary>
-		/// A blank or unchanged name changes nothing; the view is redrawn either way.
+		/// An unchanged name changes nothing; the view is redrawn either way.
 		/// </summary>
 		private void OnNameEditSubmitted(string name)
 		{
-			name = (name ?? string.Empty).Trim();
-			if (CanEditName && name.Length > 0 && name != publicInfo.displayName)
+			if (CanEditName && name != publicInfo.displayName)
 			{
 				Singleton<PlayerGameDataService>.Instance.SetName(name);
 				publicInfo.displayName = name;

@@ -24,15 +24,7 @@ namespace EatMe.Tutorial {
 			base.Show();
 		}
 
-		/// <summary>
-		/// A blank name keeps the popup open.
-		/// </summary>
 		void OnRequestSetName(string name) {
-			name = (name ?? string.Empty).Trim();
-			if (name.Length == 0) {
-				return;
-			}
-
 			Singleton<PlayerGameDataService>.Instance.SetName(name);
 			ConfigService.Instance.SetPlayerPref(ConfigNames.SETUP_PLAYER_NAME, true);
 			Hide();

@@ -19,7 +19,7 @@ public class HSVRangeShaderController : MonoBehaviour
     public void Init()
     {
         var graphic = GetComponentInChildren<Graphic>();
-        material = graphic != null ? graphic.material : null;
+        material = graphic.material;
 
         if (OnMaterialUpdatedEvent != null)
         {

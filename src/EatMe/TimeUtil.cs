@@ -12,7 +12,7 @@ namespace EatMe
         /// </summary>
         public static string GetHMSTimeStringBySec(float sec)
         {
-            TimeSpan time = TimeSpan.FromSeconds(Math.Max(0, (int) sec));
+            TimeSpan time = TimeSpan.FromSeconds((int) sec);
             return string.Format("{0:00}:{1:00}:{2:00}", (int) time.TotalHours, time.Minutes, time.Seconds);
         }
 
@@ -22,7 +22,7 @@ namespace EatMe
         /// </summary>
         public static string GetDayHMSTimeString(float sec)
         {
-            TimeSpan time = TimeSpan.FromSeconds(Math.Max(0, (int) sec));
+            TimeSpan time = TimeSpan.FromSeconds((int) sec);
             if (time.Days > 0)
             {
                 return string.Format("{0}d {1:00}:{2:00}:{3:00}", time.Days, time.Hours, time.Minutes, time.Seconds);
@@ -35,7 +35,7 @@ namespace EatMe
         /// </summary>
         public static string GetDHMSTimeString(int sec)
         {
-            TimeSpan time = TimeSpan.FromSeconds(Math.Max(0, sec));
+            TimeSpan time = TimeSpan.FromSeconds(sec);
             if (time.Days > 0)
             {
                 return string.Format("{0}d {1}h", time.Days, time.Hours);

@@ -11,7 +11,6 @@ namespace BranoVex.Network {
 
 		int ReadPacketId(ByteBuffer byteBuffer);
 		void WritePacketId(ByteBuffer byteBuffer, int value);
-		int GetPacketIdLenght();
 
 		bool ReadBool(ByteBuffer byteBuffer);
 		void WriteBool(ByteBuffer byteBuffer, bool value);
@@ -27,12 +26,8 @@ namespace BranoVex.Network {
 		void WriteLong(ByteBuffer byteBuffer, long value);
 		float ReadFloat(ByteBuffer byteBuffer);
 		void WriteFloat(ByteBuffer byteBuffer, float value);
-		double ReadDouble(ByteBuffer byteBuffer);
-		void WriteDouble(ByteBuffer byteBuffer, double value);
 		String ReadString(ByteBuffer buf);
 		void WriteString(ByteBuffer buf, String value);
-		byte[] ReadBytes(ByteBuffer buf);
-		void WriteBytes(ByteBuffer buf, byte[] value);
 		Enum ReadEnum(ByteBuffer buf, Type enumType);
 	}
 }

@@ -39,7 +39,7 @@ namespace EatMe.Achievement
         /// </summary>
         public void Report(int value)
         {
-            if (IsCompleted || value <= 0)
+            if (IsCompleted)
             {
                 return;
             }

@@ -24,7 +24,7 @@ namespace EatMe.FriendList
 
 		public void Show(FriendDataBasePD[] requests)
 		{
-			if(requests == null || requests.Length == 0)
+			if(requests.Length == 0)
 			{
 				return;
 			}

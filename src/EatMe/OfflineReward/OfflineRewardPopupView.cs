@@ -38,8 +38,7 @@ namespace EatMe.OfflineReward
 			titleText.text = title;
 			messageText.text = message;
 			// One line per reward; a range shows as its max, as the other reward views do.
-			rewardText.text = reward == null || reward.rewards == null ? string.Empty :
-				string.Join("\n", reward.rewards.Select(r => string.Format(REWARD_FORMAT, GetLocalization(r.type.ToString()), r.max)).ToArray());
+			rewardText.text = string.Join("\n", reward.rewards.Select(r => string.Format(REWARD_FORMAT, GetLocalization(r.type.ToString()), r.max)).ToArray());
 			leaderboardText.text = string.Empty;
 			leaderboardButton.gameObject.SetActive(hasLeaderboard);
 		}
@@ -51,8 +50,7 @@ namespace EatMe.OfflineReward
 
 		public void ShowLeaderboard(ITrophyLeadboardPlayerData[] rankItems)
 		{
-			leaderboardText.text = rankItems == null ? string.Empty :
-				string.Join("\n", rankItems.Select(item => string.Format("{0}. {1} {2}", item.Rank, item.PlayerName, item.Trophy)).ToArray());
+			leaderboardText.text = string.Join("\n", rankItems.Select(item => string.Format("{0}. {1} {2}", item.Rank, item.PlayerName, item.Trophy)).ToArray());
 		}
 
 		private void OnClaimClicked()

@@ -69,7 +69,7 @@ namespace EatMe.Profile
 			gamesPlayedText.text = playerStats.gamesPlayed.ToString();
 			gamesWonText.text = playerStats.gamesWon.ToString();
 			topOneText.text = playerStats.topOneCnt.ToString();
-			collectedFishText.text = publicInfo.collectedFishes != null ? publicInfo.collectedFishes.Length.ToString() : "0";
+			collectedFishText.text = publicInfo.collectedFishes.Length.ToString();
 
 			nameText.gameObject.SetActive(true);
 			nameEditPanel.SetActive(false);

@@ -77,10 +77,7 @@ namespace EatMe.Profile
 		{
 			foreach (var request in TakeRequests(packet.publicInfo.uniqueId))
 			{
-				if (request.onReceived != null)
-				{
-					request.onReceived(packet);
-				}
+				request.onReceived(packet);
 			}
 		}
 

@@ -85,9 +85,9 @@ namespace EatMe.Mission
 			{
 				mission = GetQuest(reward.taskId);
 			}
-			else if(!MissionPeriod.TryGetValue(reward.period, out mission) || mission.TaskId != reward.taskId)
+			else
 			{
-				mission = null;
+				MissionPeriod.TryGetValue(reward.period, out mission);
 			}
 			if(mission != null && !mission.IsShownQuestComplete)
 			{

@@ -35,8 +35,7 @@ namespace EatMe.Tests
 		{
 			this.game = game;
 			server = game.Server;
-			Assert.True(game.RunUntil(() => game.State == Calleza.Enums.GameState.LOBBY && Server.INSTANCE.IsMasterConnected()
-				&& !LoadingController.Instance.isLoading && LobbyController.Instance.currentPage != PageType.NONE), "not in the lobby");
+			Assert.True(game.RunUntil(() => game.InLobby), "not in the lobby");
 		}
 
 		public void Dispose()

@@ -49,6 +49,17 @@ namespace EatMe.Tests
 			get { return GameStateService.Instance.CurrentState; }
 		}
 
+		/// <summary>The lobby is shown and usable: connected to the master server, done loading, on a page.</summary>
+		public bool InLobby
+		{
+			get
+			{
+				return State == Calleza.Enums.GameState.LOBBY && BranoVex.Network.Server.INSTANCE.IsMasterConnected()
+					&& !LoadingController.Instance.isLoading
+					&& EatMe.UI.Lobby_2_0.LobbyController.Instance.currentPage != Calleza.Enums.PageType.NONE;
+			}
+		}
+
 		/// <summary>Runs frames (in real time, as the sockets need) until the condition holds or the time is up.</summary>
 		public bool RunUntil(Func<bool> condition, float seconds = 10)
 		{

@@ -62,8 +62,7 @@ namespace EatMe.Tests
 		void EnsureInLobby()
 		{
 			PlayerLoop.RunFrame();
-			Assert.True(game.RunUntil(() => game.State == Calleza.Enums.GameState.LOBBY && Server.INSTANCE.IsMasterConnected()
-				&& !LoadingController.Instance.isLoading && LobbyController.Instance.currentPage != PageType.NONE),
+			Assert.True(game.RunUntil(() => game.InLobby),
 				"not in the lobby: " + game.State + " loading " + LoadingController.Instance.isLoading + " page " + LobbyController.Instance.currentPage);
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using BranoVex.Network;
 using BranoVex.Util;
@@ -15,6 +16,8 @@ using EatMe.UI.Announcements;
 using EatMe.UI.Lobby_2_0;
 using EatMe.Popup;
 using EatMe.Shop;
+using EatMe.Social;
+using EatMe.Tutorial;
 using GameServer;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -125,6 +128,57 @@ namespace EatMe.Tests
 			game.RunUntil(() => false, 0.3f);
 			Assert.Equal(selects, server.ReceivedPackets<CM_SELECT_FISH>().Length);
 			Assert.Equal(0, FishCollectionService.Instance.SelectedFishSet.FishId);
+		}
+
+		[Fact]
+		public void FishPageShowsTheFishsEvolutionStars()
+		{
+			var exceptions = new List<string>();
+			Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text); };
+			Application.logMessageReceived += onLog;
+			try
+			{
+				FishCollectionView page = OpenFishPage();
+				FishSetEvolveView evolution = null;
+				Assert.True(game.RunUntil(() => (evolution = page.fishSetEvolvePanelView.grid.GetComponentInChildren<FishSetEvolveView>()) != null), "no evolution");
+				// Fish 0 is common, top rank 4: its one evolution has five stars.
+				Assert.Equal(5, evolution.starImages.Count(star => star.gameObject.activeSelf));
+				LobbyController.Instance.ChangePageFromOutside(PageType.BATTLE);
+			}
+			finally
+			{
+				Application.logMessageReceived -= onLog;
+			}
+			Assert.Empty(exceptions);
+		}
+
+		[Fact]
+		public void ChangeFishTutorialDimsTheSelectButtonAndSelectsTheOtherFish()
+		{
+			Assert.True(game.RunUntil(() => game.InLobby), "not in the lobby");
+			ConfigService.Instance.SetPlayerPref(ConfigNames.TUTORIAL_CHANGE_FISH, false);
+			int selects = server.ReceivedPackets<CM_SELECT_FISH>().Length;
+			FishCollectionView page = OpenFishPage();
+			LobbyTutorialActionView intro = TutorialStep("Tutorial_INTRO_FISH_COLLECTION");
+			Assert.Equal(Color.gray, page.FishSetScrollview.CenterFishSetView.selectBtn.targetGraphic.color);
+
+			// The intros and the swipe step end on their OK; the last step taps the other fish's select.
+			intro.bubble.okBtn.OnPointerClick(new PointerEventData(EventSystem.current));
+			TutorialStep("Tutorial_INTRO_HAT_COLLECTION").bubble.okBtn.OnPointerClick(new PointerEventData(EventSystem.current));
+			TutorialStep("Tutorial_SWIPE_TO_CHANGE_FISH").bubble.okBtn.OnPointerClick(new PointerEventData(EventSystem.current));
+			TutorialStep("Tutorial_TAP_SELECT_FISH");
+			Assert.Equal(1, page.FishSetScrollview.CenterItemId);
+			Assert.Equal(Color.green, page.FishSetScrollview.CenterFishSetView.selectBtn.targetGraphic.color);
+			page.FishSetScrollview.CenterFishSetView.selectBtn.OnPointerClick(new PointerEventData(EventSystem.current));
+
+			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_SELECT_FISH>().Length > selects), "no CM_SELECT_FISH");
+			Assert.Equal(1, server.ReceivedPackets<CM_SELECT_FISH>().Last().fishId);
+			Assert.True(ConfigService.Instance.GetConfigBool(ConfigNames.TUTORIAL_CHANGE_FISH));
+			// Back to the first fish for the other tests; the page takes the server's pick when it shows again.
+			server.Send(new SM_SELECTED_FISH { fishId = 0 });
+			Assert.True(game.RunUntil(() => FishCollectionService.Instance.SelectedFishSet.FishId == 0), "fish 0 not selected again");
+			OpenFishPage();
+			LobbyController.Instance.ChangePageFromOutside(PageType.BATTLE);
 		}
 
 		#endregion
@@ -290,6 +344,19 @@ namespace EatMe.Tests
 
 			LobbyController.Instance.ChangePageFromOutside(PageType.BATTLE);
 			SendPlayerInfo(clanId: 0);
+		}
+
+		[Fact]
+		public void BoughtSkinIsSelected()
+		{
+			int selects = server.ReceivedPackets<CM_SELECT_SKIN>().Length;
+
+			server.Send(new SM_BOUGHT_SKIN { fishId = 0, skinId = 3 });
+
+			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_SELECT_SKIN>().Length > selects), "no CM_SELECT_SKIN");
+			Assert.Equal(3, server.ReceivedPackets<CM_SELECT_SKIN>().Last().skinId);
+			Assert.True(PopupController<SocialShareDialogController>.Instance.isVisible, "no share dialog");
+			PopupController<SocialShareDialogController>.Instance.Hide();
 		}
 
 		#endregion
@@ -538,6 +605,17 @@ namespace EatMe.Tests
 		{
 			server.Send("{\"packet\":\"SM_PLAYER_INFO\",\"playerId\":7,\"playerName\":\"Nemo\",\"chips\":10,\"premiumCurrency\":2,\"playerStats\":{},\"clanId\":" + clanId + "}");
 			Assert.True(game.RunUntil(() => EatMe.Scripts.GameData.GameDataContainer.PlayerData.clanId == clanId), "no player info");
+		}
+
+		/// <summary>
+		/// The lobby tutorial's step on screen whose bubble says the text.
+		/// </summary>
+		LobbyTutorialActionView TutorialStep(string text)
+		{
+			LobbyTutorialActionView step = null;
+			Assert.True(game.RunUntil(() => (step = UnityEngine.Object.FindObjectsOfType<LobbyTutorialActionView>()
+				.FirstOrDefault(view => view.gameObject.activeInHierarchy && view.bubble.msgText.text == text)) != null), "no tutorial step " + text);
+			return step;
 		}
 
 		static FishSkinIconView[] SkinIcons(FishSetDetailsCustomizeView customize)

@@ -9,6 +9,7 @@ using EatMe.Achievement;
 using EatMe.Mission;
 using EatMe.Scripts.GameData;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SocialPlatforms;
 using Xunit;
 using Prefs = EatMe.Achievement.AchievementService.AchievementPrefs;
@@ -75,6 +76,29 @@ namespace EatMe.Tests
 			Assert.True(game.RunUntil(() => missions.MissionPeriod[DailyTaskPeriod.DAILY].HasClaimed), "daily task not claimed");
 			PopupController<QuestCompletePopupController>.Instance.Hide();
 			PopupController<QuestPopupController>.Instance.Hide();
+		}
+
+		[Fact]
+		public void AClaimedQuestsRowGoesAndCloseClosesThePopup()
+		{
+			MissionService missions = Singleton<MissionService>.Instance;
+			game.Server.Send(Task(7101, DailyTaskPeriod.NONE, 5));
+			game.Server.Send(Task(7102, DailyTaskPeriod.DAILY, 1));
+			game.Server.Send(Task(7103, DailyTaskPeriod.WEEKLY, 1));
+			Assert.True(game.RunUntil(() => missions.HasQuestsToClaim() && missions.MissionPeriod.ContainsKey(DailyTaskPeriod.WEEKLY)), "no tasks");
+			missions.ShowQuestPopup();
+			QuestPopupView popup = PopupController<QuestPopupController>.Instance.GetComponent<QuestPopupView>();
+			QuestItemView row = popup.grid.GetComponentsInChildren<QuestItemView>(false).Single(item => item.TaskId == 7101);
+
+			row.claimButton.OnPointerClick(new PointerEventData(EventSystem.current));
+
+			Assert.True(game.RunUntil(() => !row.gameObject.activeSelf), "the claimed row stays");
+			Assert.True(game.RunUntil(() => game.Server.ReceivedPackets<CM_CLAIM_DAILY_TASK_REWARD>().Any(p => p.taskId == 7101)), "no claim sent");
+			popup.closeButton.OnPointerClick(new PointerEventData(EventSystem.current));
+			Assert.False(PopupController<QuestPopupController>.Instance.isPopupShown);
+			game.Server.Send(new SM_DAILY_TASK_REWARD { taskId = 7101, period = DailyTaskPeriod.NONE, result = DailyTaskClaimResult.SUCCESS });
+			Assert.True(game.RunUntil(() => !missions.HasQuestsToClaim()), "claim not applied");
+			PopupController<QuestCompletePopupController>.Instance.Hide();
 		}
 
 		/// <summary>

@@ -1,5 +1,7 @@
 using BranoVex.Util;
 using Calleza.Enums;
+using EatMe.GameState;
+using EatMe.Scripts.Util;
 using EatMe.Leaderboard;
 using EatMe.UI;
 using UnityEngine;
@@ -13,6 +15,8 @@ public class LobbyTrophyController : LobbyPage, ILobbyPageController
 {
     public LobbyLeaderboardView leaderboardView;
 
+    private bool IsPageShowing;
+
     #region ILobbyPageController properties
 
     public Transform ViewTransform { get { return transform; } }
@@ -25,11 +29,13 @@ public class LobbyTrophyController : LobbyPage, ILobbyPageController
     {
         base.Awake();
         Singleton<LeaderboardService>.Instance.RegisterLeaderboardView(leaderboardView);
+        MonoSingleton<ServiceBackButton>.Instance.OnAndroidBackButtonClickedEvent += OnAndroidBackButtonClicked;
     }
 
     public override void ShowPage(bool flag)
     {
         base.ShowPage(flag);
+        IsPageShowing = flag;
 
         if (flag)
         {
@@ -44,11 +50,20 @@ public class LobbyTrophyController : LobbyPage, ILobbyPageController
     public void ShowTouramentPage()
     {
         base.ShowPage(true);
+        IsPageShowing = true;
         Singleton<LeaderboardService>.Instance.ShowTournamentLeaderboard();
     }
 
     public void EnableScrollRect(bool flag)
     {
         leaderboardView.SetScrollRectEnable(flag);
+    }
+
+    private void OnAndroidBackButtonClicked()
+    {
+        if (Singleton<GameStateService>.Instance.CurrentState == GameState.LOBBY && IsPageShowing)
+        {
+            MonoSingleton<ServiceBackButton>.Instance.OnRequestExit();
+        }
     }
 }

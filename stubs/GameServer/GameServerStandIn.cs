@@ -46,6 +46,9 @@ namespace GameServer
 		// server sends a player then (settings, collection...). A host sets them; the stand-in invents none.
 		public readonly List<string> AfterLogin = new List<string>();
 
+		// A player's starting data, one packet a line, beside the program: what Program and the tests put in AfterLogin.
+		public static readonly string StartDataFile = Path.Combine(AppContext.BaseDirectory, "StartData.jsonl");
+
 		readonly TextWriter log;
 		readonly EatMePacketFactory factory = new EatMePacketFactory();
 		readonly DefaultProtocol protocol;

@@ -56,8 +56,8 @@ namespace EatMe.Tests
 		}
 
 		/// <summary>
-		/// The game settings with the bowl prices and free time, and the fish: the login's collection holds fish 0;
-		/// full updates give it this test's ranks and add fish 1 (owned) and 2 (not owned); fish 0 stays selected.
+		/// The game settings with the bowl prices and free time, and the fish: the login's collection holds fish 0
+		/// and 1; full updates give them this test's ranks and add fish 2 (not owned); fish 0 stays selected.
 		/// </summary>
 		void SendWhatTheServerSendsAfterLogin()
 		{
@@ -67,6 +67,8 @@ namespace EatMe.Tests
 				OpenFishBowlPerMinuteCost = 2, FreeFishBowlOpenMinutes = 5, SpeedUpFishBowlByVideoMinutes = 30
 			});
 			server.Send(Fish(0, 0));
+			// Twice: the login's fish 1 has no points, so the first update counts as a rank-up.
+			server.Send(Fish(1, 20));
 			server.Send(Fish(1, 20));
 			server.Send(Fish(2, -1));
 			server.Send(new SM_SELECTED_FISH { fishId = 0 });
@@ -531,6 +533,26 @@ namespace EatMe.Tests
 			game.RunUntil(() => false, 0.3f);
 			Assert.False(PopupController<OfflineRewardPopupController>.Instance.isPopupShown);
 			Assert.Equal(claims + 1, server.ReceivedPackets<CM_CLAIM_OFFLINE_REWARD>().Length);
+		}
+
+		[Fact]
+		public void TwoOfflineRewardsAreShownInTurnAndBothClaimed()
+		{
+			int claims = server.ReceivedPackets<CM_CLAIM_OFFLINE_REWARD>().Length;
+			var popup = PopupController<OfflineRewardPopupController>.Instance;
+			server.Send(new SM_OFFLINE_REWARD { id = 77, rewardType = OfflineRewardType.GIFT, args = new string[0], reward = Template(FishBowlRewardType.GOLD, 100) });
+			server.Send(new SM_OFFLINE_REWARD { id = 78, rewardType = OfflineRewardType.GIFT, args = new string[0], reward = Template(FishBowlRewardType.GOLD, 200) });
+			var view = popup.GetComponent<OfflineRewardPopupView>();
+
+			foreach (string reward in new[] { "GOLD x100", "GOLD x200" })
+			{
+				Assert.True(game.RunUntil(() => popup.isVisible && view.rewardText.text == reward), "not shown: " + reward);
+				view.claimButton.OnPointerClick(null);
+			}
+
+			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_CLAIM_OFFLINE_REWARD>().Length == claims + 2), "not both claimed");
+			Assert.Equal(new long[] { 77, 78 }, server.ReceivedPackets<CM_CLAIM_OFFLINE_REWARD>().Skip(claims).Select(p => p.id));
+			Assert.False(popup.isPopupShown);
 		}
 
 		#endregion

@@ -25,17 +25,13 @@ namespace EatMe.Tests
 
 		public GameFixture()
 		{
+			// The tests keep their saved data apart from the Player's, in a folder of their own.
+			Environment.SetEnvironmentVariable("UNITY_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-player-tests"));
 			PlayerLoop.Reset();
 			PlayerLoop.RealTime = true;
 			PlayerPrefs.DeleteAll();
-			// What the game's server sends after login and the lobby relies on: the leaderboard rewards (the tournament
-			// board reads them), the game settings, the fish collection and the selected fish (the start page shows it).
-			Server.AfterLogin.Add("{\"packet\":\"SM_LEADERBOARDS_REWARDS\",\"rewards\":[]}");
-			Server.AfterLogin.Add("{\"packet\":\"SM_GAME_SETTINGS\",\"DefaultControlsJoystick\":true,\"DefaultMusicVol\":1,\"DefaultSoundVol\":1}");
-			Server.AfterLogin.Add("{\"packet\":\"SM_FISH_COLLECTION\",\"lastPart\":true,\"fishes\":[{\"fishId\":0,\"maxRankByRarity\":[1,1,1,1,1],"
-				+ "\"rankInfos\":[{\"pointsCost\":0,\"maxLevel\":2,\"bonuses\":[]}],\"lvlExpTable\":[10,20],"
-				+ "\"evosData\":[{\"skill\":{\"skillType\":\"POO\",\"cooldownMs\":1000}}],\"evoSkills\":[{\"skillType\":\"POO\",\"cooldownMs\":1000}]}]}");
-			Server.AfterLogin.Add("{\"packet\":\"SM_SELECTED_FISH\",\"fishId\":0}");
+			// What the game's server sends after login, as the server stand-in sends it.
+			Server.AfterLogin.AddRange(System.IO.File.ReadAllLines(GameServerStandIn.StartDataFile));
 			Server.Start(0, 0, 0);
 			PlayerScene.Build();
 			// The shipped config names the stand-in's default port; this one listens on a free port.

@@ -8,7 +8,9 @@ using Calleza.Packets;
 using EatMe.Config;
 using EatMe.FishCollection;
 using EatMe.GameData;
+using EatMe.GameMode;
 using EatMe.GameState;
+using EatMe.Scripts.GameData;
 using EatMe.Popup;
 using EatMe.Tutorial;
 using EatMe.UI.Lobby_2_0;
@@ -68,7 +70,7 @@ namespace EatMe.Tests
 
 		static void Click(Button button)
 		{
-			button.onClick.Invoke();
+			button.OnPointerClick(null);
 		}
 
 		static LobbyTopBarView TopBar
@@ -139,28 +141,64 @@ namespace EatMe.Tests
 		}
 
 		[Fact]
-		public void PlaySendsCmPlayWithTheChosenSettings()
+		public void PlayOpensTheModePopupAndEachModeSendsCmPlayWithItsTypeAndTheChosenSettings()
 		{
-			// No tutorial popup comes first: each counted as shown often enough, with no lost or split-less games.
+			// No tutorial popup comes first: each counted as shown often enough, with no lost, split-less... games before.
 			ConfigService.Instance.SetPlayerPref(ConfigNames.SHOW_FUNDAMENTAL_RULES_COUNT, 10);
 			ConfigService.Instance.SetPlayerPref(ConfigNames.SHOW_SPLIT_TUTORIAL_COUNT, 1);
 			ConfigService.Instance.SetPlayerPref(ConfigNames.SHOW_SKILL_TUTORIAL_COUNT, 1);
 			ConfigService.Instance.SetPlayerPref(ConfigNames.DEFAULT_ALWAYS_MOVE, true);
 			ConfigService.Instance.SetPlayerPref(ConfigNames.DEFAULT_CONTROLS, EatMe.Movement.MovementType.JOYSTICK);
-			int plays = server.ReceivedPackets<CM_PLAY>().Length;
+			// Practice unlocks after SURVIVAL_UNLOCK_GAME_PLAYED (25) games.
+			PlayerGameDataService.Instance.SetGamePlayedCount(25);
+			foreach (GameType type in new[] { GameType.DEATH_MATCH, GameType.PRACTICE })
+			{
+				foreach (ConfigNames count in new[] { ConfigNames.PLAYER_LOSE_COUNT, ConfigNames.HAVENT_EVO_IN_GAME_COUNT, ConfigNames.HAVENT_SPLIT_IN_GAME_COUNT,
+					ConfigNames.HAVENT_USE_SKILL_IN_GAME_COUNT, ConfigNames.HAVENT_EAT_ANY_CHEST_N_COIN_COUNT })
+					ConfigService.Instance.SetPlayerPref(count, 0);
+				int plays = server.ReceivedPackets<CM_PLAY>().Length;
+				Click(UnityEngine.Object.FindObjectOfType<LobbyStartPlayPageView>().playButton);
+				var popup = PopupController<ModeSelectionPopupController>.Instance;
+				Assert.True(popup.isVisible, "no game-mode popup");
+				Assert.Equal(plays, server.ReceivedPackets<CM_PLAY>().Length);
 
-			Click(UnityEngine.Object.FindObjectOfType<LobbyStartPlayPageView>().playButton);
+				var panel = popup.GetComponent<ModeSelectionPopupView>().selectionPanelView;
+				Click(type == GameType.DEATH_MATCH ? panel.timedModeBtn : panel.endlessModeBtn);
 
-			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_PLAY>().Length > plays), "no CM_PLAY");
-			CM_PLAY play = server.ReceivedPackets<CM_PLAY>().Last();
-			Assert.True(play.alwaysMove);
-			Assert.True(play.isJoystick);
-			Assert.Empty(server.ReceivedPackets<CM_PLAY_WITH_FRIEND>());
+				Assert.False(popup.isPopupShown);
+				Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_PLAY>().Length > plays), "no CM_PLAY");
+				CM_PLAY play = server.ReceivedPackets<CM_PLAY>().Last();
+				Assert.Equal(type, play.gameType);
+				Assert.Equal(0, play.regionId);
+				Assert.True(play.alwaysMove);
+				Assert.True(play.isJoystick);
+				Assert.Empty(server.ReceivedPackets<CM_PLAY_WITH_FRIEND>());
 
-			// The match itself is not this job: the table closes and the lobby comes back.
-			Assert.True(game.RunUntil(() => GameStateService.Instance.CurrentState == Calleza.Enums.GameState.TABLE), "not at the table");
-			server.Send(new SM_TABLE_CONNECTION_CLOSED { reason = ConnectionCloseReason.END_OF_HANDLING }, "table");
-			EnsureInLobby();
+				// The match itself is not this job: the table closes and the lobby comes back.
+				Assert.True(game.RunUntil(() => GameStateService.Instance.CurrentState == Calleza.Enums.GameState.TABLE), "not at the table");
+				server.Send(new SM_TABLE_CONNECTION_CLOSED { reason = ConnectionCloseReason.END_OF_HANDLING }, "table");
+				EnsureInLobby();
+			}
+		}
+
+		[Fact]
+		public void ThePlayersNameOpensTheirOwnProfile()
+		{
+			int requests = server.ReceivedPackets<CM_PROFILE_REQUEST>().Length;
+			Click(TopBar.playerNameButton);
+
+			long me = GameDataContainer.PlayerData.PlayerId;
+			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_PROFILE_REQUEST>().Length > requests), "no CM_PROFILE_REQUEST");
+			Assert.Equal(me, server.ReceivedPackets<CM_PROFILE_REQUEST>().Last().uniqueId);
+			server.Send(new SM_PROFILE_RESPONSE
+			{
+				publicInfo = new EMPublicPlayerInfoPD { uniqueId = me, displayName = "Guest", facebookId = "", collectedFishes = new sbyte[] { 0 } },
+				stats = new EatMePlayerStatsPD()
+			});
+			var popup = PopupController<EatMe.Profile.ProfilePopupController>.Instance;
+			Assert.True(game.RunUntil(() => popup.isVisible), "no profile popup");
+			Assert.True(popup.GetComponent<EatMe.Profile.ProfilePopupView>().editButton.gameObject.activeSelf);
+			popup.Hide();
 		}
 
 		[Fact]
@@ -183,6 +221,54 @@ namespace EatMe.Tests
 			game.RunUntil(() => false, 0.5f);
 			Assert.False(settings.isPopupShown);
 			Assert.False(PopupManager.Instance.HasAnyPopupShowing);
+		}
+
+		[Fact]
+		public void SettingsSupportOpensAMailAndTappingTheChosenControlKeepsIt()
+		{
+			Click(TopBar.settingButton);
+			var view = PopupController<ControllerPopupSettings>.Instance.GetComponent<SettingsView>();
+			view.ControlType.toggle1.isOn = true;
+			var controls = ConfigService.Instance.GetConfigEnum<EatMe.Movement.MovementType>(ConfigNames.DEFAULT_CONTROLS);
+
+			view.ControlType.toggle1.OnPointerClick(null);
+
+			Assert.True(view.ControlType.toggle1.isOn);
+			Assert.False(view.ControlType.toggle2.isOn);
+			Assert.Equal(controls, ConfigService.Instance.GetConfigEnum<EatMe.Movement.MovementType>(ConfigNames.DEFAULT_CONTROLS));
+
+			string opened = null;
+			Application.LogCallback onLog = (condition, stackTrace, type) => {
+				if (condition.StartsWith("Application.OpenURL: "))
+					opened = condition;
+			};
+			Application.logMessageReceived += onLog;
+			try
+			{
+				view.OnOpenSupport();
+			}
+			finally
+			{
+				Application.logMessageReceived -= onLog;
+			}
+			Assert.StartsWith("Application.OpenURL: mailto:", opened);
+			Click(view.CloseButton);
+		}
+
+		[Fact]
+		public void BackOnTheLeaderboardPageAsksToQuit()
+		{
+			PlayerGameDataService.Instance.SetGamePlayedCount(100);
+			Click(ControllerLobbyBottomBar.Instance.buttonTrophy.button);
+			Assert.Equal(PageType.LEADERBOARD, LobbyController.Instance.currentPage);
+
+			BackButton();
+
+			var generic = PopupController<GenericPopupController>.Instance;
+			Assert.True(generic.isVisible, "no quit question");
+			Assert.Equal("GenericPopup_ExitGameTitle", generic.GetComponent<GenericPopupView>().titleText.text);
+			BackButton();
+			LobbyController.Instance.ChangePageFromOutside(PageType.BATTLE);
 		}
 
 		[Fact]

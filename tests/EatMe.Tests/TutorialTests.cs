@@ -262,12 +262,15 @@ namespace EatMe.Tests
 		}
 
 		/// <summary>
-		/// Play shows the popup (with none, joins at once); closing it joins: CM_PLAY, the table, and back.
+		/// Play, then the death match in the game-mode popup, shows the popup (with none, joins at once); closing it
+		/// joins: CM_PLAY, the table, and back.
 		/// </summary>
 		void PlayThrough(IPopupController popup, Action close)
 		{
 			int plays = server.ReceivedPackets<CM_PLAY>().Length;
 			Click(UnityEngine.Object.FindObjectOfType<LobbyStartPlayPageView>().playButton);
+			Click(PopupController<EatMe.GameMode.ModeSelectionPopupController>.Instance.GetComponent<EatMe.GameMode.ModeSelectionPopupView>()
+				.selectionPanelView.timedModeBtn);
 			if (popup != null)
 			{
 				Assert.True(popup.isPopupShown, popup.GetType().Name + " not shown");

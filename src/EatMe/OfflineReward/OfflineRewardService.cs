@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using BranoVex.Network;
 using BranoVex.Network.Packets;
 using BranoVex.Util;
@@ -7,10 +8,13 @@ namespace EatMe.OfflineReward
 {
 	/// <summary>
 	/// Rewards the server kept for the player while offline: each SM_OFFLINE_REWARD is shown in the
-	/// offline reward popup, and claiming one sends its id back.
+	/// offline reward popup, one at a time, and claiming one sends its id back and shows the next.
 	/// </summary>
 	public class OfflineRewardService : Singleton<OfflineRewardService>
 	{
+		// The reward shown first, then the ones that wait for it to be claimed.
+		private readonly Queue<SM_OFFLINE_REWARD> rewards = new Queue<SM_OFFLINE_REWARD>();
+
 		protected override void OnInitialized()
 		{
 			base.OnInitialized();
@@ -25,13 +29,22 @@ namespace EatMe.OfflineReward
 		{
 			if (!PopupController<OfflineRewardPopupController>.Instance.IsShowingReward(offlineReward.id))
 			{
-				PopupController<OfflineRewardPopupController>.Instance.Show(offlineReward);
+				rewards.Enqueue(offlineReward);
+				if (rewards.Count == 1)
+				{
+					PopupController<OfflineRewardPopupController>.Instance.Show(offlineReward);
+				}
 			}
 		}
 
 		public void ClaimOfflineReward(long id)
 		{
 			Server.INSTANCE.SendPacket(new CM_CLAIM_OFFLINE_REWARD { id = id });
+			rewards.Dequeue();
+			if (rewards.Count > 0)
+			{
+				PopupController<OfflineRewardPopupController>.Instance.Show(rewards.Peek());
+			}
 		}
 	}
 }

@@ -168,8 +168,26 @@ namespace UnityEngine
 			go.m_Components.Add(c);
 			MonoBehaviour script = c as MonoBehaviour;
 			if ((object)script != null)
+			{
 				s_Scripts.Add(script);
+				NewSerializableValues(script);
+			}
 			return c;
+		}
+
+		// As the engine's serializer does, a script's field of a [Serializable] plain class is never null: it holds an
+		// instance with default values even when no data is given.
+		static void NewSerializableValues(MonoBehaviour script)
+		{
+			if (Cloner.IsEngineType(script.GetType()))
+				return;
+			foreach (System.Reflection.FieldInfo field in Cloner.SerializedFields(script.GetType()))
+			{
+				Type t = field.FieldType;
+				if (t.IsClass && !t.IsArray && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && !t.IsGenericType
+					&& field.GetValue(script) == null)
+					field.SetValue(script, Cloner.NewPlain(t));
+			}
 		}
 
 		#endregion

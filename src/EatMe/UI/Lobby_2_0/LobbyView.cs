@@ -2,6 +2,8 @@ using BranoVex.InAppPurchase;
 using BranoVex.Util;
 using Calleza.Enums;
 using EatMe.GameData;
+using EatMe.GameMode;
+using EatMe.Profile;
 using EatMe.Scripts.GameData;
 using EatMe.Scripts.Util;
 using EatMe.Shop;
@@ -12,8 +14,9 @@ namespace EatMe.UI.Lobby_2_0
     /// <summary>
     /// The lobby hub LobbyController creates: it loads the pages, the top bar and the bottom bar under
     /// itself and joins them. A bottom-bar tap, or a page asked from outside through the bar, changes
-    /// the page; the start page's Play joins a game and its Fish button opens the fish page; the top
-    /// bar's currencies open the shop and its setting button the settings.
+    /// the page; the start page's Play opens the game-mode popup and its Fish button opens the fish
+    /// page; the top bar's name opens the player's profile, its currencies the shop and its setting
+    /// button the settings.
     /// </summary>
     [RequireComponent(typeof(CanvasGroup))]
     public class LobbyView : MonoBehaviour, IView
@@ -43,6 +46,7 @@ namespace EatMe.UI.Lobby_2_0
             pagesController.OnPlayButtonClickedEvent += OnPlayButtonClicked;
             pagesController.OnFishButtonClickedEvent += OnFishButtonClicked;
 
+            topBarController.OnPlayerNameClickedEvent += OnPlayerNameClicked;
             topBarController.OnCoinClickedEvent += OnCoinClicked;
             topBarController.OnDiamondClickedEvent += OnDiamondClicked;
             topBarController.OnSettingClickedEvent += OnSettingClicked;
@@ -66,17 +70,21 @@ namespace EatMe.UI.Lobby_2_0
         }
 
         /// <summary>
-        /// A plain Play joins by matchmaking: friendId 0, since RequestPlayGame's default of -1 would
-        /// send it down the play-with-friend path.
+        /// The game mode and the region are chosen in the popup, which then joins.
         /// </summary>
         private void OnPlayButtonClicked()
         {
-            Singleton<LobbyController>.Instance.RequestPlayGame(false, false, -1, null, 0);
+            PopupController<ModeSelectionPopupController>.Instance.Show();
         }
 
         private void OnFishButtonClicked()
         {
             ChangePageFromOutside(PageType.FISHES);
+        }
+
+        private void OnPlayerNameClicked()
+        {
+            Singleton<ProfileService>.Instance.RequestProfilePopupInfo(GameDataContainer.PlayerData.PlayerId, true);
         }
 
         private void OnCoinClicked()

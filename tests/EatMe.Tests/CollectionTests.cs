@@ -255,7 +255,7 @@ namespace EatMe.Tests
 
 			GenericPopupController message = PopupController<GenericPopupController>.Instance;
 			Assert.True(message.isVisible, "no not-enough message");
-			Assert.Equal("NotEnoughTitle", message.GetComponent<GenericPopupView>().titleText.text);
+			Assert.Equal("Not enough DIAMOND", message.GetComponent<GenericPopupView>().titleText.text);
 			message.GetComponent<GenericPopupView>().ButtonsParent.GetComponentsInChildren<GenericButtonView>()[0].button.onClick.Invoke();
 			Assert.True(game.RunUntil(() => PopupController<ShellPurchasePopupController>.Instance.isPopupShown), "no shell purchase popup");
 			Assert.Equal(selects + 1, server.ReceivedPackets<CM_SELECT_SKIN>().Length);

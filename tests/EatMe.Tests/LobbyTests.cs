@@ -120,7 +120,7 @@ namespace EatMe.Tests
 			Assert.Equal(PageType.BATTLE, LobbyController.Instance.currentPage);
 			var tooltip = UnityEngine.Object.FindObjectOfType<LobbyTutorialActionView>();
 			Assert.True(tooltip != null && tooltip.gameObject.activeSelf, "no tooltip");
-			Assert.Equal("Tutorial_PAGE_FRIEND_TOOLTIP", tooltip.bubble.msgText.text);
+			Assert.Equal("Play 2 more battles to unlock friends.", tooltip.bubble.msgText.text);
 		}
 
 		[Fact]
@@ -130,7 +130,7 @@ namespace EatMe.Tests
 			PlayerGameDataService.Instance.SetGamePlayedCount(4);
 			Click(TopBar.coinButton);
 			Assert.Equal(PageType.BATTLE, LobbyController.Instance.currentPage);
-			Assert.Equal("Tutorial_PAGE_SHOP_TOOLTIP", UnityEngine.Object.FindObjectOfType<LobbyTutorialActionView>().bubble.msgText.text);
+			Assert.Equal("Play 1 more battle to unlock the shop.", UnityEngine.Object.FindObjectOfType<LobbyTutorialActionView>().bubble.msgText.text);
 
 			PlayerGameDataService.Instance.SetGamePlayedCount(5);
 			Click(TopBar.diamondButton);
@@ -207,7 +207,7 @@ namespace EatMe.Tests
 			var popup = PopupController<NotEnoughCurrencyPopupController>.Instance;
 			popup.ShowNotEnoughPopup(CurrencyType.DIAMOND, AcquireItemSource.TOP_BAR_SHELLS);
 			Assert.True(popup.isVisible);
-			Assert.Equal("NotEnoughTitle", popup.Title.text);
+			Assert.Equal("Not enough DIAMOND", popup.Title.text);
 
 			Click(popup.ButtonShop);
 

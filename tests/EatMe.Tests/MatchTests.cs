@@ -328,6 +328,22 @@ namespace EatMe.Tests
 			Assert.True(scene.RunUntil(() => server.ReceivedPackets<CM_RESUME>().Length > resumes), "no plain respawn");
 		}
 
+		[Fact]
+		public void ACoinUpdateShowsItsNumberInTheHudCoinCount()
+		{
+			scene.EnterMatch();
+			server.Send(new SM_CHIPS_UPDATED { chips = 1234 });
+			Assert.True(scene.RunUntil(() => scene.Hud.CoinsCount.text == "1234"), "coin count " + scene.Hud.CoinsCount.text);
+		}
+
+		[Fact]
+		public void AScoreUpdateShowsItsNumberInTheHudScore()
+		{
+			scene.EnterMatch();
+			scene.SendFrame(frame => frame.score = 57);
+			Assert.Equal("Score: 57", scene.Hud.Score.text);
+		}
+
 		static SM_WORLD_LEADERBOARD Leaderboard(short myPosition)
 		{
 			return new SM_WORLD_LEADERBOARD

@@ -174,7 +174,7 @@ namespace EatMe.Tests
 				// The shop unlocks after BATTLE_COUNT_TO_UNLOCK_SHOP (5) games; a tap closes the tooltip.
 				PlayerGameDataService.Instance.SetGamePlayedCount(0);
 				Click(ControllerLobbyBottomBar.Instance.buttonShop.button);
-				LobbyTutorialActionView tooltip = Step("Tutorial_PAGE_SHOP_TOOLTIP");
+				LobbyTutorialActionView tooltip = Step("Play 5 more battles to unlock the shop.");
 				Click(tooltip.blocker);
 				Assert.False(tooltip.gameObject.activeSelf);
 				Assert.Equal(1, done);

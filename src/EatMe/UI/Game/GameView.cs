@@ -124,6 +124,7 @@ namespace EatMe.UI.Game
             }
 
             CoinCountAnimation = CoinsCount.gameObject.AddComponent<DigitAnimation>();
+            CoinCountAnimation.OnUpdateEvent += value => CoinsCount.text = Mathf.RoundToInt(value).ToString();
             localScaleTimeText = TimerText.transform.localScale;
             toggleSkillEffect = ButtonPoop.GetComponentInChildren<ToggleSkillButtonEffect>(true);
             activeSkillEffect = ButtonPoop.GetComponentInChildren<ActiveSkillButtonEffect>(true);

@@ -11,11 +11,13 @@ using EatMe.Scripts.GameData;
 using EatMe.Tapjoy;
 using EatMe.Tutorial;
 using Assets.EatMe.Scripts.Tapjoy;
+using EatMe.UI.Lobby;
 using EatMe.UI.Lobby_2_0;
 using GameServer;
 using TapjoyUnity;
 using UnityEngine;
 using UnityEngine.Advertisements;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace EatMe.Tests
@@ -234,6 +236,29 @@ namespace EatMe.Tests
 			SaleButton(start).onClick.Invoke();
 			TJPlacement.OnContentShow -= onShow;
 			Assert.Equal("StarterPack", shown);
+		}
+
+		[Fact]
+		public void TheSettingsShareRowHandsTheScreenshotAndItsTextToAndroidsShare()
+		{
+			PopupController<ControllerPopupSettings>.Instance.ShowSettings();
+			int calls = AndroidJavaObject.Calls.Count;
+			// The settings' share row (its button calls the view's OnShare): the share runs once the settings are hidden.
+			PopupController<ControllerPopupSettings>.Instance.GetComponent<SettingsView>().OnShare();
+			Assert.True(game.RunUntil(() => AndroidJavaObject.Calls.Skip(calls).Any(call => call.Contains("startActivity"))), "no share");
+			Assert.Contains(AndroidJavaObject.Calls.Skip(calls), call => call.Contains("putExtra") && call.Contains("https://share.example/eatme"));
+			Assert.False(PopupController<ControllerPopupSettings>.Instance.isPopupShown);
+		}
+
+		[Fact]
+		public void TheFriendsPageShareButtonHandsTheInviteLinkToAndroidsShare()
+		{
+			LobbyController.Instance.ChangePageFromOutside(PageType.FRIENDS);
+			int calls = AndroidJavaObject.Calls.Count;
+			UnityEngine.Object.FindObjectOfType<LobbyFriendsView>().shareButton.OnPointerClick(new PointerEventData(EventSystem.current));
+			Assert.Contains(AndroidJavaObject.Calls.Skip(calls), call => call.Contains("putExtra") && call.Contains("label=" + GameDataContainer.PlayerData.PlayerId));
+			Assert.Contains("startActivity", AndroidJavaObject.Calls.Last());
+			LobbyController.Instance.ChangePageFromOutside(PageType.BATTLE);
 		}
 
 		void EndAMatch(MatchScene scene, int rank)

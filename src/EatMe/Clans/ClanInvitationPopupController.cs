@@ -28,29 +28,29 @@ namespace EatMe.Clans
         {
             Debug.Log("[Invitation] Accepted.");
 
-            Hide();
-
             if (Accepted != null)
             {
                 Accepted();
             }
+
+            Hide();
         }
 
         protected virtual void OnDeclined()
         {
             Debug.Log("[Invitation] Declined.");
 
-            Hide();
-
             if (Declined != null)
             {
                 Declined();
             }
+
+            Hide();
         }
 
         /// <summary>
         /// Accept and Decline both go through Hide, so Closed fires after every dismissal and
-        /// before Accepted or Declined.
+        /// after Accepted or Declined.
         /// </summary>
         public override void Hide()
         {

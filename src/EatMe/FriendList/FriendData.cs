@@ -13,6 +13,8 @@ namespace EatMe.FriendList
     {
         public enum FriendType
         {
+            // A friend the game's server sends, of no social network.
+            Game,
             FaceBook,
             PlayService,
             GameCenter
@@ -89,7 +91,7 @@ namespace EatMe.FriendList
         /// </summary>
         public bool IsSocialFriendType
         {
-            get { return Type != FriendType.FaceBook; }
+            get { return Type == FriendType.PlayService || Type == FriendType.GameCenter; }
         }
 
         public bool IsSendGiftAvailable

@@ -40,10 +40,6 @@ namespace EatMe.FriendList
 			{
 				Hide();
 			}
-			else
-			{
-				View.UpdateFriendRequestList(left);
-			}
 		}
 
 		public override void Hide()

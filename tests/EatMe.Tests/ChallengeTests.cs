@@ -15,6 +15,7 @@ using EatMe.Scripts.GameData;
 using EatMe.UI.Lobby_2_0;
 using GameServer;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -36,6 +37,15 @@ namespace EatMe.Tests
 			this.game = game;
 			server = game.Server;
 			Assert.True(game.RunUntil(() => game.InLobby), "not in the lobby");
+		}
+
+		/// <summary>
+		/// A tap: only an active, interactable button reacts.
+		/// </summary>
+		static void Click(Button button)
+		{
+			Assert.True(button.IsActive() && button.IsInteractable(), button.name + " cannot be tapped");
+			button.OnPointerClick(new PointerEventData(EventSystem.current));
 		}
 
 		public void Dispose()
@@ -79,17 +89,17 @@ namespace EatMe.Tests
 			if (Singleton<ServiceGameOver>.Instance.ShopItems == null)
 				server.Send(new SM_PURCHASES_CONFIGURATION { purchaseConfiguration = new PurchaseConfigPacketData[0] });
 			Assert.True(game.RunUntil(() => Singleton<ServiceGameOver>.Instance.ShopItems != null), "no catalogue");
-			Field<Button>(card, "joinButton").onClick.Invoke();
+			Click(Field<Button>(card, "joinButton"));
 			GenericPopupController message = PopupController<GenericPopupController>.Instance;
 			Assert.True(message.isVisible, "no not-enough message");
-			message.GetComponent<GenericPopupView>().ButtonsParent.GetComponentsInChildren<GenericButtonView>()[0].button.onClick.Invoke();
+			Click(message.GetComponent<GenericPopupView>().ButtonsParent.GetComponentsInChildren<GenericButtonView>()[0].button);
 			Assert.True(game.RunUntil(() => PopupController<ShellPurchasePopupController>.Instance.isPopupShown), "no shell purchase popup");
 			PopupController<ShellPurchasePopupController>.Instance.Hide();
 			Assert.Equal(sent, server.ReceivedPackets<CM_CHALLENGE_START>().Length);
 
 			// Enough: CM_CHALLENGE_START, and the server's answer opens the info view with the challenge's lives and victories.
 			SetShells(100);
-			Field<Button>(card, "joinButton").onClick.Invoke();
+			Click(Field<Button>(card, "joinButton"));
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_CHALLENGE_START>().Length > sent), "no CM_CHALLENGE_START");
 			Assert.Equal(12, server.ReceivedPackets<CM_CHALLENGE_START>().Last().templateId);
 			server.Send(new SM_CHALLENGE_UPDATE { templateId = 12, lvl = 1, usedLives = 0, progress = 0 });
@@ -104,14 +114,14 @@ namespace EatMe.Tests
 		public void StartingABattleFromTheInfoViewSendsTheFishSkinAndPlay()
 		{
 			Announce(Challenge(13, 1, progress: 0));
-			Field<Button>(Card(13), "continueButton").onClick.Invoke();
+			Click(Field<Button>(Card(13), "continueButton"));
 			Assert.True(Page.IsShowingChallengeInfo, "the info view did not open");
 			int plays = server.ReceivedPackets<CM_PLAY_CHALLENGE>().Length;
 
 			// The fish panel picks the selected fish at the end of the frame.
 			ChallengesFishPanelView fishes = Page.GetChallengeInfoView().GetChallengesFishPanelView();
 			PlayerLoop.RunFrame();
-			Field<Button>(fishes, "startPlayButton").onClick.Invoke();
+			Click(Field<Button>(fishes, "startPlayButton"));
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_PLAY_CHALLENGE>().Length > plays), "no CM_PLAY_CHALLENGE");
 			Assert.Equal(13, server.ReceivedPackets<CM_PLAY_CHALLENGE>().Last().templateId);
 			Assert.Equal(0, server.ReceivedPackets<CM_SELECT_FISH>().Last().fishId);
@@ -127,11 +137,11 @@ namespace EatMe.Tests
 		public void ClaimingAFinishedChallengeShowsItsRewardThenTheCards()
 		{
 			Announce(Challenge(14, 1, progress: 2));
-			Field<Button>(Card(14), "continueButton").onClick.Invoke();
+			Click(Field<Button>(Card(14), "continueButton"));
 			int claims = server.ReceivedPackets<CM_CHALLENGE_CLAIM>().Length;
 
 			Assert.True(Field<GameObject>(Page.GetChallengeInfoView(), "claimButtonBackgroundGameObject").activeSelf, "no claim offered");
-			Field<Button>(Page.GetChallengeInfoView(), "claimButton").onClick.Invoke();
+			Click(Field<Button>(Page.GetChallengeInfoView(), "claimButton"));
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_CHALLENGE_CLAIM>().Length > claims), "no CM_CHALLENGE_CLAIM");
 			Assert.Equal(14, server.ReceivedPackets<CM_CHALLENGE_CLAIM>().Last().templateId);
 			server.Send(new SM_CHALLENGE_CLAIM_RESPONSE

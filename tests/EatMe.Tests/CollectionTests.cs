@@ -86,7 +86,7 @@ namespace EatMe.Tests
 
 			Swipe(page, 1);
 			Assert.Equal("FishSetName_Shark", page.FishSetScrollview.CenterFishSetView.UnlockedFishNameText.text);
-			page.FishSetScrollview.CenterFishSetView.selectBtn.onClick.Invoke();
+			Click(page.FishSetScrollview.CenterFishSetView.selectBtn);
 
 			Assert.Equal(PageType.BATTLE, LobbyController.Instance.currentPage);
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_SELECT_FISH>().Length > selects), "no CM_SELECT_FISH");
@@ -112,7 +112,7 @@ namespace EatMe.Tests
 			Assert.Equal(2, locked.ItemId);
 			Assert.False(locked.selectBtn.gameObject.activeSelf);
 
-			locked.fishSetButton.onClick.Invoke();
+			Click(locked.fishSetButton);
 
 			Assert.False(PopupController<FishSetDetailsPopupController>.Instance.isPopupShown);
 			ViewAnnouncement announcement = UnityEngine.Object.FindObjectOfType<ViewAnnouncement>();
@@ -139,7 +139,7 @@ namespace EatMe.Tests
 			Assert.True(game.RunUntil(() => PlayerGameDataService.Instance.GetItemCount(1021) == 2), "no items");
 			FishCollectionView page = OpenFishPage();
 
-			page.feedBtn.onClick.Invoke();
+			Click(page.feedBtn);
 
 			var popup = PopupController<FishSetDetailsPopupController>.Instance;
 			Assert.True(popup.isVisible, "no details popup");
@@ -150,12 +150,12 @@ namespace EatMe.Tests
 
 			FeedFoodItemView small = FoodSlots(feed).Single(slot => slot.foodCount.text == "5");
 			FeedFoodItemView big = FoodSlots(feed).Single(slot => slot.foodCount.text == "10");
-			small.RequestButton.onClick.Invoke();
-			small.RequestButton.onClick.Invoke();
-			big.RequestButton.onClick.Invoke();
+			Click(small.RequestButton);
+			Click(small.RequestButton);
+			Click(big.RequestButton);
 			Assert.Equal("x1", small.itemAmountText.text);
 			Assert.Equal(feeds, server.ReceivedPackets<CM_FEED_FISH>().Length);
-			feed.feedingView.feedBtn.onClick.Invoke();
+			Click(feed.feedingView.feedBtn);
 
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_FEED_FISH>().Length == feeds + 2), "no CM_FEED_FISH per item");
 			var sent = server.ReceivedPackets<CM_FEED_FISH>().Skip(feeds).Select(p => p.fishId + ":" + p.itemId + "x" + p.itemCnt);
@@ -183,14 +183,14 @@ namespace EatMe.Tests
 			Assert.True(game.RunUntil(() => PlayerGameDataService.Instance.GetItemCount(1031) == 9), "no items");
 			FishCollectionView page = OpenFishPage();
 			Swipe(page, 1);
-			page.feedBtn.onClick.Invoke();
+			Click(page.feedBtn);
 			FishSetDetailsFeedView feed = PopupController<FishSetDetailsPopupController>.Instance.GetComponent<FishSetDetailsPopupView>().feedView;
 			Assert.True(game.RunUntil(() => FoodSlots(feed).Any(slot => slot.foodCount.text == "10" && slot.itemAmountText.text == "x9")), "food not listed");
 			FeedFoodItemView food = FoodSlots(feed).Single(slot => slot.foodCount.text == "10");
 
 			for (int i = 0; i < 9; i++)
 			{
-				food.RequestButton.onClick.Invoke();
+				Click(food.RequestButton);
 			}
 
 			Assert.Equal("x1", food.itemAmountText.text);
@@ -200,7 +200,7 @@ namespace EatMe.Tests
 			message.Hide();
 
 			int feeds = server.ReceivedPackets<CM_FEED_FISH>().Length;
-			feed.feedingView.feedBtn.onClick.Invoke();
+			Click(feed.feedingView.feedBtn);
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_FEED_FISH>().Length > feeds), "no CM_FEED_FISH");
 			Assert.Equal(8, server.ReceivedPackets<CM_FEED_FISH>().Last().itemCnt);
 
@@ -239,9 +239,9 @@ namespace EatMe.Tests
 			FishSetDetailsCustomizeView customize = OpenCustomizePage();
 			int selects = server.ReceivedPackets<CM_SELECT_SKIN>().Length;
 
-			SkinIcons(customize)[1].button.onClick.Invoke();
+			Click(SkinIcons(customize)[1].button);
 			Assert.False(customize.skinDetailsView.buyBtn.gameObject.activeSelf);
-			customize.skinDetailsView.equipBtn.onClick.Invoke();
+			Click(customize.skinDetailsView.equipBtn);
 
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_SELECT_SKIN>().Length > selects), "no CM_SELECT_SKIN");
 			Assert.Equal(1, server.ReceivedPackets<CM_SELECT_SKIN>().Last().skinId);
@@ -249,14 +249,14 @@ namespace EatMe.Tests
 			Assert.True(game.RunUntil(() => FishCollectionService.Instance.GetCollectedFish(0).ActiveSkinId == 1), "skin not equipped");
 
 			Assert.True(SkinIcons(customize)[2].button.interactable, "skin 2 not on sale");
-			SkinIcons(customize)[2].button.onClick.Invoke();
+			Click(SkinIcons(customize)[2].button);
 			Assert.False(customize.skinDetailsView.equipBtn.gameObject.activeSelf);
-			customize.skinDetailsView.buyBtn.onClick.Invoke();
+			Click(customize.skinDetailsView.buyBtn);
 
 			GenericPopupController message = PopupController<GenericPopupController>.Instance;
 			Assert.True(message.isVisible, "no not-enough message");
 			Assert.Equal("NotEnoughTitle", message.GetComponent<GenericPopupView>().titleText.text);
-			message.GetComponent<GenericPopupView>().ButtonsParent.GetComponentsInChildren<GenericButtonView>()[0].button.onClick.Invoke();
+			Click(message.GetComponent<GenericPopupView>().ButtonsParent.GetComponentsInChildren<GenericButtonView>()[0].button);
 			Assert.True(game.RunUntil(() => PopupController<ShellPurchasePopupController>.Instance.isPopupShown), "no shell purchase popup");
 			Assert.Equal(selects + 1, server.ReceivedPackets<CM_SELECT_SKIN>().Length);
 			Assert.Empty(server.ReceivedPackets<CM_PREMIUM_PURCHASE>().Where(p => p.productId == SKIN_PRODUCT));
@@ -282,8 +282,8 @@ namespace EatMe.Tests
 			Assert.True(game.RunUntil(() => hats.GetHat(3) != null && hats.GetHat(3).IsObtained), "hats not listed");
 			Assert.Equal(new[] { false, true, false, true, false }, Enumerable.Range(0, 5).Select(id => hats.GetHat((short)id).IsObtained));
 
-			hats.GetHat(2).GetComponentInChildren<Button>().onClick.Invoke();
-			hats.GetHat(3).GetComponentInChildren<Button>().onClick.Invoke();
+			Click(hats.GetHat(2).GetComponentInChildren<Button>());
+			Click(hats.GetHat(3).GetComponentInChildren<Button>());
 
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_EQUIP_CLAN_HAT>().Length > equips), "no CM_EQUIP_CLAN_HAT");
 			Assert.Equal(new short[] { 3 }, server.ReceivedPackets<CM_EQUIP_CLAN_HAT>().Skip(equips).Select(p => p.hatId));
@@ -308,13 +308,13 @@ namespace EatMe.Tests
 			Assert.Equal("1h", slot.lockedTimeText.text);
 			int unlocks = server.ReceivedPackets<CM_UNLOCK_FISHBOWL_SLOT>().Length;
 
-			slot.slotButton.onClick.Invoke();
+			Click(slot.slotButton);
 			FishBowlPopupView popup = BowlPopup();
-			popup.StartUnlockButton.onClick.Invoke();
+			Click(popup.StartUnlockButton);
 
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_UNLOCK_FISHBOWL_SLOT>().Length > unlocks), "no CM_UNLOCK_FISHBOWL_SLOT");
 			Assert.Equal(0, server.ReceivedPackets<CM_UNLOCK_FISHBOWL_SLOT>().Last().slotId);
-			popup.ClosePopup.onClick.Invoke();
+			Click(popup.ClosePopup);
 
 			// Six minutes at 2 shells a minute; under six whole minutes it is free.
 			server.Send(new SM_UNLOCK_FISHBOWL_SLOT { slotId = 0, result = FishBowlUnlockResult.SUCCESS });
@@ -331,8 +331,8 @@ namespace EatMe.Tests
 
 			SetShells(0);
 			int opens = server.ReceivedPackets<CM_FORCED_OPEN_FISHBOWL_SLOT>().Length;
-			slot.slotButton.onClick.Invoke();
-			BowlPopup().OpenNowButton.onClick.Invoke();
+			Click(slot.slotButton);
+			Click(BowlPopup().OpenNowButton);
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_FORCED_OPEN_FISHBOWL_SLOT>().Length > opens), "no CM_FORCED_OPEN_FISHBOWL_SLOT");
 			Assert.Equal(0, server.ReceivedPackets<CM_FORCED_OPEN_FISHBOWL_SLOT>().Last().slotId);
 
@@ -367,8 +367,8 @@ namespace EatMe.Tests
 			Assert.Equal("120<sprite=1>", SlotView(1).openWithDiamondText.text);
 			int opens = server.ReceivedPackets<CM_FORCED_OPEN_FISHBOWL_SLOT>().Length;
 
-			SlotView(1).slotButton.onClick.Invoke();
-			BowlPopup().OpenNowButton.onClick.Invoke();
+			Click(SlotView(1).slotButton);
+			Click(BowlPopup().OpenNowButton);
 
 			Assert.True(PopupController<NotEnoughCurrencyPopupController>.Instance.isPopupShown, "no not-enough popup");
 			game.RunUntil(() => false, 0.3f);
@@ -376,8 +376,8 @@ namespace EatMe.Tests
 			PopupController<NotEnoughCurrencyPopupController>.Instance.Hide();
 
 			SetShells(120);
-			SlotView(1).slotButton.onClick.Invoke();
-			BowlPopup().OpenNowButton.onClick.Invoke();
+			Click(SlotView(1).slotButton);
+			Click(BowlPopup().OpenNowButton);
 
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_FORCED_OPEN_FISHBOWL_SLOT>().Length > opens), "no CM_FORCED_OPEN_FISHBOWL_SLOT");
 			CM_FORCED_OPEN_FISHBOWL_SLOT open = server.ReceivedPackets<CM_FORCED_OPEN_FISHBOWL_SLOT>().Last();
@@ -395,7 +395,7 @@ namespace EatMe.Tests
 			Assert.True(SlotView(2).unlocked.activeSelf);
 			int opens = server.ReceivedPackets<CM_OPEN_FISHBOWL_SLOT>().Length;
 
-			SlotView(2).slotButton.onClick.Invoke();
+			Click(SlotView(2).slotButton);
 
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_OPEN_FISHBOWL_SLOT>().Length > opens), "no CM_OPEN_FISHBOWL_SLOT");
 			Assert.Equal(2, server.ReceivedPackets<CM_OPEN_FISHBOWL_SLOT>().Last().slotId);
@@ -420,7 +420,7 @@ namespace EatMe.Tests
 			DailyRewardView view = OpenDailyReward();
 			Assert.Equal("Claim_Now", view.ClaimText.text);
 			Assert.Equal("300", view.GoldView.ValueText.text);
-			view.ClaimButton.onClick.Invoke();
+			Click(view.ClaimButton);
 
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_CLAIM_DAILY_REWARD>().Length == claims + 1), "no CM_CLAIM_DAILY_REWARD");
 			Assert.False(PopupController<DailyRewardPopupController>.Instance.isPopupShown);
@@ -433,7 +433,7 @@ namespace EatMe.Tests
 
 			view = OpenDailyReward();
 			Assert.Equal("Button_Ok", view.ClaimText.text);
-			view.ClaimButton.onClick.Invoke();
+			Click(view.ClaimButton);
 			game.RunUntil(() => false, 0.5f);
 			Assert.Equal(claims + 1, server.ReceivedPackets<CM_CLAIM_DAILY_REWARD>().Length);
 		}
@@ -457,7 +457,7 @@ namespace EatMe.Tests
 			// The same reward again while it is on screen is not queued a second time.
 			server.Send(new SM_OFFLINE_REWARD { id = 42, rewardType = OfflineRewardType.GIFT, args = new string[0], reward = Template(FishBowlRewardType.GOLD, 300) });
 			game.RunUntil(() => false, 0.3f);
-			view.claimButton.onClick.Invoke();
+			Click(view.claimButton);
 
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_CLAIM_OFFLINE_REWARD>().Length > claims), "no CM_CLAIM_OFFLINE_REWARD");
 			Assert.Equal(42, server.ReceivedPackets<CM_CLAIM_OFFLINE_REWARD>().Last().id);
@@ -469,6 +469,15 @@ namespace EatMe.Tests
 		#endregion
 
 		#region Helpers
+
+		/// <summary>
+		/// A tap: only an active, interactable button reacts.
+		/// </summary>
+		static void Click(Button button)
+		{
+			Assert.True(button.IsActive() && button.IsInteractable(), button.name + " cannot be tapped");
+			button.OnPointerClick(new PointerEventData(EventSystem.current));
+		}
 
 		const short BOWL_TEMPLATE = 7;
 
@@ -526,10 +535,10 @@ namespace EatMe.Tests
 		/// </summary>
 		FishSetDetailsCustomizeView OpenCustomizePage()
 		{
-			OpenFishPage().FishSetScrollview.CenterFishSetView.fishSetButton.onClick.Invoke();
+			Click(OpenFishPage().FishSetScrollview.CenterFishSetView.fishSetButton);
 			Assert.True(PopupController<FishSetDetailsPopupController>.Instance.isVisible, "no details popup");
 			FishSetDetailsPopupView details = PopupController<FishSetDetailsPopupController>.Instance.GetComponent<FishSetDetailsPopupView>();
-			details.customizeBtn.button.onClick.Invoke();
+			Click(details.customizeBtn.button);
 			Assert.True(game.RunUntil(() => SkinIcons(details.customizeView).Length == FishSet.MAX_SKIN), "skins not listed");
 			return details.customizeView;
 		}
@@ -589,7 +598,7 @@ namespace EatMe.Tests
 			PlayerGameDataService.Instance.SetGamePlayedCount(100);
 			LobbyController.Instance.ChangePageFromOutside(PageType.LEADERBOARD);
 			LobbyController.Instance.ChangePageFromOutside(PageType.BATTLE);
-			UnityEngine.Object.FindObjectOfType<LobbyStartPlayPageView>().DailyRewardButton.rewardButton.onClick.Invoke();
+			Click(UnityEngine.Object.FindObjectOfType<LobbyStartPlayPageView>().DailyRewardButton.rewardButton);
 			Assert.True(game.RunUntil(() => PopupController<DailyRewardPopupController>.Instance.isVisible), "no daily reward popup");
 			return PopupController<DailyRewardPopupController>.Instance.GetComponent<DailyRewardView>();
 		}

@@ -17,6 +17,7 @@ using EatMe.UI.Lobby;
 using EatMe.UI.Lobby_2_0;
 using GameServer;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -60,6 +61,15 @@ namespace EatMe.Tests
 		}
 
 		#region Helpers
+
+		/// <summary>
+		/// A tap: only an active, interactable button reacts.
+		/// </summary>
+		static void Click(Button button)
+		{
+			Assert.True(button.IsActive() && button.IsInteractable(), button.name + " cannot be tapped");
+			button.OnPointerClick(new PointerEventData(EventSystem.current));
+		}
 
 		static FriendPD Friend(long id, string name, bool online)
 		{
@@ -141,10 +151,10 @@ namespace EatMe.Tests
 			Func<string, FriendRequestObject> row = name => popupView.grid.GetComponentsInChildren<FriendRequestObject>(false).FirstOrDefault(r => r.Name.text == name);
 			Assert.True(game.RunUntil(() => row("Dee") != null && row("Eve") != null), "request rows not shown");
 
-			row("Dee").AcceptButton.onClick.Invoke();
+			Click(row("Dee").AcceptButton);
 			Assert.True(Received<CM_FRIEND_INVITATION_RESPONSE>(p => p.inviterId == 201 && p.accept), "no accept");
 			Assert.True(popup.isVisible);
-			row("Eve").RejectButton.onClick.Invoke();
+			Click(row("Eve").RejectButton);
 			Assert.True(Received<CM_FRIEND_INVITATION_RESPONSE>(p => p.inviterId == 202 && !p.accept), "no reject");
 			// The last answer closes the popup.
 			Assert.False(popup.isVisible);
@@ -156,11 +166,11 @@ namespace EatMe.Tests
 		{
 			LobbyFriendsView view = PageWithFriends(Friend(301, "Fay", true), Friend(302, "Gus", true));
 
-			Row(view, "Fay").removeButton.onClick.Invoke();
+			Click(Row(view, "Fay").removeButton);
 			GenericPopupController confirm = PopupController<GenericPopupController>.Instance;
 			Assert.True(confirm.isVisible, "no confirmation");
 			Assert.Empty(server.ReceivedPackets<CM_REMOVE_FRIEND>().Where(p => p.friendId == 301));
-			confirm.GetComponent<GenericPopupView>().ButtonsParent.GetComponentsInChildren<GenericButtonView>()[0].button.onClick.Invoke();
+			Click(confirm.GetComponent<GenericPopupView>().ButtonsParent.GetComponentsInChildren<GenericButtonView>()[0].button);
 			Assert.True(Received<CM_REMOVE_FRIEND>(p => p.friendId == 301), "no remove");
 
 			server.Send(new SM_REMOVE_FRIEND { removedFriendId = 301 });
@@ -174,11 +184,11 @@ namespace EatMe.Tests
 			LobbyFriendsView view = PageWithFriends(friends);
 			int before = server.ReceivedPackets<CM_GIVE_GIFT>().Length;
 
-			Row(view, "Fa").giftButton.onClick.Invoke();
+			Click(Row(view, "Fa").giftButton);
 			Assert.True(Received<CM_GIVE_GIFT>(p => p.playerId == 400), "no gift sent");
 
 			// Send all: every friend who may get a gift, in the page's batches of ten.
-			view.SendAllGiftButton.onClick.Invoke();
+			Click(view.SendAllGiftButton);
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_GIVE_GIFT>().Length == before + 1 + 12), "not all gifts sent");
 			Assert.Equal(friends.Select(f => f.id).OrderBy(id => id), server.ReceivedPackets<CM_GIVE_GIFT>().Skip(before + 1).Select(p => p.playerId).OrderBy(id => id));
 
@@ -186,7 +196,7 @@ namespace EatMe.Tests
 			server.Send(new SM_SELF_GIFT_COUNT { count = 3 });
 			Assert.True(game.RunUntil(() => view.GiftCountText.text == "3/5"), "no gift count");
 			Assert.True(view.CollectGiftButton.interactable);
-			view.CollectGiftButton.onClick.Invoke();
+			Click(view.CollectGiftButton);
 			Assert.True(Received<CM_CLAIM_GIFT_ITEM>(p => true), "no claim");
 			server.Send(new SM_CLAIM_GIFT_RESPONSE
 			{
@@ -209,7 +219,7 @@ namespace EatMe.Tests
 
 			server.Send(new SM_PWF_STATE_UPDATE { playerId = 501, state = PWF_STATE.HOST, friendId = 501 });
 			Assert.True(game.RunUntil(() => Row(view, "Hal").joinButton.gameObject.activeSelf), "no join button");
-			Row(view, "Hal").joinButton.onClick.Invoke();
+			Click(Row(view, "Hal").joinButton);
 			Assert.True(Received<CM_PWF_SET_STATE>(p => p.state == PWF_STATE.PEER && p.hostId == 501), "not joined");
 			JoinFriendsRoomPopupController popup = PopupController<JoinFriendsRoomPopupController>.Instance;
 			Assert.True(popup.isVisible, "no waiting popup");
@@ -232,7 +242,7 @@ namespace EatMe.Tests
 
 			server.Send(new SM_PWF_STATE_UPDATE { playerId = 601, state = PWF_STATE.HOST, friendId = 601 });
 			Assert.True(game.RunUntil(() => Row(view, "Ida").joinButton.gameObject.activeSelf), "no join button");
-			Row(view, "Ida").joinButton.onClick.Invoke();
+			Click(Row(view, "Ida").joinButton);
 			Assert.True(popup.isVisible, "no waiting popup");
 			// The host closes the room.
 			server.Send(new SM_PWF_STATE_UPDATE { playerId = 601, state = PWF_STATE.NONE, friendId = -1 });
@@ -248,8 +258,8 @@ namespace EatMe.Tests
 			// Joining again and cancelling leaves the room.
 			server.Send(new SM_PWF_STATE_UPDATE { playerId = 601, state = PWF_STATE.HOST, friendId = 601 });
 			Assert.True(game.RunUntil(() => Row(view, "Ida").joinButton.gameObject.activeSelf), "no join button");
-			Row(view, "Ida").joinButton.onClick.Invoke();
-			popup.cancelButton.onClick.Invoke();
+			Click(Row(view, "Ida").joinButton);
+			Click(popup.cancelButton);
 			Assert.True(Received<CM_PWF_SET_STATE>(p => p.state == PWF_STATE.NONE), "not left");
 			Assert.False(popup.isVisible);
 		}
@@ -283,7 +293,7 @@ namespace EatMe.Tests
 			PostBattleInvitePopupController offer = PopupController<PostBattleInvitePopupController>.Instance;
 			Assert.True(offer.isVisible, "no post-battle offer");
 			Assert.Equal("Other", offer.playerName.text);
-			offer.inviteButton.onClick.Invoke();
+			Click(offer.inviteButton);
 			Assert.True(Received<CM_SEND_FRIEND_INVITATION>(p => p.invitedId == MatchScene.OTHER_OWNER), "no invitation");
 			Assert.False(offer.isVisible);
 			scene.LeaveTable();
@@ -295,16 +305,16 @@ namespace EatMe.Tests
 		public void SearchByIdOpensThatPlayersProfile()
 		{
 			LobbyFriendsView view = OpenFriendsPage();
-			view.searchButton.onClick.Invoke();
+			Click(view.searchButton);
 			SearchByIdPopupController search = PopupController<SearchByIdPopupController>.Instance;
 			Assert.True(search.isVisible, "no search popup");
 
 			search.playerIdInput.text = "not an id";
-			search.sendButton.onClick.Invoke();
+			Click(search.sendButton);
 			Assert.True(search.isVisible);
 
 			search.playerIdInput.text = " 4242 ";
-			search.sendButton.onClick.Invoke();
+			Click(search.sendButton);
 			Assert.True(Received<CM_PROFILE_REQUEST>(p => p.uniqueId == 4242), "no profile request");
 			Assert.False(search.isVisible);
 			server.Send("{\"packet\":\"SM_PROFILE_RESPONSE\",\"publicInfo\":{\"uniqueId\":4242,\"displayName\":\"Jo\"},\"stats\":{}}");

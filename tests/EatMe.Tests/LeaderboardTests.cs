@@ -369,7 +369,7 @@ namespace EatMe.Tests
 			Click(view.editButton);
 			Assert.False(view.nameEditPanel.activeSelf);
 			view.nameInputField.text = "Other";
-			view.submitNameButton.onClick.Invoke();
+			Click(view.submitNameButton);
 			Click(view.closeButton);
 
 			game.RunUntil(() => false, 0.3f);

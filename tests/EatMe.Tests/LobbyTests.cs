@@ -14,6 +14,7 @@ using EatMe.Tutorial;
 using EatMe.UI.Lobby_2_0;
 using GameServer;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -68,7 +69,8 @@ namespace EatMe.Tests
 
 		static void Click(Button button)
 		{
-			button.onClick.Invoke();
+			Assert.True(button.IsActive() && button.IsInteractable(), button.name + " cannot be tapped");
+			button.OnPointerClick(new PointerEventData(EventSystem.current));
 		}
 
 		static LobbyTopBarView TopBar

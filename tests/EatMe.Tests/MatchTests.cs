@@ -503,14 +503,23 @@ namespace EatMe.Tests
 		}
 
 		/// <summary>
-		/// Still in a match: leave it by the continue screen's Back, as a player would.
+		/// Still in a match: leave it by the continue screen's Back, as a player would (a fish of mine still alive is
+		/// eaten first, for the screen to show). A table with no fish of mine is left when the server says so.
 		/// </summary>
 		public void LeaveMatch()
 		{
 			PlayerLoop.RunFrame();
 			if (GameStateService.Instance.CurrentState == Calleza.Enums.GameState.TABLE)
 			{
-				View<GameContinueView>().BackButton.onClick.Invoke();
+				GameContinueView continueView = View<GameContinueView>();
+				if (CharacterManager.Instance.MyCharacterController != null)
+				{
+					short mine = (short)CharacterManager.Instance.MyCharacterController.EaterId;
+					SendFrame(f => f.eatersEaten = new[] { new EaterEatEater { eaterId = OTHER_EATER, eatenId = mine, type = EaterEatType.EAT, newPrimaryEaterId = -1 } });
+					Assert.True(RunUntil(() => continueView.IsShowing), "no continue screen");
+				}
+				if (continueView.IsShowing)
+					Click(continueView.BackButton);
 				LeaveTable();
 			}
 		}

@@ -12,6 +12,8 @@ using EatMe.UI.Lobby_2_0;
 using GameServer;
 using StoreBilling;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace EatMe.Tests
@@ -64,7 +66,7 @@ namespace EatMe.Tests
 			LobbyShopItemView deal = Row<LobbyShopItemView>(shop.dailyItemsView, DAILY_DEAL);
 			int sent = server.ReceivedPackets<CM_DAILY_PURCHASE>().Length;
 
-			deal.button.onClick.Invoke();
+			Click(deal.button);
 
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_DAILY_PURCHASE>().Length > sent), "no CM_DAILY_PURCHASE");
 			Assert.Equal(DAILY_DEAL, server.ReceivedPackets<CM_DAILY_PURCHASE>().Last().productId);
@@ -82,12 +84,12 @@ namespace EatMe.Tests
 			ShopView shop = OpenShop(coins: 1000, shells: 80);
 			int sent = server.ReceivedPackets<CM_PREMIUM_PURCHASE>().Length;
 
-			Row<ShopFishTankItemView>(shop.fishTankItemsView, TANK_FOR_SHELLS).buyButton.onClick.Invoke();
+			Click(Row<ShopFishTankItemView>(shop.fishTankItemsView, TANK_FOR_SHELLS).buyButton);
 
 			Assert.True(PopupController<BuyShopItemPopupController>.Instance.isPopupShown, "no confirm popup");
 			Assert.Equal(sent, server.ReceivedPackets<CM_PREMIUM_PURCHASE>().Length);
 
-			UnityEngine.Object.FindObjectOfType<BuyShopItemPopupView>().OpenNowButton.onClick.Invoke();
+			Click(UnityEngine.Object.FindObjectOfType<BuyShopItemPopupView>().OpenNowButton);
 
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_PREMIUM_PURCHASE>().Length > sent), "no CM_PREMIUM_PURCHASE");
 			Assert.Equal(TANK_FOR_SHELLS, server.ReceivedPackets<CM_PREMIUM_PURCHASE>().Last().productId);
@@ -99,7 +101,7 @@ namespace EatMe.Tests
 			ShopView shop = OpenShop(coins: 1000, shells: 49);
 			int sent = server.ReceivedPackets<CM_PREMIUM_PURCHASE>().Length;
 
-			Row<ShopFishTankItemView>(shop.fishTankItemsView, TANK_FOR_SHELLS).buyButton.onClick.Invoke();
+			Click(Row<ShopFishTankItemView>(shop.fishTankItemsView, TANK_FOR_SHELLS).buyButton);
 
 			Assert.True(PopupController<ShellPurchasePopupController>.Instance.isPopupShown, "no shell purchase popup");
 			Assert.False(PopupController<BuyShopItemPopupController>.Instance.isPopupShown);
@@ -120,9 +122,9 @@ namespace EatMe.Tests
 			try
 			{
 				// The store stand-in answers "not paid": nothing is sent and nothing is granted.
-				Row<ShopPackageItemView>(shop.coinsItemsView, COINS_FOR_MONEY).buyButton.onClick.Invoke();
+				Click(Row<ShopPackageItemView>(shop.coinsItemsView, COINS_FOR_MONEY).buyButton);
 				Assert.True(PopupController<BuyCurrencyPopupController>.Instance.isPopupShown, "no buy popup");
-				UnityEngine.Object.FindObjectOfType<BuyCurrencyPopupView>().BuyButton.onClick.Invoke();
+				Click(UnityEngine.Object.FindObjectOfType<BuyCurrencyPopupView>().BuyButton);
 				RunFrames(10);
 				Assert.Equal(verifications, server.ReceivedPackets<CM_GOOGLE_APP_PURCHASE>().Length);
 				Assert.Equal(0, successes);
@@ -161,7 +163,7 @@ namespace EatMe.Tests
 			ShopView shop = OpenShop(coins: 100, shells: 80);
 			int sent = server.ReceivedPackets<CM_DAILY_PURCHASE>().Length;
 
-			Row<LobbyShopItemView>(shop.dailyItemsView, DAILY_DEAL).button.onClick.Invoke();
+			Click(Row<LobbyShopItemView>(shop.dailyItemsView, DAILY_DEAL).button);
 
 			NotEnoughCurrencyPopupController notEnough = PopupController<NotEnoughCurrencyPopupController>.Instance;
 			Assert.True(notEnough.isPopupShown, "no not-enough popup");
@@ -169,7 +171,7 @@ namespace EatMe.Tests
 			Assert.Equal(sent, server.ReceivedPackets<CM_DAILY_PURCHASE>().Length);
 
 			Singleton<LobbyService>.Instance.ShowPage(PageType.BATTLE);
-			notEnough.ButtonShop.onClick.Invoke();
+			Click(notEnough.ButtonShop);
 			RunFrames(10);
 
 			Assert.False(notEnough.isPopupShown);
@@ -180,6 +182,15 @@ namespace EatMe.Tests
 		}
 
 		#region Helpers
+
+		/// <summary>
+		/// A tap: only an active, interactable button reacts.
+		/// </summary>
+		static void Click(Button button)
+		{
+			Assert.True(button.IsActive() && button.IsInteractable(), button.name + " cannot be tapped");
+			button.OnPointerClick(new PointerEventData(EventSystem.current));
+		}
 
 		/// <summary>
 		/// The server sends the player's currencies, the catalogue, the bowl template and the daily deals; the lobby

@@ -7,6 +7,7 @@ using Calleza.Enums;
 using Calleza.Packets;
 using EatMe.Config;
 using EatMe.FishBowl;
+using EatMe.GameOver;
 using EatMe.Scripts.GameData;
 using EatMe.Tapjoy;
 using EatMe.Tutorial;
@@ -16,6 +17,8 @@ using GameServer;
 using TapjoyUnity;
 using UnityEngine;
 using UnityEngine.Advertisements;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace EatMe.Tests
@@ -39,6 +42,15 @@ namespace EatMe.Tests
 			Assert.True(game.RunUntil(() => game.InLobby), "not in the lobby");
 		}
 
+		/// <summary>
+		/// A tap: only an active, interactable button reacts.
+		/// </summary>
+		static void Click(Button button)
+		{
+			Assert.True(button.IsActive() && button.IsInteractable(), button.name + " cannot be tapped");
+			button.OnPointerClick(new PointerEventData(EventSystem.current));
+		}
+
 		public void Dispose()
 		{
 			if (PopupController<GetFreeShellPopupController>.Instance.isPopupShown)
@@ -54,17 +66,17 @@ namespace EatMe.Tests
 
 			// Facebook: the sign-in fails and the guest login goes on.
 			login.ShowLoginSocialPopup();
-			Buttons(popup)[0].onClick.Invoke();
+			Click(Buttons(popup)[0]);
 			Assert.False(PopupController<GenericPopupController>.Instance.isPopupShown);
 			Assert.False(login.ConnectedToFacebook);
 			Assert.Equal(LoginService.LoginState.LOGGED_IN, login.CurrentLoginState);
 
 			// Google Play: the sign-in fails after the logout; once told, the player logs in again as a guest.
 			login.ShowLoginSocialPopup();
-			Buttons(popup)[1].onClick.Invoke();
+			Click(Buttons(popup)[1]);
 			Assert.Equal(LoginService.LoginState.LOGIN_FAILED, login.CurrentLoginState);
 			Assert.Equal("Login Failed", popup.titleText.text);
-			Buttons(popup)[0].onClick.Invoke();
+			Click(Buttons(popup)[0]);
 
 			Assert.True(game.RunUntil(() => login.CurrentLoginState == LoginService.LoginState.LOGGED_IN
 				&& game.State == Calleza.Enums.GameState.LOBBY && LobbyController.Instance.IsLobbyShowing, 20), "not back in the lobby");
@@ -81,11 +93,11 @@ namespace EatMe.Tests
 			Assert.False(view.VideoButton.interactable);
 			Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("Continue_NoVideoAvailable"), view.VideoText.text);
 
-			// Asking anyway shows no ad (none is ready), closes the popup and sends no reward request.
+			// A tap on it does nothing: no ad, no reward request.
 			int sent = server.ReceivedPackets<CM_WATCHED_VIDEO>().Length;
-			view.VideoButton.onClick.Invoke();
+			view.VideoButton.OnPointerClick(new PointerEventData(EventSystem.current));
 
-			Assert.False(PopupController<GetFreeShellPopupController>.Instance.isPopupShown);
+			Assert.True(PopupController<GetFreeShellPopupController>.Instance.isPopupShown);
 			game.RunUntil(() => false, 0.5f);
 			Assert.Equal(sent, server.ReceivedPackets<CM_WATCHED_VIDEO>().Length);
 		}
@@ -98,7 +110,7 @@ namespace EatMe.Tests
 			Assert.True(view.VideoButton.interactable);
 			int sent = server.ReceivedPackets<CM_WATCHED_VIDEO>().Length;
 
-			view.VideoButton.onClick.Invoke();
+			Click(view.VideoButton);
 			Assert.False(PopupController<GetFreeShellPopupController>.Instance.isPopupShown);
 			game.RunUntil(() => false, 0.3f);
 			Assert.Equal(sent, server.ReceivedPackets<CM_WATCHED_VIDEO>().Length);
@@ -112,7 +124,7 @@ namespace EatMe.Tests
 		[Fact]
 		public void VolumesChangedInTheSettingsGoToTheServerWithTheirValuesOnClose()
 		{
-			LobbyTopBarController.Instance.GetComponent<LobbyTopBarView>().settingButton.onClick.Invoke();
+			Click(LobbyTopBarController.Instance.GetComponent<LobbyTopBarView>().settingButton);
 			PlayerLoop.RunFrame();
 			SettingsView view = PopupController<ControllerPopupSettings>.Instance.GetComponent<SettingsView>();
 			int sent = server.ReceivedPackets<CM_CLIENT_EVENT_WITH_VALUE>().Length;
@@ -121,7 +133,7 @@ namespace EatMe.Tests
 
 			view.SliderMusic.value = music;
 			view.SliderSound.value = sound;
-			view.CloseButton.onClick.Invoke();
+			Click(view.CloseButton);
 
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_CLIENT_EVENT_WITH_VALUE>().Length >= sent + 2), "no CM_CLIENT_EVENT_WITH_VALUE");
 			CM_CLIENT_EVENT_WITH_VALUE[] events = server.ReceivedPackets<CM_CLIENT_EVENT_WITH_VALUE>().Skip(sent).ToArray();
@@ -202,7 +214,7 @@ namespace EatMe.Tests
 				PopupController<SetupNameTutorialPopupController>.Instance.Show();
 				SetupNameTutorialPopupView name = PopupController<SetupNameTutorialPopupController>.Instance.GetComponent<SetupNameTutorialPopupView>();
 				name.nameField.text = "Nemo";
-				name.confirmBtn.onClick.Invoke();
+				Click(name.confirmBtn);
 			}
 			if (UnityEngine.Object.FindObjectOfType<TapjoyPlacement>() == null)
 			{
@@ -223,15 +235,13 @@ namespace EatMe.Tests
 			SendPlayerInfo(20);
 			LobbyStartPlayPageView start = StartPage();
 			Assert.False(start.SaleButton.gameObject.activeSelf);
-			SaleButton(start).onClick.Invoke();
-			Assert.Null(shown);
 
 			TJPlacement.ReportContent("StarterPack");
 			TapjoyUnity.Tapjoy.ReportConnected();
 			Assert.True(TapjoyService.Instance.IsStarterPackReady());
 			start = StartPage();
 			Assert.True(start.SaleButton.gameObject.activeSelf);
-			SaleButton(start).onClick.Invoke();
+			Click(SaleButton(start));
 			TJPlacement.OnContentShow -= onShow;
 			Assert.Equal("StarterPack", shown);
 		}
@@ -244,9 +254,15 @@ namespace EatMe.Tests
 				ownerId = i == rank ? scene.MyOwnerId : -1 - i, points = (short)(60 - i), foodCount = 600 - i
 			}).ToArray();
 			int received = server.ReceivedPackets<CM_LAST_GAME_RESULT_RECEIVED>().Length;
-			server.Send(new SM_DEATH_MATCH_END { frameId = scene.NextFrame, result = result, rewardedFishBlowSlot = -1, content = new FishbowlContent[0] });
+			int frame = scene.NextFrame;
+			server.Send(new SM_DEATH_MATCH_END { frameId = frame, result = result, rewardedFishBlowSlot = -1, content = new FishbowlContent[0] });
+			scene.SendFrame(frame, f => { });
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_LAST_GAME_RESULT_RECEIVED>().Length > received), "no match end");
-			scene.LeaveMatch();
+			// The results' Continue, with no reward to claim, goes back to the lobby.
+			GameOverView view = scene.View<GameOverView>();
+			Assert.True(scene.RunUntil(() => !view.IsPlayingIntroSequence, 20), "results not shown");
+			Click(view.ContinueButton);
+			scene.LeaveTable();
 			StartPage();
 		}
 
@@ -271,7 +287,7 @@ namespace EatMe.Tests
 			SendPlayerInfo(20);
 			LobbyStartPlayPageView start = StartPage();
 			PopupController<GetFreeShellPopupController>.Instance.Hide();
-			start.FreeShellButton.freeButton.onClick.Invoke();
+			Click(start.FreeShellButton.freeButton);
 			Assert.True(game.RunUntil(() => PopupController<GetFreeShellPopupController>.Instance.isPopupShown), "no free shells popup");
 			return UnityEngine.Object.FindObjectOfType<GetFreeShellPopupView>();
 		}

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Calleza.Packets;
 using BranoVex.Util;
+using EatMe.GameData;
 using EatMe.Util;
 
 namespace EatMe.Clans
@@ -38,6 +39,8 @@ namespace EatMe.Clans
             // subscribe to basic events
             ClansService.Instance.ClanCreationSettingsReceived += OnCreationSettingsReceived;
             ClansService.Instance.clanInfo.OnClanBasicInfoUpdated += OnClanBasicInfoUpdated;
+            // The leader flag lives in the player data, so a leadership change redraws too.
+            PlayerGameDataService.Instance.OnPlayerInfoUpdated += OnClanBasicInfoUpdated;
 
             // subscribe to member events
             ClansService.Instance.clanInfo.OnClanNewMemberEntry += OnClanNewMemberEntry;

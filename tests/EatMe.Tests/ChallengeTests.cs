@@ -15,9 +15,9 @@ using EatMe.Scripts.GameData;
 using EatMe.UI.Lobby_2_0;
 using GameServer;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static EatMe.Tests.GameFixture;
 
 namespace EatMe.Tests
 {
@@ -42,12 +42,6 @@ namespace EatMe.Tests
 		/// <summary>
 		/// A tap: only an active, interactable button reacts.
 		/// </summary>
-		static void Click(Button button)
-		{
-			Assert.True(button.IsActive() && button.IsInteractable(), button.name + " cannot be tapped");
-			button.OnPointerClick(new PointerEventData(EventSystem.current));
-		}
-
 		public void Dispose()
 		{
 			LobbyController.Instance.ChangePageFromOutside(PageType.BATTLE);

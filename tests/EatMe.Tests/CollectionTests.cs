@@ -24,6 +24,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Vector2 = UnityEngine.Vector2;
 using Xunit;
+using static EatMe.Tests.GameFixture;
 
 namespace EatMe.Tests
 {
@@ -562,12 +563,6 @@ namespace EatMe.Tests
 		/// <summary>
 		/// A tap: only an active, interactable button reacts.
 		/// </summary>
-		static void Click(Button button)
-		{
-			Assert.True(button.IsActive() && button.IsInteractable(), button.name + " cannot be tapped");
-			button.OnPointerClick(new PointerEventData(EventSystem.current));
-		}
-
 		const short BOWL_TEMPLATE = 7;
 
 		/// <summary>

@@ -17,9 +17,9 @@ using EatMe.UI.Lobby;
 using EatMe.UI.Lobby_2_0;
 using GameServer;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static EatMe.Tests.GameFixture;
 
 namespace EatMe.Tests
 {
@@ -65,12 +65,6 @@ namespace EatMe.Tests
 		/// <summary>
 		/// A tap: only an active, interactable button reacts.
 		/// </summary>
-		static void Click(Button button)
-		{
-			Assert.True(button.IsActive() && button.IsInteractable(), button.name + " cannot be tapped");
-			button.OnPointerClick(new PointerEventData(EventSystem.current));
-		}
-
 		static FriendPD Friend(long id, string name, bool online)
 		{
 			return new FriendPD { id = id, displayName = name, facebookId = string.Empty, online = online, gameEndSecLeft = -1, pwfHostId = -1 };

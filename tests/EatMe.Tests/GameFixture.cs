@@ -6,6 +6,8 @@ using EatMe.GameState;
 using EatMe.Player;
 using GameServer;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -54,6 +56,13 @@ namespace EatMe.Tests
 					&& !LoadingController.Instance.isLoading
 					&& EatMe.UI.Lobby_2_0.LobbyController.Instance.currentPage != Calleza.Enums.PageType.NONE;
 			}
+		}
+
+		/// <summary>Taps a button as a player does: only an active, interactable one can be tapped.</summary>
+		public static void Click(Button button)
+		{
+			Assert.True(button.IsActive() && button.IsInteractable(), button.name + " cannot be tapped");
+			button.OnPointerClick(new PointerEventData(EventSystem.current));
 		}
 
 		/// <summary>Runs frames (in real time, as the sockets need) until the condition holds or the time is up.</summary>

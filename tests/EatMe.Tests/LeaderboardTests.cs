@@ -438,8 +438,7 @@ namespace EatMe.Tests
 		/// </summary>
 		void Click(Button button)
 		{
-			Assert.True(button.IsActive() && button.IsInteractable(), button.name + " cannot be tapped");
-			button.OnPointerClick(null);
+			GameFixture.Click(button);
 			PlayerLoop.RunFrame();
 		}
 

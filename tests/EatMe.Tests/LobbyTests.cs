@@ -16,9 +16,9 @@ using EatMe.Tutorial;
 using EatMe.UI.Lobby_2_0;
 using GameServer;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static EatMe.Tests.GameFixture;
 
 namespace EatMe.Tests
 {
@@ -67,12 +67,6 @@ namespace EatMe.Tests
 			PlayerLoop.RunFrame();
 			Assert.True(game.RunUntil(() => game.InLobby),
 				"not in the lobby: " + game.State + " loading " + LoadingController.Instance.isLoading + " page " + LobbyController.Instance.currentPage);
-		}
-
-		static void Click(Button button)
-		{
-			Assert.True(button.IsActive() && button.IsInteractable(), button.name + " cannot be tapped");
-			button.OnPointerClick(new PointerEventData(EventSystem.current));
 		}
 
 		static LobbyTopBarView TopBar

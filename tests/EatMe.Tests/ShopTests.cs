@@ -12,9 +12,9 @@ using EatMe.UI.Lobby_2_0;
 using GameServer;
 using StoreBilling;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static EatMe.Tests.GameFixture;
 
 namespace EatMe.Tests
 {
@@ -186,12 +186,6 @@ namespace EatMe.Tests
 		/// <summary>
 		/// A tap: only an active, interactable button reacts.
 		/// </summary>
-		static void Click(Button button)
-		{
-			Assert.True(button.IsActive() && button.IsInteractable(), button.name + " cannot be tapped");
-			button.OnPointerClick(new PointerEventData(EventSystem.current));
-		}
-
 		/// <summary>
 		/// The server sends the player's currencies, the catalogue, the bowl template and the daily deals; the lobby
 		/// then shows the shop page.

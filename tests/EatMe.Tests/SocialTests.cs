@@ -21,6 +21,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static EatMe.Tests.GameFixture;
 
 namespace EatMe.Tests
 {
@@ -46,12 +47,6 @@ namespace EatMe.Tests
 		/// <summary>
 		/// A tap: only an active, interactable button reacts.
 		/// </summary>
-		static void Click(Button button)
-		{
-			Assert.True(button.IsActive() && button.IsInteractable(), button.name + " cannot be tapped");
-			button.OnPointerClick(new PointerEventData(EventSystem.current));
-		}
-
 		public void Dispose()
 		{
 			if (PopupController<GetFreeShellPopupController>.Instance.isPopupShown)

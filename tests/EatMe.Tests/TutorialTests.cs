@@ -12,9 +12,9 @@ using EatMe.Tutorial;
 using EatMe.Tutorial.ChestAndCoin;
 using EatMe.UI.Lobby_2_0;
 using GameServer;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static EatMe.Tests.GameFixture;
 
 namespace EatMe.Tests
 {
@@ -65,12 +65,6 @@ namespace EatMe.Tests
 			{
 				ConfigService.Instance.SetPlayerPref(step, !notDone.Contains(step));
 			}
-		}
-
-		static void Click(Button button)
-		{
-			Assert.True(button.IsActive() && button.IsInteractable(), button.name + " cannot be tapped");
-			button.OnPointerClick(new PointerEventData(EventSystem.current));
 		}
 
 		/// <summary>

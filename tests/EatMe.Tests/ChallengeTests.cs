@@ -39,9 +39,6 @@ namespace EatMe.Tests
 			Assert.True(game.RunUntil(() => game.InLobby), "not in the lobby");
 		}
 
-		/// <summary>
-		/// A tap: only an active, interactable button reacts.
-		/// </summary>
 		public void Dispose()
 		{
 			LobbyController.Instance.ChangePageFromOutside(PageType.BATTLE);

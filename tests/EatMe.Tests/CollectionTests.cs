@@ -560,9 +560,6 @@ namespace EatMe.Tests
 
 		#region Helpers
 
-		/// <summary>
-		/// A tap: only an active, interactable button reacts.
-		/// </summary>
 		const short BOWL_TEMPLATE = 7;
 
 		/// <summary>

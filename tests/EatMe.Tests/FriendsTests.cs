@@ -62,9 +62,6 @@ namespace EatMe.Tests
 
 		#region Helpers
 
-		/// <summary>
-		/// A tap: only an active, interactable button reacts.
-		/// </summary>
 		static FriendPD Friend(long id, string name, bool online)
 		{
 			return new FriendPD { id = id, displayName = name, facebookId = string.Empty, online = online, gameEndSecLeft = -1, pwfHostId = -1 };

@@ -184,9 +184,6 @@ namespace EatMe.Tests
 		#region Helpers
 
 		/// <summary>
-		/// A tap: only an active, interactable button reacts.
-		/// </summary>
-		/// <summary>
 		/// The server sends the player's currencies, the catalogue, the bowl template and the daily deals; the lobby
 		/// then shows the shop page.
 		/// </summary>

@@ -44,9 +44,6 @@ namespace EatMe.Tests
 			Assert.True(game.RunUntil(() => game.InLobby), "not in the lobby");
 		}
 
-		/// <summary>
-		/// A tap: only an active, interactable button reacts.
-		/// </summary>
 		public void Dispose()
 		{
 			if (PopupController<GetFreeShellPopupController>.Instance.isPopupShown)

@@ -54,6 +54,7 @@ namespace EatMe.Tests
 			{
 				popup.Hide();
 			}
+			Assert.True(game.RunUntil(() => game.InLobby), "not in the lobby");
 		}
 
 		/// <summary>
@@ -158,7 +159,6 @@ namespace EatMe.Tests
 		[Fact]
 		public void ChangeFishTutorialDimsTheSelectButtonAndSelectsTheOtherFish()
 		{
-			Assert.True(game.RunUntil(() => game.InLobby), "not in the lobby");
 			ConfigService.Instance.SetPlayerPref(ConfigNames.TUTORIAL_CHANGE_FISH, false);
 			int selects = server.ReceivedPackets<CM_SELECT_FISH>().Length;
 			FishCollectionView page = OpenFishPage();
@@ -350,16 +350,37 @@ namespace EatMe.Tests
 		}
 
 		[Fact]
-		public void BoughtSkinIsSelected()
+		public void BoughtSkinIsSelectedAndShared()
 		{
 			int selects = server.ReceivedPackets<CM_SELECT_SKIN>().Length;
+			var errors = new List<string>();
+			Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text); };
+			Application.logMessageReceived += onLog;
+			try
+			{
+				server.Send(new SM_BOUGHT_SKIN { fishId = 0, skinId = 3 });
 
-			server.Send(new SM_BOUGHT_SKIN { fishId = 0, skinId = 3 });
+				Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_SELECT_SKIN>().Length > selects), "no CM_SELECT_SKIN");
+				Assert.Equal(3, server.ReceivedPackets<CM_SELECT_SKIN>().Last().skinId);
+				SocialShareDialogController dialog = PopupController<SocialShareDialogController>.Instance;
+				Assert.True(dialog.isVisible, "no share dialog");
+				SocialShareDialogView view = dialog.GetComponent<SocialShareDialogView>();
+				Func<string, object> field = name => typeof(SocialShareDialogView).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view);
+				Assert.True(game.RunUntil(() => ((Image)field("image")).sprite != null), "no image");
+				string message = ((Text)field("message")).text;
+				int calls = AndroidJavaObject.Calls.Count;
 
-			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_SELECT_SKIN>().Length > selects), "no CM_SELECT_SKIN");
-			Assert.Equal(3, server.ReceivedPackets<CM_SELECT_SKIN>().Last().skinId);
-			Assert.True(PopupController<SocialShareDialogController>.Instance.isVisible, "no share dialog");
-			PopupController<SocialShareDialogController>.Instance.Hide();
+				Click((Button)field("affirmativeButton"));
+
+				Assert.False(dialog.isVisible, "share dialog still shown");
+				Assert.Contains("startActivity", AndroidJavaObject.Calls.Last());
+				Assert.Contains(AndroidJavaObject.Calls.Skip(calls), call => call.Contains("putExtra") && call.Contains(message + " https://app.adjust.com/"));
+			}
+			finally
+			{
+				Application.logMessageReceived -= onLog;
+			}
+			Assert.Empty(errors);
 		}
 
 		#endregion
@@ -386,10 +407,11 @@ namespace EatMe.Tests
 			Assert.Equal(0, server.ReceivedPackets<CM_UNLOCK_FISHBOWL_SLOT>().Last().slotId);
 			Click(popup.ClosePopup);
 
-			// Six minutes at 2 shells a minute; under six whole minutes it is free.
+			// Six minutes at 2 shells a minute; under six whole minutes it is free. The bowl clock may tick in the frame
+			// the slot arrives, so it starts a second over and the checks wait for the tick to six minutes.
 			server.Send(new SM_UNLOCK_FISHBOWL_SLOT { slotId = 0, result = FishBowlUnlockResult.SUCCESS });
-			server.Send(new SM_FISHBOWL_SLOT { slotId = 0, state = FishBowlSlotState.UNLOCKING, item = BowlTemplate(), stateChangeTimeLeftSec = 360 });
-			Assert.True(game.RunUntil(() => bowl.State == FishBowlSlotState.UNLOCKING), "not unlocking");
+			server.Send(new SM_FISHBOWL_SLOT { slotId = 0, state = FishBowlSlotState.UNLOCKING, item = BowlTemplate(), stateChangeTimeLeftSec = 361 });
+			Assert.True(game.RunUntil(() => bowl.State == FishBowlSlotState.UNLOCKING && bowl.TimeLeftUntilUnlockInSec == 360), "not unlocking");
 			Assert.True(slot.opening.activeSelf);
 			Assert.Equal("12<sprite=1>", slot.openWithDiamondText.text);
 			Assert.False(bowl.IsFreeToOpen);

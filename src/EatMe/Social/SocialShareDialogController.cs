@@ -17,10 +17,10 @@ namespace EatMe.Social
         {
             base.Awake();
 
-            // Hide is subscribed before Share, so the dialog closes, and Closed fires, before
-            // sharing starts.
-            View.AffirmativeClicked += Hide;
+            // Share is subscribed before Hide: Closed prompts the next held content, which replaces
+            // the shown one.
             View.AffirmativeClicked += Share;
+            View.AffirmativeClicked += Hide;
             View.NegativeClicked += Hide;
             View.CloseButtonClicked += Hide;
             View.ImageDownloaded += OnImageDownloaded;
@@ -35,6 +35,12 @@ namespace EatMe.Social
         public void SetContent(SocialShareContent content)
         {
             this.content = content;
+        }
+
+        public override void Show()
+        {
+            base.Show();
+            // Applied once shown: the image download runs on the active dialog.
             View.Apply(content);
         }
         

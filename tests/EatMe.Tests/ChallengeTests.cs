@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Assets.EatMe.Scripts;
 using BranoVex.Network;
 using BranoVex.Util;
@@ -196,11 +195,6 @@ namespace EatMe.Tests
 			Assert.True(game.RunUntil(() => (card = Page.GetCardGrid().GetComponentsInChildren<ChallengeCardInfoView>(true)
 				.FirstOrDefault(c => Field<SM_CHALLENGE_INFO>(c, "cardChallengeData").templateId == id)) != null), "no card for the challenge");
 			return card;
-		}
-
-		static T Field<T>(object view, string name)
-		{
-			return (T)view.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
 		}
 	}
 }

@@ -137,10 +137,7 @@ namespace EatMe.Tests
 		[Fact]
 		public void FishPageShowsTheFishsEvolutionStars()
 		{
-			var exceptions = new List<string>();
-			Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text); };
-			Application.logMessageReceived += onLog;
-			try
+			Assert.Empty(Logged(() =>
 			{
 				FishCollectionView page = OpenFishPage();
 				FishSetEvolveView evolution = null;
@@ -148,12 +145,7 @@ namespace EatMe.Tests
 				// Fish 0 is common, top rank 4: its one evolution has five stars.
 				Assert.Equal(5, evolution.starImages.Count(star => star.gameObject.activeSelf));
 				LobbyController.Instance.ChangePageFromOutside(PageType.BATTLE);
-			}
-			finally
-			{
-				Application.logMessageReceived -= onLog;
-			}
-			Assert.Empty(exceptions);
+			}, LogType.Exception));
 		}
 
 		[Fact]
@@ -353,10 +345,7 @@ namespace EatMe.Tests
 		public void BoughtSkinIsSelectedAndShared()
 		{
 			int selects = server.ReceivedPackets<CM_SELECT_SKIN>().Length;
-			var errors = new List<string>();
-			Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text); };
-			Application.logMessageReceived += onLog;
-			try
+			Assert.Empty(Logged(() =>
 			{
 				server.Send(new SM_BOUGHT_SKIN { fishId = 0, skinId = 3 });
 
@@ -365,22 +354,16 @@ namespace EatMe.Tests
 				SocialShareDialogController dialog = PopupController<SocialShareDialogController>.Instance;
 				Assert.True(dialog.isVisible, "no share dialog");
 				SocialShareDialogView view = dialog.GetComponent<SocialShareDialogView>();
-				Func<string, object> field = name => typeof(SocialShareDialogView).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view);
-				Assert.True(game.RunUntil(() => ((Image)field("image")).sprite != null), "no image");
-				string message = ((Text)field("message")).text;
+				Assert.True(game.RunUntil(() => Field<Image>(view, "image").sprite != null), "no image");
+				string message = Field<Text>(view, "message").text;
 				int calls = AndroidJavaObject.Calls.Count;
 
-				Click((Button)field("affirmativeButton"));
+				Click(Field<Button>(view, "affirmativeButton"));
 
 				Assert.False(dialog.isVisible, "share dialog still shown");
 				Assert.Contains("startActivity", AndroidJavaObject.Calls.Last());
 				Assert.Contains(AndroidJavaObject.Calls.Skip(calls), call => call.Contains("putExtra") && call.Contains(message + " https://app.adjust.com/"));
-			}
-			finally
-			{
-				Application.logMessageReceived -= onLog;
-			}
-			Assert.Empty(errors);
+			}, LogType.Exception, LogType.Error));
 		}
 
 		#endregion
@@ -581,6 +564,23 @@ namespace EatMe.Tests
 		#endregion
 
 		#region Helpers
+
+		/// <summary>What the job logs of the given types.</summary>
+		static List<string> Logged(Action job, params LogType[] types)
+		{
+			var logged = new List<string>();
+			Application.LogCallback onLog = (text, stack, type) => { if (types.Contains(type)) logged.Add(text); };
+			Application.logMessageReceived += onLog;
+			try
+			{
+				job();
+			}
+			finally
+			{
+				Application.logMessageReceived -= onLog;
+			}
+			return logged;
+		}
 
 		const short BOWL_TEMPLATE = 7;
 

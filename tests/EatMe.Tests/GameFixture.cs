@@ -65,6 +65,12 @@ namespace EatMe.Tests
 			button.OnPointerClick(new PointerEventData(EventSystem.current));
 		}
 
+		/// <summary>A view's private field, as the editor links it.</summary>
+		public static T Field<T>(object view, string name)
+		{
+			return (T)view.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view);
+		}
+
 		/// <summary>Runs frames (in real time, as the sockets need) until the condition holds or the time is up.</summary>
 		public bool RunUntil(Func<bool> condition, float seconds = 10)
 		{

@@ -72,7 +72,7 @@ namespace Assets.EatMe.Scripts
         /// <summary>
         /// Raises the destroy event.
         /// </summary>
-        private void OnDestory()
+        private void OnDestroy()
         {
             if (OnDestroyed != null)
                 OnDestroyed();

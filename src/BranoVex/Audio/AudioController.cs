@@ -45,7 +45,11 @@ namespace BranoVex.Audio {
 			audioSource.pitch = Mathf.Clamp(speed, -3, 3);
 			
 			// Only one timer runs at a time, and it clears the field when done.
-			if(playtime > 0 && coroutine == null){
+			if(coroutine != null){
+				StopCoroutine(coroutine);
+				coroutine = null;
+			}
+			if(playtime > 0){
 				coroutine = StartCoroutine(StopSoundAfterSecond(playtime));
 			}
 		}
@@ -76,6 +80,7 @@ namespace BranoVex.Audio {
 		public void Pause(){
 			if(audioSource.isPlaying){
 				audioSource.Pause();
+				this.enabled = false;
 			}
 		}
 		

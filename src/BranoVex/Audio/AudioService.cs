@@ -131,7 +131,7 @@ namespace BranoVex.Audio
 			currentAudioSourceSFX = audioSourceSFXFishEat;
 			randomClip = fishEatSoundList[UnityEngine.Random.Range(0, fishEatSoundList.Count)].audioClip;
 			currentAudioSourceSFX.clip = randomClip;
-			currentAudioSourceSFX.outputAudioMixerGroup = GetAudioMixerGroup(audioClipDataFX.mixerType);
+			currentAudioSourceSFX.outputAudioMixerGroup = GetAudioMixerGroup(fishEatSoundList.First(a => a.audioClip == randomClip).mixerType);
 			currentAudioSourceSFX.PlayOneShot(randomClip);
 		}
 

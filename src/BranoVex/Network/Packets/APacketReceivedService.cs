@@ -194,10 +194,7 @@ namespace BranoVex.Network.Packets {
 			}
 
 			internal void Invoke(params object[] parameters) {
-				try {
-					packetListenerMethod.Invoke(PacketListenerInstance, parameters);
-				} catch(Exception) {
-				}
+				packetListenerMethod.Invoke(PacketListenerInstance, parameters);
 			}
 
 

@@ -27,6 +27,11 @@ namespace BranoVex.Share
             // text/plain replaces whatever type a previous share set.
             intentObject.Call<AndroidJavaObject>("setType", "text/plain");
 
+            // Drop the stream and read grant a previous image share left on the Intent.
+            intentObject.Call("removeExtra", intentClass.GetStatic<string>("EXTRA_STREAM"));
+            var grantRead = intentClass.GetStatic<int>("FLAG_GRANT_READ_URI_PERMISSION");
+            intentObject.Call<AndroidJavaObject>("setFlags", intentObject.Call<int>("getFlags") & ~grantRead);
+
             intentObject.Call<AndroidJavaObject>("putExtra",
                 intentClass.GetStatic<String>("EXTRA_TEXT"),
                 message);

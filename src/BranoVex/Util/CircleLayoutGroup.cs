@@ -143,11 +143,9 @@ namespace BranoVex.Util
 
         private void UpdateItemScale(Transform item)
         {
-            var i = direction == SortingLayerDirection.VERTIVAL ? item.localPosition.y : item.localPosition.x;
-            var edge = direction == SortingLayerDirection.VERTIVAL ? radius.y : radius.x;
-            // Scale is 1 at the centre axis and 0 at the rim, then mapped from minScale to
-            // maxScale. E.g. x at half the radius gives the midpoint.
-            var scale = 1 - Mathf.Abs(i / edge);
+            // Scale is 1 at the nearest depth and 0 at the farthest, then mapped from minScale to
+            // maxScale. E.g. an item at depth zero gives the midpoint.
+            var scale = (1 - item.localPosition.z / radius.z) / 2f;
 
             item.localScale = Vector3.one * Mathf.Lerp(minScale, maxScale, scale);
         }

@@ -21,6 +21,7 @@ namespace BranoVex.Util
                 string logFile = Application.persistentDataPath + "/Logs-" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss") + ".txt";
                 Debug.Log("Writing logs to:" + logFile);
                 _writer = new StreamWriter(logFile);
+                _writer.AutoFlush = true;
                 Application.stackTraceLogType = StackTraceLogType.ScriptOnly;
                 Application.logMessageReceivedThreaded += HandleLog;
             }

@@ -561,7 +561,7 @@ public class CHelper : MonoBehaviour {
 		if(range <= 0){
 			return false;
 		}
-		rate = Mathf.Clamp(rate, min, max);
+		rate = Mathf.Clamp(rate, 0, range);
 		
 		List<int> lList = new List<int>();
 		List<int> trueNumbers = new List<int>();

@@ -8,7 +8,7 @@ public class CenterScrollview : MonoBehaviour, IPointerDownHandler, IPointerUpHa
     public ScrollRect scrollRect;
 
     public int CenterItemIndex { get { return selectedItemIndex; } }
-    public Transform CenterItem { get { return transform.GetChild(CenterItemIndex); } }
+    public Transform CenterItem { get { return myGrid.transform.GetChild(CenterItemIndex); } }
 
     public event System.Action<int> OnCenterItemUpdatedEvent;
     public event System.Action OnCenterItemMoveTweenCompletedEvent;

@@ -387,6 +387,7 @@ public class ChallengeService : Singleton<ChallengeService> {
     }
 
     private IEnumerator LoadWebIcon() {
+        yield return null;
         while (pendingLoadIcons.Count > 0) {
             int templateId = pendingLoadIcons.Dequeue();
             // skip icons already loaded, otherwise download by the challenge's url

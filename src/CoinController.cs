@@ -88,7 +88,7 @@ public class CoinController : MonoBehaviour, IPoolItem<SpecialObjectData>
         }
     }
     
-    private void OnDestory()
+    private void OnDestroy()
     {
         OnDestroyed?.Invoke();
     }

@@ -70,9 +70,9 @@ public class DailyRewardView : BasicView,
         Duration.text = string.Format(GetLocalization(DAILY_REWARD_RESET_FORMAT_KEY), timeLeft.Days, timeLeft.Hours, timeLeft.Minutes);
         HighlightDayImageList.ForEach(img => img.gameObject.SetActive(false));
         CheckImageList.ForEach(img => img.gameObject.SetActive(false));
-        // A positive mayClaimDay means a claim is open, so the button reads "Claim"; otherwise it
+        // A mayClaimDay of 0 or more means a claim is open, so the button reads "Claim"; otherwise it
         // only closes with "Ok".
-        ClaimText.text = packet.mayClaimDay>0?claimString:okString;
+        ClaimText.text = packet.mayClaimDay>=0?claimString:okString;
 
         for (int i = 0; i < HighlightDayImageList.Count; i++) {
             // Days up to and including loginDays are lit; with loginDays 2, slots 0, 1 and 2 light
@@ -92,9 +92,8 @@ public class DailyRewardView : BasicView,
         for (int i = 0; i < CheckImageList.Count; i++) {
             CheckImageList[i].gameObject.SetActive(i <= packet.loginDays);
         }
-        // Day 0 is skipped here, so on the first login day the value views keep whatever state
-        // they had before.
-        if (packet.loginDays > 0 && hasRewards)
+        // Fills the value views from today's reward, day 0 included.
+        if (packet.loginDays >= 0 && hasRewards)
         {
             SetRewardvalue(packet.rewards[packet.loginDays].rewards);
         }

@@ -268,7 +268,10 @@ namespace EatMe.Character
 			// it to life.
 			var fish = Object.Instantiate (GetFishObject (type));
 			fish.transform.SetParent (this.transform);
+			bool removingAll = IsRemovingAllCharacter;
+			IsRemovingAllCharacter = false;
 			RemoveCharacter (fish);
+			IsRemovingAllCharacter = removingAll;
 			return fish;
 		}
 
@@ -646,7 +649,7 @@ namespace EatMe.Character
 				{
 					if(!packet.topPlayers.Any(top => top.ownerId == id) && id != MonoSingleton<WorldService>.Instance.PlayerId)
 					{
-						SetCharacterCrown(id, 0, false);
+						SetCharacterCrown(id, 0, true);
 					}
 				});
 			Top4CharactersId.Clear();

@@ -78,9 +78,8 @@ namespace EatMe.Character
 
         public void PlayIdleAnimation()
         {
-            // Idle is played on track 9, not track 0, so it layers over the other animations
-            // rather than replacing them.
-            activeGraphic.AnimationState.SetAnimation(9, IDLE_ANIMATION, true);
+            // Idle is played on track 0, the same track as the other animations, so they replace it.
+            activeGraphic.AnimationState.SetAnimation(0, IDLE_ANIMATION, true);
         }
 
         public void PlayEatAnimation()

@@ -43,7 +43,7 @@ namespace EatMe.Clans
                 switch (productType)
                 {
                     case ClanItemForgeType.HAT:
-                        return string.Format("Hat_Name_{0}", forgeId);
+                        return string.Format("Hat_Name_{0}", productId);
                     default:
                         return string.Format(FORGE_NAME_KEY_FORMAT, forgeId);
                 }

@@ -93,7 +93,7 @@ namespace BranoVex.CustomScrollview
 			pointUpDateTimeUTC = DateTime.UtcNow;
 			// Speed is distance over hold time, in pixels per second. For example, 300 px in 0.5 s
 			// gives 600 px/s, measured from press to release.
-			inertiaForce = ((pointUp - pointDown) * (1.0f / (dragTimeSpanInSec)));
+			inertiaForce = dragTimeSpanInSec > 0f ? ((pointUp - pointDown) * (1.0f / (dragTimeSpanInSec))) : Vector2.zero;
 			inertiaForceDirection = inertiaForce.normalized;
 			// Repeats UpdateInertiaForce until it returns false.
 			inertiaForceTask = MonoSingleton<UnityTaskManager>.Instance.AddRepetableTask(UpdateInertiaForce, 0, true);

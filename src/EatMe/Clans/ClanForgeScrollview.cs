@@ -26,8 +26,8 @@ namespace EatMe.Clans
         public CircleLayoutGroup circleLayoutGroup;
 
         /// <summary>
-        /// Time between press and release; very quick flicks make it tiny, and zero gives an
-        /// infinite force in OnPointerUp.
+        /// Time between press and release; very quick flicks make it tiny, and zero gives no
+        /// inertia in OnPointerUp.
         /// </summary>
         protected float dragTimeSpanInSec => (float)(pointUpDateTimeUTC - pointDownDateTimeUTC).TotalSeconds;
         public float decelerationRate;
@@ -131,7 +131,7 @@ namespace EatMe.Clans
 
                 // Velocity in pixels per second from the total press-to-release motion, e.g. 300
                 // px over 0.5 s gives 600 px/s.
-                inertiaForce = (pointUp - pointDown) * (1 / dragTimeSpanInSec);
+                inertiaForce = dragTimeSpanInSec > 0f ? (pointUp - pointDown) * (1 / dragTimeSpanInSec) : Vector2.zero;
                 inertiaForceDirection = inertiaForce.normalized;
 
                 // Runs UpdateInertiaForce every frame until it returns false.

@@ -260,10 +260,10 @@ namespace EatMe.Clans
 			var subject = LanguageManager.Instance.GetTextValue("Clan_Prompt_TransferLeader_Subject");
 			var message = String.Format(LanguageManager.Instance.GetTextValue("Clan_Prompt_TransferLeader_Message"), cache_playerName);
 
-			// Reads the cache when confirmed, so picking another member before confirming
-			// transfers to that member instead.
+			// The lambda captures the id chosen now, so later picks do not change the target.
+			var playerId = cache_playerId;
 			PopupController<GenericPopupController>.Instance.ShowQuestion( subject, message, String.Empty, String.Empty, () => {
-				TransferLeadership(cache_playerId);
+				TransferLeadership(playerId);
 			});
 		}
 		

@@ -18,15 +18,29 @@ namespace EatMe.Clans
         }
 
         /// <summary>
-        /// Hide runs before the id is read; this relies on the View field still holding its text
-        /// after the popup is hidden.
+        /// The id is read before Hide runs, while the View field still holds its text;
+        /// an id that cannot be parsed keeps the popup open.
         /// </summary>
         protected virtual void OnConfirmed()
         {
             Debug.Log("[Invite Request] Confirmed.");
 
+            long playerId;
+            try
+            {
+                playerId = View.PlayerId;
+            }
+            catch (FormatException)
+            {
+                Debug.LogWarning("[Invite Request] Invalid player id.");
+                return;
+            }
+            catch (OverflowException)
+            {
+                Debug.LogWarning("[Invite Request] Invalid player id.");
+                return;
+            }
             Hide();
-            long playerId = View.PlayerId;
             SendInviteRequest(playerId);
             if (Confirmed != null)
             {

@@ -31,7 +31,7 @@ namespace EatMe.Clans
         /// 2.0 / 3, about 0.67.
         /// </summary>
         public float NextLevelProgress {
-            get { return Mathf.Clamp01((this.itemDonations.Sum(item => item.Progress) + this.goldDonations.Progress) / (this.itemDonations.Count(item => item.requiredCount > 0) + 1)); }
+            get { return Mathf.Clamp01((this.itemDonations.Sum(item => item.Progress) + (this.goldDonations != null ? this.goldDonations.Progress : 0f)) / (this.itemDonations.Count(item => item.requiredCount > 0) + 1)); }
         }
 
         public ClanLevelInfo() {

@@ -69,11 +69,13 @@ namespace EatMe.Clans {
 		}
 
 		void OnUpdateLevelInfo () {
-			View.UpdateLevelInfo(Singleton<ClansService>.Instance.clanInfo.clanLevelInfo);
+			if (View != default(ClanUpgradeLevelView))
+				View.UpdateLevelInfo(Singleton<ClansService>.Instance.clanInfo.clanLevelInfo);
 		}
 
 		void OnClanLevelUpdated (SByte level) {
-			View.UpdateClanLevel(level);
+			if (View != default(ClanUpgradeLevelView))
+				View.UpdateClanLevel(level);
 		}
 	}
 }

@@ -60,6 +60,9 @@ namespace EatMe.Clans
                 item.SetParent(View.GetDonateView());
             });
 
+            if (selectedForgeItem == null && forgeItems.Count > 0)
+                OnRequestSelectForgeItem(forgeItems[0]);
+
             if (IsReceivedForge)
                 OnBatchOfForgeReceived();
         }
@@ -217,7 +220,7 @@ namespace EatMe.Clans
 
             forgeItems.Add(item);
 
-            if (selectedForgeItem == null)
+            if (selectedForgeItem == null && View != null)
             {
                 OnRequestSelectForgeItem(item);
             }

@@ -100,7 +100,7 @@ namespace EatMe.Clans
             var key = string.Format("{0}_{1}", ChatMsgType.MSG, msgId);
             var readed = false;
 
-            bool.TryParse(key, out readed);
+            bool.TryParse(PlayerPrefs.GetString(key, string.Empty), out readed);
 
             return readed;
         }

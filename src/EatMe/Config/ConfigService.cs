@@ -216,9 +216,9 @@ namespace EatMe.Config {
 			// the branch never runs again.
 			if (!GetConfigBool(ConfigNames.UPDATE_3_5_0)) {
 				// if not update to 3.5, check if is new player
-				config[ConfigNames.TUTORIAL_FEEDING] = GetPlayerPref(ConfigNames.TUTORIAL_FEEDING, GetConfigBool(ConfigNames.SETUP_PLAYER_NAME)) ;
-				config[ConfigNames.TUTORIAL_CHANGE_FISH] = GetPlayerPref(ConfigNames.TUTORIAL_CHANGE_FISH, GetConfigBool(ConfigNames.SETUP_PLAYER_NAME));
-				config[ConfigNames.TUTORIAL_WELCOME_BACK] = GetPlayerPref(ConfigNames.TUTORIAL_WELCOME_BACK, !GetConfigBool(ConfigNames.SETUP_PLAYER_NAME));
+				SetPlayerPref(ConfigNames.TUTORIAL_FEEDING, GetPlayerPref(ConfigNames.TUTORIAL_FEEDING, GetConfigBool(ConfigNames.SETUP_PLAYER_NAME)));
+				SetPlayerPref(ConfigNames.TUTORIAL_CHANGE_FISH, GetPlayerPref(ConfigNames.TUTORIAL_CHANGE_FISH, GetConfigBool(ConfigNames.SETUP_PLAYER_NAME)));
+				SetPlayerPref(ConfigNames.TUTORIAL_WELCOME_BACK, GetPlayerPref(ConfigNames.TUTORIAL_WELCOME_BACK, !GetConfigBool(ConfigNames.SETUP_PLAYER_NAME)));
 				// Set update to 3.5 to done
 				SetPlayerPref(ConfigNames.UPDATE_3_5_0, true);
             }

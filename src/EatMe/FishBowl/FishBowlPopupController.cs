@@ -98,8 +98,9 @@ namespace EatMe.FishBowl
         private void OnRequestWatchVideoSpeedup()
         {
             MonoSingleton<AdsService>.Instance.Show(AdType.RewardedVideo);
-            // A handler is added per ad request. The callback removes itself, so a repeated
-            // request would get one response for each subscription.
+            // A handler is added per ad request. Any earlier subscription is removed first, so a
+            // repeated request gets a single response.
+            MonoSingleton<AdsService>.Instance.RewardedVideoAdCallback -= OnRewardedVideoAdsCallback;
             MonoSingleton<AdsService>.Instance.RewardedVideoAdCallback += OnRewardedVideoAdsCallback;
         }
 

@@ -377,8 +377,9 @@ namespace EatMe.GameOver
             Debug.Log("trying to unlock bowl by watching ad:" + slotId);
             unlockSlotId = slotId;
             AdsService.Instance.Show(AdType.RewardedVideo);
-            // Subscribes on each attempt; the handler unsubscribes on any result, so only one
-            // subscription is active per ad.
+            // Subscribes on each attempt after removing any earlier subscription, so only one is
+            // active per ad.
+            Scripts.Util.MonoSingleton<EatMe.Ads.AdsService>.Instance.RewardedVideoAdCallback -= OnRewardedVideoAdsCallback;
             Scripts.Util.MonoSingleton<EatMe.Ads.AdsService>.Instance.RewardedVideoAdCallback += OnRewardedVideoAdsCallback;
             AnalyticsService.Instance.SendClientAnalyticEvent(ClientAnalyticEvent.GAME_RESULT_OPEN_FISHBOWL_BY_VIDEO);
         }

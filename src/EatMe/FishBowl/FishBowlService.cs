@@ -522,7 +522,7 @@ namespace EatMe.FishBowl
                 default:
                     return slotId;
             }
-            return slotId;
+            return -1;
         }
     }
 }

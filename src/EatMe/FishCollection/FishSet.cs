@@ -79,10 +79,9 @@ namespace EatMe.FishCollection
         public FishRankTemplatePacket NextRankInfo    { get { return GetRankInfo(rank + 1); } }
 
         /// <summary>
-        /// Computed as current rank cost minus total points, so it is zero or negative while points
-        /// sit inside the rank.
+        /// Computed as total points minus current rank cost, giving the points earned inside the rank.
         /// </summary>
-        public int CurrentRankPointsInRankLevel { get { return CurrentRankInfo.pointsCost - TotalRankPoints; } }
+        public int CurrentRankPointsInRankLevel { get { return TotalRankPoints - CurrentRankInfo.pointsCost; } }
 
         public sbyte FishId { get { return fishId; } }
 
@@ -226,9 +225,9 @@ namespace EatMe.FishCollection
                 {
                     evosData[i] = new EvolutionDataPacket();
                 }
-                // Unlock and black flags read OwnsFish, still holding the previous rank points
-                // since those are set later in the chain.
-                evosData[i].Init(rankUpdate.fishId, i, GetMaxStarOfEvo(i), IsEvolutionUnlocked(i), rankUpdate.rarity, evoSkills[i], IsBlackNeeded);
+                // Unlock and black flags read the incoming rank points and rarity, since the stored
+                // fields are set later in the chain.
+                evosData[i].Init(rankUpdate.fishId, i, GetMaxStarOfEvo(i), rankUpdate.rankPoints >= 0 && !(rank < MAX_RANK_PER_EVO * i), rankUpdate.rarity, evoSkills[i], rankUpdate.rankPoints < 0 && (int) rankUpdate.rarity >= 2);
             }
             ApplyPartialUpdate((SM_FISH_INFO_STATS_UPDATE) rankUpdate);
         }

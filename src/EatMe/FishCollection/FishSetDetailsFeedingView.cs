@@ -91,6 +91,11 @@ namespace EatMe.FishCollection
 
         private void OnResetClicked()
         {
+            if (tweenPendingBar != null)
+            {
+                this.StopCoroutine(tweenPendingBar);
+                tweenPendingBar = null;
+            }
             // Redrawing from the set drops the pending preview and the pending total.
             SetFishData(fishSet);
             

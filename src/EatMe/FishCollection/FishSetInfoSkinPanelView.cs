@@ -34,12 +34,22 @@ namespace EatMe.FishCollection
         {
             skinOptionView.OnSelectSkinEvent += OnSelectSkin;
             // Service selections also update this panel; the ignored fish id means a selection for
-            // any fish is looked up in the set shown here, and the lambda is never removed.
-            Singleton<FishCollectionService>.Instance.OnSelectedSkinEvent += (fishId, skinId) => { OnSelectSkin(skinId); };
+            // any fish is looked up in the set shown here, and the handler is removed on destroy.
+            Singleton<FishCollectionService>.Instance.OnSelectedSkinEvent += OnServiceSelectedSkin;
             backButton.onClick.AddListener(OnBackClicked);
 
             skinDetailsView.OnBuySkinClickedEvent += OnRequestBuySkin;
             skinDetailsView.OnEquipSkinClickedEvent += OnRequestEquipSkin;
+        }
+
+        private void OnDestroy()
+        {
+            Singleton<FishCollectionService>.Instance.OnSelectedSkinEvent -= OnServiceSelectedSkin;
+        }
+
+        private void OnServiceSelectedSkin(sbyte fishId, sbyte skinId)
+        {
+            OnSelectSkin(skinId);
         }
 
         private void OnBackClicked()

@@ -78,7 +78,7 @@ namespace EatMe.FishCollection
         }
 
         void OnTweenComplete(){
-            levelText.CrossFadeAlpha(tweenTimeInSec, 0, true);
+            levelText.CrossFadeAlpha(1, tweenTimeInSec, true);
             // Closing is re-enabled tweenTimeInSec after the tween ends; AddTask takes
             // milliseconds, so 0.5 seconds becomes 500.
             MonoSingleton<UnityTaskManager>.Instance.AddTask(

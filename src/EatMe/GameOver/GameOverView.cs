@@ -293,7 +293,7 @@ namespace EatMe.GameOver
             contentRect.sizeDelta = new Vector2((Screens - 1) * 225, 0); //Offset - width of result object
             // Pivot put half a viewport width into the content (as a fraction of its width), so
             // each scroll position centres one result.
-            contentRect.pivot = new Vector2(scrollCenter.GetComponent<RectTransform>().rect.width * 0.5f / contentRect.rect.width, 0.5f);
+            contentRect.pivot = new Vector2(contentRect.rect.width > 0 ? scrollCenter.GetComponent<RectTransform>().rect.width * 0.5f / contentRect.rect.width : 0.5f, 0.5f);
 
 
 
@@ -305,8 +305,8 @@ namespace EatMe.GameOver
                 // reading the container position.
                 for (int i = 0; i < Screens; i++)
                 {
-                    // With exactly one result this divides 0 by 0 and gives NaN.
-                    scrollRect.horizontalNormalizedPosition = (float)i / (float)(Screens - 1);
+                    // With exactly one result the only position is 0.
+                    scrollRect.horizontalNormalizedPosition = Screens > 1 ? (float)i / (float)(Screens - 1) : 0f;
                     ResultContentView view = GetResultContentView();
 
                     view.RegisterListeners(UpdatePosition, PlayerStatsView, OnRequestProfile);
@@ -465,8 +465,8 @@ namespace EatMe.GameOver
         public void StartScreen()
         {
             // StartingScreen is 0, so this gives -1/(Screens-1), a normalized position left of the
-            // first result.
-            scrollRect.horizontalNormalizedPosition = (float)(StartingScreen - 1) / (float)(Screens - 1);
+            // first result; a single result uses position 0.
+            scrollRect.horizontalNormalizedPosition = Screens > 1 ? (float)(StartingScreen - 1) / (float)(Screens - 1) : 0f;
             prevPos = 0;
             CalculateDistanceAndUpdatePosition();
         }

@@ -107,6 +107,25 @@ namespace EatMe.Tests
 		}
 
 		[Fact]
+		public void AnExpiredAnswerDoesNotHoldUpTheNextRequest()
+		{
+			ShowBoard();
+			int requests = Requests();
+			Click(View.buttonPanelView.dailyBtn.button);
+			Assert.True(game.RunUntil(() => Requests() > requests), "daily not requested");
+			var expired = Board(ClientLeaderboardType.DAILY, 0, 0, "Old", 5);
+			expired.resetTime = DateUtil.CurrentEpocTimeMillis() - 3600 * 1000;
+			server.Send(expired);
+			game.RunUntil(() => false, 0.3f);
+
+			requests = Requests();
+			Click(View.buttonPanelView.dailyBtn.button);
+			Assert.True(game.RunUntil(() => Requests() > requests), "daily not requested again");
+			server.Send(Board(ClientLeaderboardType.DAILY, 0, 0, "Daily", 6));
+			Assert.True(game.RunUntil(() => RowNames().SequenceEqual(new[] { "Daily" })), "daily not shown");
+		}
+
+		[Fact]
 		public void FriendsBoardIsBuiltFromTheFriendList()
 		{
 			ShowBoard();

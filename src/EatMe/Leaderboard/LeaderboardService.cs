@@ -186,6 +186,7 @@ namespace EatMe.Leaderboard
             else
             {
                 PopupController<OfflineRewardPopupController>.Instance.ShowLeaderboard(leaderboardData.topPlayers);
+                this.loadingLeaderboard = false;
             }
         }
 

@@ -51,7 +51,7 @@ namespace EatMe.Leaderboard
         {
             globalText.text = LanguageManager.Instance.GetTextValue("Global");
             friendText.text = LanguageManager.Instance.GetTextValue("Friends");
-            weeklyBtn.text = LanguageManager.Instance.GetTextValue("Weekly");
+            weeklyText.text = LanguageManager.Instance.GetTextValue("Weekly");
             dailyText.text = LanguageManager.Instance.GetTextValue("Daily");
         }
 

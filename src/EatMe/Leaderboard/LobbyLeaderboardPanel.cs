@@ -236,7 +236,13 @@ namespace EatMe.Leaderboard
 
         public void SetRankItems(ITrophyLeadboardPlayerData[] arr)
         {
+            playerRankItemInGrid = null;
             UpdateGrid(arr);
+        }
+
+        protected override void OnUpdateGridCompleted()
+        {
+            OnScrollViewValueChanged(Vector2.one);
         }
 
         /// <summary>

@@ -100,6 +100,7 @@ namespace EatMe.Mission
         private void OnRequestShowAllQuests () {
             this.currentTab = ButtonState.AllQuest;
             this.showFishQuestsOnly = false;
+            this.isFishTab = false;
             // OrderByDescending is a stable sort, so completed quests move to the top while the
             // tutorial/new order from DisplayQuestPopup is kept within each group.
             this.ShowQuests (this.missions.Where ((quest) => {

@@ -237,6 +237,9 @@ namespace EatMe.Movement
 
         public MovementType GetCurrentMovementType ()
         {
+            // WebGL always uses tap controls, whatever the config says.
+            if (Application.platform == RuntimePlatform.WebGLPlayer)
+                return MovementType.TAP;
             return ConfigService.Instance.GetConfigEnum<MovementType> (ConfigNames.DEFAULT_CONTROLS);
         }
 

@@ -88,10 +88,16 @@ namespace EatMe.Tests
 
 			Assert.True(PopupController<BuyShopItemPopupController>.Instance.isPopupShown, "no confirm popup");
 			Assert.Equal(sent, server.ReceivedPackets<CM_PREMIUM_PURCHASE>().Length);
+			// The back button closes the confirm; opened again, one tap buys once.
+			ServiceBackButton.Instance.gameObject.SendMessage("OnBackButtonClicked");
+			Assert.False(PopupController<BuyShopItemPopupController>.Instance.isPopupShown);
+			Click(Row<ShopFishTankItemView>(shop.fishTankItemsView, TANK_FOR_SHELLS).buyButton);
 
 			Click(UnityEngine.Object.FindObjectOfType<BuyShopItemPopupView>().OpenNowButton);
 
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_PREMIUM_PURCHASE>().Length > sent), "no CM_PREMIUM_PURCHASE");
+			game.RunUntil(() => false, 0.3f);
+			Assert.Equal(sent + 1, server.ReceivedPackets<CM_PREMIUM_PURCHASE>().Length);
 			Assert.Equal(TANK_FOR_SHELLS, server.ReceivedPackets<CM_PREMIUM_PURCHASE>().Last().productId);
 		}
 

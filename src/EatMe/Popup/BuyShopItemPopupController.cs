@@ -32,6 +32,7 @@ namespace EatMe.Popup
             {
                 // Listeners are added on each show and removed on close or buy, so each show
                 // subscribes exactly once and a repeated show does not fire the handlers twice.
+                RemoveClickListeners();
                 AddClickListeners();
 
                 var template = Singleton<FishBowlService>.Instance.GetFishBowlTemplate(templateId);

@@ -60,7 +60,8 @@ namespace EatMe.Skills
             // Reset stops any running cooldown, so activating again restarts the countdown.
             Reset();
             // Reuses the component of type T if it is present, otherwise adds one.
-            _component = gameObject.GetComponent<T>() ?? gameObject.AddComponent<T>();
+            _component = gameObject.GetComponent<T>();
+            if (_component == null) _component = gameObject.AddComponent<T>();
             _component.enabled = true;
             PlaySkillEffectOnActivation();
         }

@@ -148,7 +148,7 @@ namespace EatMe.Ads
         {
             if (IsSupported)
             {
-                Advertisement.Initialize(UnityAdsGameIdAndroid, Debug.isDebugBuild);
+                Advertisement.Initialize(Application.platform == RuntimePlatform.IPhonePlayer ? UnityAdsGameIdIOS : UnityAdsGameIdAndroid, Debug.isDebugBuild);
             }
 
             this.Request(AdType.Interstitial);

@@ -207,6 +207,7 @@ public class GameContinueController : SingletonController<GameContinueController
 
     void OnPlayAgainButtonClicked()
     {
+        CancelPendingTimeoutTask();
         Singleton<GameController>.Instance.ResetEvolutionProgressBar();
         Singleton<GameService>.Instance.RequestRespawn();
         MonoSingleton<ConfigService>.Instance.SetPlayerPref(ConfigNames.SURVIVAL_START_FRAME, MonoSingleton<WorldService>.Instance.CurrentRenderFrame);
@@ -214,6 +215,7 @@ public class GameContinueController : SingletonController<GameContinueController
 
     void OnBackButtonClicked()
     {
+        CancelPendingTimeoutTask();
         Singleton<GameService>.Instance.RequestQuit();
         MonoSingleton<BranoVex.Audio.AudioService>.Instance.PlaySoundBGLoop(Sound.Lobby);
         MonoSingleton<WorldService>.Instance.BackToLobby();

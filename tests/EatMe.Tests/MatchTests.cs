@@ -228,6 +228,23 @@ namespace EatMe.Tests
 		}
 
 		[Fact]
+		public void BackDuringTheRespawnCountdownAsksForNoLaterRespawn()
+		{
+			scene.EnterMatch();
+			GameContinueView continueView = scene.View<GameContinueView>();
+			scene.SendFrame(frame => frame.eatersEaten = new[] { new EaterEatEater { eaterId = MatchScene.OTHER_EATER, eatenId = MatchScene.MY_EATER, type = EaterEatType.EAT, newPrimaryEaterId = -1 } });
+			Assert.True(scene.RunUntil(() => continueView.IsShowing), "no continue screen");
+
+			int resumes = server.ReceivedPackets<CM_RESUME>().Length, backs = server.ReceivedPackets<CM_BACK_TO_LOBBY>().Length;
+			scene.Click(continueView.BackButton);
+			Assert.True(scene.RunUntil(() => server.ReceivedPackets<CM_BACK_TO_LOBBY>().Length > backs), "no back to lobby");
+			// The five second countdown would have ended in this time.
+			scene.RunFor(6);
+			Assert.Equal(resumes, server.ReceivedPackets<CM_RESUME>().Length);
+			scene.LeaveTable();
+		}
+
+		[Fact]
 		public void TheMatchEndShowsTheResultsAndBackReturnsToTheLobby()
 		{
 			scene.EnterMatch();

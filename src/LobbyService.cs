@@ -55,13 +55,12 @@ public class LobbyService : Singleton<LobbyService>
             // DateTime.Parse is reached.
             if(PlayerPrefs.GetString(POOR_CONNECTION_SHOWN_TIME) == string.Empty)
             {
-                return false;
+                return true;
             }
 
             // Returns true only when the last warning is more than 24 hours old, so the
-            // poor-connection popup shows at most once a day. An unset key returns false here, and
-            // nothing else in this class writes the key, so on a fresh install the popup can only
-            // appear after the time has been stored once.
+            // poor-connection popup shows at most once a day. An unset key returns true above, so
+            // on a fresh install the popup can appear on the first poor-connection join.
             if((DateTime.Now - DateTime.Parse(PlayerPrefs.GetString(POOR_CONNECTION_SHOWN_TIME))).TotalHours > 24)
             {
                 return true;

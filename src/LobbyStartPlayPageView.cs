@@ -174,14 +174,14 @@ public class LobbyStartPlayPageView : BasicView, IGetLobbyTutorialAction
     }
 
     /// <summary>
-    /// The Buy Now button raises the equip event, not OnRequestBuySkinEvent, passing the skin last
+    /// The Buy Now button raises OnRequestBuySkinEvent, passing the skin last
     /// chosen in the grid or reset in SetFish.
     /// </summary>
     private void OnRequestBuySkin()
     {
-        if (this.OnRequestEquipSkinEvent != null)
+        if (this.OnRequestBuySkinEvent != null)
         {
-            this.OnRequestEquipSkinEvent(this.selectedSkinId);
+            this.OnRequestBuySkinEvent(this.selectedSkinId);
         }
     }
 

@@ -43,8 +43,8 @@ public class ScrollRectSnap : MonoSingleton<ScrollRectSnap>
             for (int i = 0; i < Screens; ++i)
             {
                 // Samples each card's snap position by moving the scroll rect there. The value is
-                // divided by Screens - 1, so a single screen gives NaN.
-                _scroll_rect.horizontalNormalizedPosition = (float) i/(Screens - 1);
+                // divided by Screens - 1, and a single screen uses position 0.
+                _scroll_rect.horizontalNormalizedPosition = Screens > 1 ? (float) i/(Screens - 1) : 0f;
                 _positions.Add(ScreensContainer.localPosition);
 
                 ContentControllerList.Add(ScreensContainer.GetChild(i).GetComponent<EatMe.GameOver.ResultContentView>());
@@ -52,10 +52,10 @@ public class ScrollRectSnap : MonoSingleton<ScrollRectSnap>
             }
         }
         
-        // StartingScreen is 1-based for the scroll position but is stored directly as currentPos,
+        // StartingScreen is 1-based for the scroll position and is converted to currentPos,
         // which is a 0-based index.
-        _scroll_rect.horizontalNormalizedPosition = (float) (StartingScreen - 1)/(Screens - 1);
-        currentPos = StartingScreen;
+        _scroll_rect.horizontalNormalizedPosition = Screens > 1 ? (float) (StartingScreen - 1)/(Screens - 1) : 0f;
+        currentPos = StartingScreen - 1;
         prevPos = 0;
 
         // Throws if no listener has subscribed before Start.

@@ -82,7 +82,7 @@ public class ShopItem
     float PriceDiff
     {
         get{
-            return NewPrice - ItemPrice;
+            return FinalPrice - ItemPrice;
         }
     }
 

@@ -26,9 +26,9 @@ public class GlowAnimation : MonoBehaviour
 		{
 			// Picks a random speed between 1 and max(speed, 1) + 0.1. A speed of 3 gives a value
 			// from 1 to 3.1.
-			float minSpeed = speed > 1f ? speed : 1f;
-			minSpeed += 0.1f;
-			speed = Random.Range(1f, minSpeed);
+			float maxSpeed = speed > 1f ? speed : 1f;
+			maxSpeed += 0.1f;
+			speed = Random.Range(1f, maxSpeed);
 		}
 	}
 

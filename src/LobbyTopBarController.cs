@@ -98,8 +98,8 @@ public class LobbyTopBarController : MonoSingleton<LobbyTopBarController>
 
         if (!isShopUnlocked)
         {
-            int usefulString = confBattleCount - playerBattleCount;
-            Singleton<TooltipService>.Instance.ShowTooltip(new LobbyTutorialAction(LobbyTutorialActionType.TOOLTIP, data, LobbyTutorialState.PAGE_SHOP_TOOLTIP, null, null, usefulString), null);
+            int battlesToUnlock = confBattleCount - playerBattleCount;
+            Singleton<TooltipService>.Instance.ShowTooltip(new LobbyTutorialAction(LobbyTutorialActionType.TOOLTIP, data, LobbyTutorialState.PAGE_SHOP_TOOLTIP, null, null, battlesToUnlock), null);
         }
 
         return isShopUnlocked;

@@ -198,8 +198,8 @@ namespace BranoVex.Audio
 
 		public bool IsSoundEffectPlaying(Sound soundClip) 
 		{
-			var still = audioClips.First(a => a.sound == soundClip).audioClip;
-			return currentAudioSourceSFX.clip.GetInstanceID() == still.GetInstanceID() && currentAudioSourceSFX.isPlaying;
+			var clip = audioClips.First(a => a.sound == soundClip).audioClip;
+			return currentAudioSourceSFX.clip.GetInstanceID() == clip.GetInstanceID() && currentAudioSourceSFX.isPlaying;
 		}
 
 		public bool IsBackgroundMusicPlaying(Sound soundClip)

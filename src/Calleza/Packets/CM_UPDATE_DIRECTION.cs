@@ -25,10 +25,10 @@ namespace Calleza.Packets
             // A short length frames the nested vector. The position jumps to start plus length
             // after the factory read.
             var len = protocol.ReadShort(buffer);
-            var rem = buffer.Position;
+            var start = buffer.Position;
 
             this.Direction = (Vector2)pf.CreatePacket(buffer, null);
-            buffer.position(rem + len);
+            buffer.position(start + len);
 
             base.ReadPacketData(protocol, buffer, pf);
         }

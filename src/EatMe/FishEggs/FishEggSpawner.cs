@@ -71,9 +71,9 @@ namespace EatMe.FishEggs
 
         public void UpdateFishEggFrameData(long frame, IEnumerable<FishEggData> fishEggData)
         {
-            Vector2 v = Vector2.zero;
-            Vector3 v2 = Vector3.zero;
-            Vector2 v3 = Vector2.zero;
+            Vector2 startPosition = Vector2.zero;
+            Vector3 endPosition = Vector3.zero;
+            Vector2 velocity = Vector2.zero;
             foreach (FishEggData current in fishEggData)
             {
                 ControllerFishEgg fishEgg = base.GetItem(current.FishEggId);
@@ -82,13 +82,13 @@ namespace EatMe.FishEggs
                 if (fishEgg != null && fishEgg.processedAtFrame < frame)
                 {
                     fishEgg.processedAtFrame = frame;
-                    v.x = current.StartPosition.X;
-                    v.y = current.StartPosition.Y;
-                    v2.x = current.EndPosition.X;
-                    v2.y = current.EndPosition.Y;
-                    v3.x = current.Velocity.X;
-                    v3.y = current.Velocity.Y;
-                    fishEgg.UpdatePosition(v, v2, v3);
+                    startPosition.x = current.StartPosition.X;
+                    startPosition.y = current.StartPosition.Y;
+                    endPosition.x = current.EndPosition.X;
+                    endPosition.y = current.EndPosition.Y;
+                    velocity.x = current.Velocity.X;
+                    velocity.y = current.Velocity.Y;
+                    fishEgg.UpdatePosition(startPosition, endPosition, velocity);
                 }
             }
         }

@@ -193,7 +193,7 @@ namespace EatMe.GameOver
 
             // A tournament game is detected by the two trophy counts differing; in that case the
             // screen waits for the rank lookup.
-            bool repertaineTrophies = packet.regularTrophies != packet.trophies;
+            bool isTournamentGame = packet.regularTrophies != packet.trophies;
 
             View.SetVideoButton(Scripts.Util.MonoSingleton<AdsService>.Instance.IsRewardedVideoAdReady);
             
@@ -204,7 +204,7 @@ namespace EatMe.GameOver
                 PlayerResultStats stats = new PlayerResultStats(i + 1, results[i], Scripts.Util.MonoSingleton<WorldService>.Instance.FishExp);
                 if(stats.IsMyPlayer)
                 {
-                    SetupMyPlayerStats(packet, stats, repertaineTrophies);
+                    SetupMyPlayerStats(packet, stats, isTournamentGame);
                 }
 
                 this.gameEndStats.Add(stats);
@@ -250,7 +250,7 @@ namespace EatMe.GameOver
           
             // Non tournament games start at once. In a tournament, if the rank callback already
             // fired, start here, otherwise the callback starts the screen.
-            if(repertaineTrophies == false || isTournamentLeaderboardReady == true)
+            if(isTournamentGame == false || isTournamentLeaderboardReady == true)
             {
                 isShowGameOverReady = true;
                 View.StartScreen();

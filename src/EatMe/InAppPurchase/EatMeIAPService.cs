@@ -276,10 +276,10 @@ namespace EatMe.InAppPurchase
                 {
                     if (product.ProductType == ProductType.SKIN)
                         {
-                         short x1 = product.ExtraVal1;
-                         short x2 = product.ExtraVal2;
+                         short fishId = product.ExtraVal1;
+                         short skinId = product.ExtraVal2;
                          // The sbyte cast wraps values outside -128..127, so 200 becomes -56.
-                         Singleton<FishCollectionService>.Instance.UpdateFishSkinInfo((sbyte) x1, x2, (long) product.Cost);
+                         Singleton<FishCollectionService>.Instance.UpdateFishSkinInfo((sbyte) fishId, skinId, (long) product.Cost);
                     }
                     BroadcastProductsUpdated();
                 });

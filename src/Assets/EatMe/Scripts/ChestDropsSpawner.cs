@@ -37,9 +37,9 @@ namespace Assets.EatMe.Scripts
             else
             {
 
-                SpecialObjectData[] coins = new SpecialObjectData[1];
-                coins[0] = chestSpecialObjectData;
-                SpawnItems(coins).ForEach(SpawnChest);
+                SpecialObjectData[] chests = new SpecialObjectData[1];
+                chests[0] = chestSpecialObjectData;
+                SpawnItems(chests).ForEach(SpawnChest);
             }
         }
 

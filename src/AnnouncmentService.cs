@@ -76,7 +76,7 @@ public class AnnouncmentService : MonoSingleton<AnnouncmentService> {
     }
 
     T GetAnnouncmentController<T>(AnnouncmentType type) where T : AnnouncmentController {
-        return (T)(object)announcementControllers.FirstOrDefault(controller => controller.announcementType == type);
+        return (T)announcementControllers.FirstOrDefault(controller => controller.announcementType == type);
     }
 
     private IEnumerator SortAndExecute() {

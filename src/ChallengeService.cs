@@ -340,7 +340,7 @@ public class ChallengeService : Singleton<ChallengeService> {
     }
 
     private Sprite LoadSpriteFromStreamingAssets(short templateId) {
-        string challengeIconPath = Path.Combine(Application.streamingAssetsPath, string.Format(CHALLENGE_WEBICON_FORMAT, (short)templateId));
+        string challengeIconPath = Path.Combine(Application.streamingAssetsPath, string.Format(CHALLENGE_WEBICON_FORMAT, templateId));
         Sprite sprite = null;
         // A 2x2 placeholder whose size LoadImage replaces. On the www path it is swapped for the
         // downloaded texture.

@@ -16,7 +16,7 @@ public class DailyShopItem : ShopItem
             {
                 // The fish type sits in the tens of the item id. For example, id 42 gives fish
                 // type 4.
-                var fishType = (int)ItemId/10;
+                var fishType = ItemId/10;
 				return SmartLocalization.LanguageManager.Instance.GetTextValue(string.Format("FishSetName_"+(FishType)fishType));
             }
             return base.ItemDisplayName;
@@ -31,7 +31,7 @@ public class DailyShopItem : ShopItem
     {
         if (itemType == ProductType.FISH)
         {
-			var fishType = (int)ItemId/10;
+			var fishType = ItemId/10;
 
 			var fishSet = Singleton<FishCollectionService>.Instance.GetCollectedFish(fishType);
             if(fishSet != null)

@@ -124,7 +124,7 @@ public class ResourcesService : Singleton<ResourcesService>
 
         }
 
-        return res.GetComponent<T>() as T;
+        return res.GetComponent<T>();
     }
 
     public Sprite GetSkillStatSprite(SkillStatType statType)

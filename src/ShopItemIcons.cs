@@ -92,7 +92,7 @@ public class ShopItemIcons : MonoBehaviour
     {
         try
         {
-            if (itemId == Mathf.FloorToInt(3000f))
+            if (itemId == 3000)
             {
                 return TicketeIcon;
             }

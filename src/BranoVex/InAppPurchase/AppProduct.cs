@@ -81,7 +81,7 @@ namespace BranoVex.InAppPurchase
             {
                 // Floored after multiplying, e.g. Count 1000, CountMod 1.5, SaleCountMod 1.2 gives
                 // 1800.
-                return Mathf.FloorToInt((float)((int)Count * CountMod * SaleCountMod));
+                return Mathf.FloorToInt(Count * CountMod * SaleCountMod);
             }
         }
 

@@ -26,7 +26,7 @@ namespace Calleza.Packets
 		protected override void ReadPacketData(BranoVex.Network.IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, BranoVex.Network.Packets.IPacketFactory pf)
 		{
 			buffId = protocol.ReadShort(buffer);
-			status = (Calleza.Enums.ClanBuffStatus)(object)protocol.ReadEnum(buffer, typeof(Calleza.Enums.ClanBuffStatus));
+			status = (Calleza.Enums.ClanBuffStatus)protocol.ReadEnum(buffer, typeof(Calleza.Enums.ClanBuffStatus));
 			requiredClanLevel = protocol.ReadSByte(buffer);
 			donationStep = protocol.ReadShort(buffer);
 			donatedGold = protocol.ReadInt(buffer);

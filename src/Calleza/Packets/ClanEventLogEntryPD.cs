@@ -18,7 +18,7 @@ namespace Calleza.Packets
 			eventId = protocol.ReadInt(buffer);
 			// Event type is read via ReadEnum and written as one byte; both ends must keep a
 			// one-byte encoding.
-			eventType = (Calleza.Enums.ClanEventType)(object)protocol.ReadEnum(buffer, typeof(Calleza.Enums.ClanEventType));
+			eventType = (Calleza.Enums.ClanEventType)protocol.ReadEnum(buffer, typeof(Calleza.Enums.ClanEventType));
 			id = protocol.ReadInt(buffer);
 			name = protocol.ReadString(buffer);
 			timestamp = protocol.ReadLong(buffer);

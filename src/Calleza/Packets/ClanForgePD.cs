@@ -21,11 +21,11 @@ namespace Calleza.Packets
 		protected override void ReadPacketData(BranoVex.Network.IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, BranoVex.Network.Packets.IPacketFactory pf)
 		{
 			forgeId = protocol.ReadInt(buffer);
-			productType = (Calleza.Enums.ClanItemForgeType)(object)protocol.ReadEnum(buffer, typeof(Calleza.Enums.ClanItemForgeType));
+			productType = (Calleza.Enums.ClanItemForgeType)protocol.ReadEnum(buffer, typeof(Calleza.Enums.ClanItemForgeType));
 			productId = protocol.ReadShort(buffer);
 			// Two enums are read in a row here; swapping productType and status would silently
 			// misread both.
-			status = (Calleza.Enums.ClanItemForgeStatus)(object)protocol.ReadEnum(buffer, typeof(Calleza.Enums.ClanItemForgeStatus));
+			status = (Calleza.Enums.ClanItemForgeStatus)protocol.ReadEnum(buffer, typeof(Calleza.Enums.ClanItemForgeStatus));
 			requiredClanLevel = protocol.ReadSByte(buffer);
 			donatedGold = protocol.ReadInt(buffer);
 			requiredGold = protocol.ReadInt(buffer);

@@ -59,7 +59,7 @@ namespace Calleza.Packets
 			radius = protocol.ReadFloat(buffer);
 			// The enum is read through the protocol and unboxed via object, because ReadEnum does
 			// not return the enum type directly.
-			type = (FishEggType)(object)protocol.ReadEnum(buffer, typeof(FishEggType));
+			type = (FishEggType)protocol.ReadEnum(buffer, typeof(FishEggType));
 			base.ReadPacketData (protocol, buffer, pf);
 		}
 

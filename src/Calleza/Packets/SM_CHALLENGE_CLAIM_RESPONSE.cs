@@ -19,7 +19,7 @@ namespace Calleza.Packets
 		protected override void ReadPacketData(BranoVex.Network.IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, BranoVex.Network.Packets.IPacketFactory pf)
 		{
 			templateId = protocol.ReadShort(buffer);
-			response = (Calleza.Enums.ChallengeClaimResponse)(object)protocol.ReadEnum(buffer, typeof(Calleza.Enums.ChallengeClaimResponse));
+			response = (Calleza.Enums.ChallengeClaimResponse)protocol.ReadEnum(buffer, typeof(Calleza.Enums.ChallengeClaimResponse));
 			// The count prefix comes straight from the buffer, not from the protocol, so it must
 			// stay paired with the WriteShort of the length in WritePacketData.
 			rewards = new FishBowlOpenReward[(int)buffer.getShort()];

@@ -42,7 +42,7 @@ namespace Calleza.Packets
 
 		protected override void ReadPacketData(BranoVex.Network.IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, BranoVex.Network.Packets.IPacketFactory pf)
 		{
-			icon = (Calleza.Enums.ChallengeIconType)(object)protocol.ReadEnum(buffer, typeof(Calleza.Enums.ChallengeIconType));
+			icon = (Calleza.Enums.ChallengeIconType)protocol.ReadEnum(buffer, typeof(Calleza.Enums.ChallengeIconType));
 			startPrice = protocol.ReadInt(buffer);
 			name = protocol.ReadString(buffer);
 			requiredFishId = protocol.ReadSByte(buffer);
@@ -55,7 +55,7 @@ namespace Calleza.Packets
 				rewards[i] = (ChallengeStageRewards)pf.CreatePacket(buffer, null);
 				buffer.position(originalPosition + packetLength);
 			}
-			type = (Calleza.Enums.ChallengeType)(object)protocol.ReadEnum(buffer, typeof(Calleza.Enums.ChallengeType));
+			type = (Calleza.Enums.ChallengeType)protocol.ReadEnum(buffer, typeof(Calleza.Enums.ChallengeType));
 			typeParameter = protocol.ReadSByte(buffer);
 			enabled = protocol.ReadBool(buffer);
 			reqGamesCnt = protocol.ReadInt(buffer);

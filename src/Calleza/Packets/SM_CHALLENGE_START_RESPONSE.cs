@@ -19,7 +19,7 @@ namespace Calleza.Packets
 			templateId = protocol.ReadShort(buffer);
 			// The enum is read through ReadEnum but written back as a single byte, so both sides
 			// must agree on one byte per value.
-			response = (Calleza.Enums.ChallengeStartResponse)(object)protocol.ReadEnum(buffer, typeof(Calleza.Enums.ChallengeStartResponse));
+			response = (Calleza.Enums.ChallengeStartResponse)protocol.ReadEnum(buffer, typeof(Calleza.Enums.ChallengeStartResponse));
 			base.ReadPacketData(protocol, buffer, pf);
 		}
 

@@ -51,7 +51,7 @@ namespace Calleza.Packets
 			skinId = protocol.ReadSByte(buffer);
 			isBot = protocol.ReadBool(buffer);
 			hatId = protocol.ReadShort(buffer);
-			fishRarity = (Rarity)(object)protocol.ReadEnum(buffer, typeof(Rarity));
+			fishRarity = (Rarity)protocol.ReadEnum(buffer, typeof(Rarity));
 			
 			base.ReadPacketData (protocol, buffer, pf);
 		}

@@ -22,7 +22,7 @@ namespace Calleza.Packets
 		/// </summary>
 		protected override void ReadPacketData (IProtocol protocol, ByteBuffer buffer, IPacketFactory pf)
 		{
-			reason = (PlayFailedReason)(object)protocol.ReadEnum (buffer, typeof(PlayFailedReason));
+			reason = (PlayFailedReason)protocol.ReadEnum (buffer, typeof(PlayFailedReason));
 			base.ReadPacketData (protocol, buffer, pf);
 		}
 

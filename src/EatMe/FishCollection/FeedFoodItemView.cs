@@ -89,8 +89,7 @@ namespace EatMe.FishCollection
             // Ignore taps once every owned unit is already queued.
             if (feedFoodItem.DisplayAmount > 0 && null != OnRequestFeedItem)
             {
-                // The template id is narrowed to short to match the event type.
-                OnRequestFeedItem((short)feedFoodItem.itemInfo.TemplateId);
+                OnRequestFeedItem(feedFoodItem.itemInfo.TemplateId);
             }
         }
 

@@ -165,7 +165,7 @@ namespace EatMe.FishCollection
             // Pending totals accumulate across calls; the tween restarts from where the bar is now
             // to the new target.
             pendingTargetRankPoints += foodPoints;
-            pendingEmitFoodCount += foodPoints < DEFAULT_FOOD_EMITION ?  foodPoints : (int)(DEFAULT_FOOD_EMITION + Mathf.RoundToInt(foodPoints / 10.0f));
+            pendingEmitFoodCount += foodPoints < DEFAULT_FOOD_EMITION ?  foodPoints : DEFAULT_FOOD_EMITION + Mathf.RoundToInt(foodPoints / 10.0f);
 
             // Restart the tween task
             if (tweenPendingBar != null)

@@ -238,7 +238,7 @@ namespace EatMe.GameOver
                 AnalyticsService.Instance.SendClientAnalyticEvent(ClientAnalyticEvent.GAME_RESULT_REWARDED_COIN, packet.coinReward);
             }
 
-            int unlockCost = packet.rewardedFishBlowSlot != -1 ? FishBowlService.Instance.GetCostToForceOpen((sbyte)packet.rewardedFishBlowSlot) : 0;
+            int unlockCost = packet.rewardedFishBlowSlot != -1 ? FishBowlService.Instance.GetCostToForceOpen(packet.rewardedFishBlowSlot) : 0;
             // Slot 4 stands for an overflow reward; it counts as full only when a lower rarity
             // slot exists to swap out.
             bool everyFishBowlSlotFull = packet.rewardedFishBlowSlot == 4 ? FishBowlService.Instance.GetLowestRaritySlotIdFromReward() > -1 : false;

@@ -148,7 +148,7 @@ namespace EatMe.Shop
 
             shopItem.ItemId = itemId;
             shopItem.ItemRarity = (Rarity) (appProduct.ExtraVal1 % 10);
-            shopItem.ItemName = (appProduct. ProductType == ProductType.ITEM) ? FishBowl.ItemNameHelper.ToItemNameStr((int) itemId) : appProduct.NameForDisplay;
+            shopItem.ItemName = (appProduct. ProductType == ProductType.ITEM) ? FishBowl.ItemNameHelper.ToItemNameStr(itemId) : appProduct.NameForDisplay;
             shopItem.ItemPrice = appProduct.PriceValue;
             shopItem.itemType = appProduct.ProductType;
             shopItem.NewPrice = appProduct.Cost;

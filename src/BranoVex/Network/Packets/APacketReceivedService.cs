@@ -149,7 +149,7 @@ namespace BranoVex.Network.Packets {
 		/// <param name="packetSize">Packet size.</param>
 		/// <param name="socketContext">Inflator used for decompression.</param>
 		private void ParsePacket(ByteBuffer readBuffer, int packetSize, SocketContext socketContext) {
-			ByteBuffer newBuf = (ByteBuffer) readBuffer.slice().limit(packetSize);
+			ByteBuffer newBuf = readBuffer.slice().limit(packetSize);
 			Server.CryptContext.decrypt(newBuf);
 			newBuf = socketContext.Compressor.decompress(newBuf);
 			Packet packet = packetFactory.CreatePacket(newBuf, Server.CryptContext);

@@ -129,7 +129,7 @@ public class ShopItem
 			switch(itemType){
 			case ProductType.ITEM:
 				if(IsTournamentTicket){
-                    int playerTicket = Singleton<PlayerGameDataService>.Instance.GetItemCount(30000);
+                    int playerTicket = Singleton<PlayerGameDataService>.Instance.GetItemCount(EatMe.Scripts.GameData.PlayerData.TICKET_ITEM_ID);
 					int maxTicket = MonoSingleton<ConfigService>.Instance.GetConfigInt(ConfigNames.MAX_TICKET_COUNT);
 					// A ticket pack that would push the count over the configured maximum is
 					// refused, for example 8 held plus 5 bought against a maximum of 10.

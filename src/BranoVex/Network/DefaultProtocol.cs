@@ -60,7 +60,7 @@ namespace BranoVex.Network {
 		}
 
 		public bool ReadBool(ByteBuffer byteBuffer) {
-			return byteBuffer.get() == 1;
+			return byteBuffer.get() == TRUE;
 		}
 
 		public void WriteBool(ByteBuffer byteBuffer, bool value) {

@@ -11,7 +11,7 @@ namespace BranoVex.Network {
 
 		public ReadStateObject() {
 			ReadState = ReadState.Start;
-			ReadBuffer = ByteBuffer.allocate(16384);
+			ReadBuffer = ByteBuffer.allocate(ConnectionSettings.BUFFER_SIZE);
 			ReadBuffer.limit(DEFAULT_LIMIT);
 		}
 	}

@@ -20,17 +20,17 @@ namespace EatMe.Analytics
             GameAnalytics.NewResourceEvent(GAResourceFlowType.Sink, SHELLS_RESOURCE, amount, DEFAULT_ITEM_ID, FormatItemId(source, itemId));
         }
 
-        public void LogIncreaseShells(long amount, string source, string itemId = "DEFAULT")
+        public void LogIncreaseShells(long amount, string source, string itemId = DEFAULT_ITEM_ID)
         {
             GameAnalytics.NewResourceEvent(GAResourceFlowType.Source, SHELLS_RESOURCE, amount, DEFAULT_ITEM_ID, FormatItemId(source, itemId));
         }
 
-        public void LogDecreaseCoins(long amount, string source, string itemId = "DEFAULT")
+        public void LogDecreaseCoins(long amount, string source, string itemId = DEFAULT_ITEM_ID)
         {
             GameAnalytics.NewResourceEvent(GAResourceFlowType.Sink, COINS_RESOURCE, amount, DEFAULT_ITEM_ID, FormatItemId(source, itemId));
         }
 
-        public void LogIncreaseCoins(long amount, string source, string itemId = "DEFAULT")
+        public void LogIncreaseCoins(long amount, string source, string itemId = DEFAULT_ITEM_ID)
         {
             GameAnalytics.NewResourceEvent(GAResourceFlowType.Source, COINS_RESOURCE, amount, DEFAULT_ITEM_ID, FormatItemId(source, itemId));
         }

@@ -18,7 +18,7 @@ namespace EatMe.Food
         {
             get
             {
-                return FoodId != -1;
+                return FoodId != DISABLED_FOOD_ID;
             }
         }
 
@@ -31,7 +31,7 @@ namespace EatMe.Food
 
         private void SetFoodId(short id)
         {
-            gameObject.name = ((id != -1) ? string.Format("Food_{0}", id) : "Food_NOT_USING");
+            gameObject.name = ((id != DISABLED_FOOD_ID) ? string.Format("Food_{0}", id) : "Food_NOT_USING");
             FoodId = id;
             spriteRenderer.enabled = IsUsing;
         }

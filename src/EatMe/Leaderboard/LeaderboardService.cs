@@ -150,8 +150,8 @@ namespace EatMe.Leaderboard
             // no reset time, so it has to be let through here. Anything else that has expired goes
             // to the offline reward popup.
             if (DateTime.Now < DateUtil.GetDateTime(leaderboardData.resetTime) ||
-                (leaderboardData.groupId == 0 && leaderboardData.rankingId == 0) ||
-                (leaderboardData.groupId == 0 && leaderboardData.rankingId == 3))
+                (leaderboardData.groupId == TROPHIES_LEADERBOARD_GROUP_ID && leaderboardData.rankingId == 0) ||
+                (leaderboardData.groupId == TROPHIES_LEADERBOARD_GROUP_ID && leaderboardData.rankingId == 3))
             {
                 if (!isTournament)
                 {
@@ -425,7 +425,7 @@ namespace EatMe.Leaderboard
         {
             // Tournament rewards are filtered by tier; trophy rewards are filtered by ranking
             // type. This throws if no SM_LEADERBOARDS_REWARDS packet has been received yet.
-            return activeLeaderboard == ClientLeaderboardType.TOURAMENT ? leaderboardRewardInfos.Where(l => l.groupId == 1 && l.rankingType == 0 && l.tier == tier).ToArray() : leaderboardRewardInfos.Where(l => l.groupId == TROPHIES_LEADERBOARD_GROUP_ID && l.rankingType == (sbyte) activeLeaderboard).ToArray();
+            return activeLeaderboard == ClientLeaderboardType.TOURAMENT ? leaderboardRewardInfos.Where(l => l.groupId == TOURNAMENT_LEADERBOARD_GROUP_ID && l.rankingType == 0 && l.tier == tier).ToArray() : leaderboardRewardInfos.Where(l => l.groupId == TROPHIES_LEADERBOARD_GROUP_ID && l.rankingType == (sbyte) activeLeaderboard).ToArray();
         }
 
         public void RegisterForTournament()

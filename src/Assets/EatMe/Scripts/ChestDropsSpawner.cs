@@ -73,7 +73,7 @@ namespace Assets.EatMe.Scripts
             // Final scale is the base scale times the server radius, e.g. 0.5 and a radius of 3
             // give 1.5.
             chest.SetScale(chestSize * chest.GetChestDropObjectData().radius * Vector3.one);
-            chest.name = string.Format("Chest_{0}", chest.GetChestDropObjectData().uniqueId);
+            chest.name = string.Format(CHEST_DROP_NAME, chest.GetChestDropObjectData().uniqueId);
             chest.gameObject.SetActive(true);
         }
     }

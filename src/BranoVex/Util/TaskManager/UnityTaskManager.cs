@@ -113,9 +113,9 @@ namespace BranoVex.Util.TaskManager
         {
             lock (activeTasks)
             {
-                // Delay is in milliseconds and DateTime ticks are 100 ns, so multiplying by 10000
-                // converts units; 250 ms becomes 2,500,000 ticks.
-                task.NextStartTime = DateTime.Now.Ticks + task.Delay * 10000;
+                // Delay is in milliseconds and DateTime ticks are 100 ns, so multiplying by the ticks
+                // per millisecond converts units; 250 ms becomes 2,500,000 ticks.
+                task.NextStartTime = DateTime.Now.Ticks + task.Delay * TimeSpan.TicksPerMillisecond;
                 activeTasks.Add(task);
                 activeTasks.Sort();
             }
@@ -191,7 +191,7 @@ namespace BranoVex.Util.TaskManager
                         {
                             // The next run is timed from now, not from the missed due time, so a
                             // late frame delays later runs instead of catching up.
-                            task.NextStartTime = DateTime.Now.Ticks + task.Delay * 10000;
+                            task.NextStartTime = DateTime.Now.Ticks + task.Delay * TimeSpan.TicksPerMillisecond;
                         }
                         else
                         {

@@ -42,8 +42,7 @@ public class CHelper : MonoBehaviour {
 		int startIdx = orginal.IndexOf(mark);
 		// Keeps the text from the first mark onward: ("ab:cd", ":") gives ":cd", or "cd" with
 		// removeMark. mark must be present.
-		string str = orginal.Substring(removeMark ? startIdx + mark.Length : startIdx);
-		return str;
+		return orginal.Substring(removeMark ? startIdx + mark.Length : startIdx);
 	}
 	
 	/// <summary>

@@ -209,20 +209,16 @@ public class ChallengeService : Singleton<ChallengeService> {
         if (challengeDatas.TryGetValue(packet.templateId, out oldData)) {
             leveledUp = packet.lvl > oldData.ChallengeLevel;
 
-            // After this, oldData is the new packet, so the popup and the broadcast both get the
-            // fresh data.
-            oldData = packet;
-
             // Refresh challengeDatas[packet.templateId]
             challengeDatas[packet.templateId] = packet;
 
             if (leveledUp) {
                 // Show receives the data and QueueShow then displays it. Keep this order.
-                PopupController<ChallengeLevelUpPopupController>.Instance.Show(oldData);
+                PopupController<ChallengeLevelUpPopupController>.Instance.Show(packet);
                 PopupController<ChallengeLevelUpPopupController>.Instance.QueueShow();
             }
 
-            BoardcastUpdateChallenge(oldData);
+            BoardcastUpdateChallenge(packet);
         } else {
             // A first-time template raises no update event, only the notification check below.
             challengeDatas.Add(packet.templateId, packet);

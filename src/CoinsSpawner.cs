@@ -67,7 +67,6 @@ public class CoinsSpawner : PoolSpawner<CoinController, SpecialObjectData>
 
     public CoinController GetCoin(long CoinId)
     {
-        var result = GetItem(CoinId);
-        return result;
+        return GetItem(CoinId);
     }
 }

@@ -153,15 +153,13 @@ namespace EatMe.Achievement
         public void UpdateLayEggCount(int count)
         {
 
-            AchievementPrefs pred = AchievementPrefs.LAY_EGG_COUNT;
-            IncreamentPrefValueBy(pred, count);
+            IncreamentPrefValueBy(AchievementPrefs.LAY_EGG_COUNT, count);
             if (!CategoryListIsNull)
                 achievementCategoryList.First(x => x.type == AchievementType.LayEgg).ReportAchievement(count);
         }
         public void UpdateEatFishCount(int kill)
         {
-            AchievementPrefs pred = AchievementPrefs.EAT_FISH_COUNT;
-            IncreamentPrefValueBy(pred, kill);
+            IncreamentPrefValueBy(AchievementPrefs.EAT_FISH_COUNT, kill);
             if (!CategoryListIsNull)
                 achievementCategoryList.First(x => x.type == AchievementType.EatFish).ReportAchievement(kill);
         }
@@ -207,24 +205,21 @@ namespace EatMe.Achievement
 
         public void UpdateBombTrappCount(int count)
         {
-            AchievementPrefs pred = AchievementPrefs.BOMB_TRAPPED_COUNT;
-            IncreamentPrefValueBy(pred, count);
+            IncreamentPrefValueBy(AchievementPrefs.BOMB_TRAPPED_COUNT, count);
             if (!CategoryListIsNull)
                 achievementCategoryList.First(x => x.type == AchievementType.BombTrap).ReportAchievement(count);
         }
 
         public void UpdateEatEggCount(int count)
         {
-            AchievementPrefs pred = AchievementPrefs.EAT_EGG_COUNT;
-            IncreamentPrefValueBy(pred, count);
+            IncreamentPrefValueBy(AchievementPrefs.EAT_EGG_COUNT, count);
             if (!CategoryListIsNull)
                 achievementCategoryList.First(x => x.type == AchievementType.EatEgg).ReportAchievement(count);
         }
 
         public void UpdateCoinCount(int count)
         {
-            AchievementPrefs pred = AchievementPrefs.COLLECT_COIN_COUNT;
-            IncreamentPrefValueBy(pred, count);
+            IncreamentPrefValueBy(AchievementPrefs.COLLECT_COIN_COUNT, count);
             if (!CategoryListIsNull)
                 achievementCategoryList.First(x => x.type == AchievementType.CoinCollect).ReportAchievement(count);
         }
@@ -249,8 +244,7 @@ namespace EatMe.Achievement
 
         int GetPrefsValue(AchievementPrefs pref)
         {
-            int achievementCount = PlayerPrefs.GetInt(pref.ToString(), 0);
-            return achievementCount;
+            return PlayerPrefs.GetInt(pref.ToString(), 0);
         }
 
         /// <summary>
@@ -293,8 +287,7 @@ namespace EatMe.Achievement
             ResourceRequest request = Resources.LoadAsync("AchievementData");
             yield return request;
             TextAsset tx = request.asset as TextAsset;
-            string test = tx.text;
-            string[] lineData = test.Split('\n');
+            string[] lineData = tx.text.Split('\n');
             List<AchievementType> typeList = new List<AchievementType>();
             List<AchievementType> distinctTypeList = new List<AchievementType>();
             List<AchievementData> sameTypeDataList = new List<AchievementData>();

@@ -443,8 +443,7 @@ namespace EatMe.Ads
 
         private Boolean AdsEnableOsCheck()
         {
-            var isAndroidAdsEnabled = MonoSingleton<ConfigService>.Instance.GetConfigBool(ConfigNames.IS_ANDROID_ADS_ENABLED);
-            return isAndroidAdsEnabled;
+            return MonoSingleton<ConfigService>.Instance.GetConfigBool(ConfigNames.IS_ANDROID_ADS_ENABLED);
         }
 
         #endregion

@@ -69,8 +69,7 @@ namespace EatMe.GameOver
             // With a live world the packet is attached to its frame and the results wait for that
             // frame; otherwise the game is ended and the results shown right away.
             if (MonoSingleton<WorldService>.Instance.IsValid()) {
-                int frame = packet.frameId;
-                WorldFrameUpdate worldUpdate = MonoSingleton<WorldService>.Instance.getOrCreateWorldFrameUpdate(frame);
+                WorldFrameUpdate worldUpdate = MonoSingleton<WorldService>.Instance.getOrCreateWorldFrameUpdate(packet.frameId);
                 worldUpdate.DeathMatchEnd = packet;
                 lastDeathMatchEndPacket = worldUpdate;
             

@@ -141,8 +141,7 @@ namespace EatMe.Gifting
         /// </summary>
         public void ClaimGift()
         {
-            var collectionPacket = new CM_CLAIM_GIFT_ITEM();
-            Server.INSTANCE.SendPacket(collectionPacket);
+            Server.INSTANCE.SendPacket(new CM_CLAIM_GIFT_ITEM());
         }
     }
 }

@@ -316,8 +316,7 @@ namespace EatMe.Mission
                     return q.IsProvingGrounds1;
                 });
                 if (provingGround1QuestView != null) {
-                    LobbyTutorialAction action = provingGround1QuestView.GetLobbyTutorialAction (LobbyTutorialState.INTRO_QUEST_1);
-                    return action;
+                    return provingGround1QuestView.GetLobbyTutorialAction (LobbyTutorialState.INTRO_QUEST_1);
                 }
 
                 break;

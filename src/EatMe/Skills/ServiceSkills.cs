@@ -385,8 +385,7 @@ namespace EatMe.Skills
         /// </summary>
         private void AddSkillCast(SM_SKILL_CAST packet)
         {
-            long frameId = packet.frameId;
-            var frameUpdate = MonoSingleton<WorldService>.Instance.getOrCreateWorldFrameUpdate(frameId);
+            var frameUpdate = MonoSingleton<WorldService>.Instance.getOrCreateWorldFrameUpdate(packet.frameId);
             if (frameUpdate.SkillCast == null)
             {
                 frameUpdate.SkillCast = new List<SM_SKILL_CAST>();

@@ -55,8 +55,7 @@ namespace Assets.EatMe.Scripts
 
         public ChestDropController GetChestDropController(long chestId)
         {
-            ChestDropController chestController = GetItem(chestId);
-            return chestController;
+            return GetItem(chestId);
         }
 
         public static ChestDropsSpawner GetInstance()

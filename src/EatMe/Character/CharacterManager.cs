@@ -268,10 +268,8 @@ namespace EatMe.Character
 			// it to life.
 			var fish = Object.Instantiate (GetFishObject (type));
 			fish.transform.SetParent (this.transform);
-			bool removingAll = IsRemovingAllCharacter;
-			IsRemovingAllCharacter = false;
-			RemoveCharacter (fish);
-			IsRemovingAllCharacter = removingAll;
+			fish.IsAlive = false;
+			PoolCharacter (fish);
 			return fish;
 		}
 
@@ -509,12 +507,20 @@ namespace EatMe.Character
 				}
 				else
 				{
-					controller.SetGameObjectName(((FishType)controller.FishId).ToString());
-					if (!this.myCharacters.Contains(controller))
-					{
-						this.myCharacters.Add(controller);
-					}
+					PoolCharacter(controller);
 				}
+			}
+		}
+
+		/// <summary>
+		/// Keeps a dead fish in the pool under its type's name, whether or not a full removal runs.
+		/// </summary>
+		private void PoolCharacter(CharacterController controller)
+		{
+			controller.SetGameObjectName(((FishType)controller.FishId).ToString());
+			if (!this.myCharacters.Contains(controller))
+			{
+				this.myCharacters.Add(controller);
 			}
 		}
 

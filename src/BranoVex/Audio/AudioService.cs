@@ -129,9 +129,10 @@ namespace BranoVex.Audio
 				lastFishSound = fishEatSound;
 			}
 			currentAudioSourceSFX = audioSourceSFXFishEat;
-			randomClip = fishEatSoundList[UnityEngine.Random.Range(0, fishEatSoundList.Count)].audioClip;
+			var randomSound = fishEatSoundList[UnityEngine.Random.Range(0, fishEatSoundList.Count)];
+			randomClip = randomSound.audioClip;
 			currentAudioSourceSFX.clip = randomClip;
-			currentAudioSourceSFX.outputAudioMixerGroup = GetAudioMixerGroup(fishEatSoundList.First(a => a.audioClip == randomClip).mixerType);
+			currentAudioSourceSFX.outputAudioMixerGroup = GetAudioMixerGroup(randomSound.mixerType);
 			currentAudioSourceSFX.PlayOneShot(randomClip);
 		}
 

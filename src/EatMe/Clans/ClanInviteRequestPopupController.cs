@@ -30,12 +30,7 @@ namespace EatMe.Clans
             {
                 playerId = View.PlayerId;
             }
-            catch (FormatException)
-            {
-                Debug.LogWarning("[Invite Request] Invalid player id.");
-                return;
-            }
-            catch (OverflowException)
+            catch (Exception e) when (e is FormatException || e is OverflowException)
             {
                 Debug.LogWarning("[Invite Request] Invalid player id.");
                 return;

@@ -56,8 +56,7 @@ namespace EatMe.Movement
         public override void Enable ()
         {
             base.Enable ();
-            // WebGL always uses tap controls, whatever the config says.
-            UpdateControlObjects (Application.platform == RuntimePlatform.WebGLPlayer ? MovementType.TAP : GetCurrentMovementType ());
+            UpdateControlObjects (GetCurrentMovementType ());
             ResetControl ();
 
         }

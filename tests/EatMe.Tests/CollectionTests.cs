@@ -158,13 +158,13 @@ namespace EatMe.Tests
 			Assert.Equal(Color.gray, page.FishSetScrollview.CenterFishSetView.selectBtn.targetGraphic.color);
 
 			// The intros and the swipe step end on their OK; the last step taps the other fish's select.
-			intro.bubble.okBtn.OnPointerClick(new PointerEventData(EventSystem.current));
-			TutorialStep("Tutorial_INTRO_HAT_COLLECTION").bubble.okBtn.OnPointerClick(new PointerEventData(EventSystem.current));
-			TutorialStep("Tutorial_SWIPE_TO_CHANGE_FISH").bubble.okBtn.OnPointerClick(new PointerEventData(EventSystem.current));
+			Click(intro.bubble.okBtn);
+			Click(TutorialStep("Tutorial_INTRO_HAT_COLLECTION").bubble.okBtn);
+			Click(TutorialStep("Tutorial_SWIPE_TO_CHANGE_FISH").bubble.okBtn);
 			TutorialStep("Tutorial_TAP_SELECT_FISH");
 			Assert.Equal(1, page.FishSetScrollview.CenterItemId);
 			Assert.Equal(Color.green, page.FishSetScrollview.CenterFishSetView.selectBtn.targetGraphic.color);
-			page.FishSetScrollview.CenterFishSetView.selectBtn.OnPointerClick(new PointerEventData(EventSystem.current));
+			Click(page.FishSetScrollview.CenterFishSetView.selectBtn);
 
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_SELECT_FISH>().Length > selects), "no CM_SELECT_FISH");
 			Assert.Equal(1, server.ReceivedPackets<CM_SELECT_FISH>().Last().fishId);

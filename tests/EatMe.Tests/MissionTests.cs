@@ -9,9 +9,9 @@ using EatMe.Achievement;
 using EatMe.Mission;
 using EatMe.Scripts.GameData;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SocialPlatforms;
 using Xunit;
+using static EatMe.Tests.GameFixture;
 using Prefs = EatMe.Achievement.AchievementService.AchievementPrefs;
 using Vector2 = Calleza.Packets.Vector2;
 
@@ -90,11 +90,11 @@ namespace EatMe.Tests
 			QuestPopupView popup = PopupController<QuestPopupController>.Instance.GetComponent<QuestPopupView>();
 			QuestItemView row = popup.grid.GetComponentsInChildren<QuestItemView>(false).Single(item => item.TaskId == 7101);
 
-			row.claimButton.OnPointerClick(new PointerEventData(EventSystem.current));
+			Click(row.claimButton);
 
 			Assert.True(game.RunUntil(() => !row.gameObject.activeSelf), "the claimed row stays");
 			Assert.True(game.RunUntil(() => game.Server.ReceivedPackets<CM_CLAIM_DAILY_TASK_REWARD>().Any(p => p.taskId == 7101)), "no claim sent");
-			popup.closeButton.OnPointerClick(new PointerEventData(EventSystem.current));
+			Click(popup.closeButton);
 			Assert.False(PopupController<QuestPopupController>.Instance.isPopupShown);
 			game.Server.Send(new SM_DAILY_TASK_REWARD { taskId = 7101, period = DailyTaskPeriod.NONE, result = DailyTaskClaimResult.SUCCESS });
 			Assert.True(game.RunUntil(() => !missions.HasQuestsToClaim()), "claim not applied");

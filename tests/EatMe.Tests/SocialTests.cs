@@ -256,7 +256,7 @@ namespace EatMe.Tests
 		{
 			LobbyController.Instance.ChangePageFromOutside(PageType.FRIENDS);
 			int calls = AndroidJavaObject.Calls.Count;
-			UnityEngine.Object.FindObjectOfType<LobbyFriendsView>().shareButton.OnPointerClick(new PointerEventData(EventSystem.current));
+			Click(UnityEngine.Object.FindObjectOfType<LobbyFriendsView>().shareButton);
 			Assert.Contains(AndroidJavaObject.Calls.Skip(calls), call => call.Contains("putExtra") && call.Contains("label=" + GameDataContainer.PlayerData.PlayerId));
 			Assert.Contains("startActivity", AndroidJavaObject.Calls.Last());
 			LobbyController.Instance.ChangePageFromOutside(PageType.BATTLE);

@@ -14,7 +14,12 @@ namespace BranoVex.Util
 
         public LogsHandler()
         {
-            // If the file cannot be opened, no handler is subscribed and nothing is written.
+            // Only debug builds write a log file. If the file cannot be opened, no handler is
+            // subscribed and nothing is written.
+            if (!Debug.isDebugBuild)
+            {
+                return;
+            }
             try
             {
                 // One file per instance, named by local time to the second.
@@ -36,7 +41,7 @@ namespace BranoVex.Util
             base.OnInitialized();
             if (Debug.isDebugBuild)
             {
-                _instance = new LogsHandler();
+                _instance = this;
             }
         }
         /// <summary>

@@ -50,12 +50,12 @@ namespace MilaDex.BranoVex.Network {
 
 		public void BeginSend(byte[] byteArray, int startIndex, int endIndex) {
 			BytesSent += endIndex - startIndex;
-			socket.BeginSend(byteArray, startIndex, endIndex, 0, SendCallback, null);
+			socket.BeginSend(byteArray, startIndex, endIndex - startIndex, 0, SendCallback, null);
 		}
 
 		public void Send(byte[] byteArray, int startIndex, int endIndex) {
 			BytesSent += endIndex - startIndex;
-			socket.Send(byteArray, startIndex, endIndex, 0);
+			socket.Send(byteArray, startIndex, endIndex - startIndex, 0);
 		}
 
 		private void SendCallback(IAsyncResult result) {

@@ -363,6 +363,14 @@ namespace EatMe.Tests
 				Assert.False(dialog.isVisible, "share dialog still shown");
 				Assert.Contains("startActivity", AndroidJavaObject.Calls.Last());
 				Assert.Contains(AndroidJavaObject.Calls.Skip(calls), call => call.Contains("putExtra") && call.Contains(message + " https://app.adjust.com/"));
+
+				// Tapped before the next skin's image has arrived, the share carries its text alone, not the last image.
+				server.Send(new SM_BOUGHT_SKIN { fishId = 0, skinId = 4 });
+				Assert.True(game.RunUntil(() => dialog.isVisible), "no second share dialog");
+				calls = AndroidJavaObject.Calls.Count;
+				Click(Field<Button>(view, "affirmativeButton"));
+				Assert.Contains(AndroidJavaObject.Calls.Skip(calls), call => call.Contains("text/plain"));
+				Assert.DoesNotContain(AndroidJavaObject.Calls.Skip(calls), call => call.Contains("getUriForFile"));
 			}, LogType.Exception, LogType.Error));
 		}
 
@@ -564,23 +572,6 @@ namespace EatMe.Tests
 		#endregion
 
 		#region Helpers
-
-		/// <summary>What the job logs of the given types.</summary>
-		static List<string> Logged(Action job, params LogType[] types)
-		{
-			var logged = new List<string>();
-			Application.LogCallback onLog = (text, stack, type) => { if (types.Contains(type)) logged.Add(text); };
-			Application.logMessageReceived += onLog;
-			try
-			{
-				job();
-			}
-			finally
-			{
-				Application.logMessageReceived -= onLog;
-			}
-			return logged;
-		}
 
 		const short BOWL_TEMPLATE = 7;
 

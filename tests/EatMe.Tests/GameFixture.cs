@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using BranoVex.Network;
 using EatMe.Config;
 using EatMe.FishCollection;
@@ -63,6 +65,23 @@ namespace EatMe.Tests
 		{
 			Assert.True(button.IsActive() && button.IsInteractable(), button.name + " cannot be tapped");
 			button.OnPointerClick(new PointerEventData(EventSystem.current));
+		}
+
+		/// <summary>What the job logs of the given types.</summary>
+		public static List<string> Logged(Action job, params LogType[] types)
+		{
+			var logged = new List<string>();
+			Application.LogCallback onLog = (text, stack, type) => { if (types.Contains(type)) logged.Add(text); };
+			Application.logMessageReceived += onLog;
+			try
+			{
+				job();
+			}
+			finally
+			{
+				Application.logMessageReceived -= onLog;
+			}
+			return logged;
 		}
 
 		/// <summary>A view's private field, as the editor links it.</summary>

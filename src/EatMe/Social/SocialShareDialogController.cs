@@ -28,7 +28,7 @@ namespace EatMe.Social
 
         private void OnImageDownloaded(Texture2D texture)
         {
-            // Sharing uses the last downloaded texture.
+            // Sharing uses the texture downloaded for the shown dialog.
             cachedTexture = texture;
         }
 
@@ -39,6 +39,8 @@ namespace EatMe.Social
 
         public override void Show()
         {
+            // Cleared so that a tap before this dialog's image arrives cannot share the last one.
+            cachedTexture = null;
             base.Show();
             // Applied once shown: the image download runs on the active dialog.
             View.Apply(content);
@@ -46,8 +48,12 @@ namespace EatMe.Social
         
         void Share()
         {
-            // The image is sent as PNG, with the message and URL joined by one space.
-            BranoVex.Share.Share.ShareImage(cachedTexture.EncodeToPNG(), content.Message + " " + content.Url);
+            // The image is sent as PNG, with the message and URL joined by one space. Until the
+            // image has arrived, the text goes alone.
+            if (cachedTexture == null)
+                BranoVex.Share.Share.ShareText(content.Message + " " + content.Url);
+            else
+                BranoVex.Share.Share.ShareImage(cachedTexture.EncodeToPNG(), content.Message + " " + content.Url);
         }
 
         public override void Hide()

@@ -33,15 +33,15 @@ namespace EatMe.Clans
             base.LoadView();
             View.OnRequestQuestTooptipEvent += OnRequestQuestTooptip;
 
-            // Locked slots are built first, then quests fill their slots, so quest data replaces
-            // the locked page.
+            // Quests fill the lower slots first and stop being tracked as locked; the slots still
+            // locked follow them, so each view lands at its own slot index.
+            Singleton<ClansService>.Instance.clanInfo.clanQuests.ForEach(this.CreateNewQuestSlotView);
+
             if(this.unlockLevel.Count > 0) {
                 foreach(int slotId in this.unlockLevel.Keys) {
                     View.CreateNewQuestSlot(slotId, this.unlockLevel[slotId]);
                 }
             }
-            
-            Singleton<ClansService>.Instance.clanInfo.clanQuests.ForEach(this.CreateNewQuestSlotView);
 
             if (this.IsReceivedQuests) {
                 OnBatchOfQuestReceived();

@@ -71,8 +71,8 @@ namespace EatMe.Clans
             // update the basic info with latest info
             View.UpdateBasicInfo(ClansService.Instance.clanInfo);
 
-            // setup the members list
-            membersList.ForEach(member =>
+            // setup the members list; a copy is walked, because a member's update re-sorts the list
+            membersList.ToList().ForEach(member =>
             {
                 // Members created while the view was unloaded have no view yet, so each one is
                 // loaded and attached under the members parent here.

@@ -24,11 +24,15 @@ namespace EatMe.Clans {
 			Singleton<ClansService>.Instance.OnNextClanLevelInfoReceived += OnNextClanLevelInfoReceived;
 		}
 
+		// The donation rows are kept, out of the view, while it is unloaded, and put back under
+		// the donate panel when it loads again.
 		internal override void LoadView () {
 			base.LoadView();
+			donationItems.ForEach(item => item.SetParent(View.GetDonateItemPanel()));
 		}
 
 		internal override void UnloadView () {
+			donationItems.ForEach(item => item.SetParent(null));
 			base.UnloadView();
 		}
 
@@ -51,9 +55,10 @@ namespace EatMe.Clans {
 				donateItem.OnRequestDonateGoldEvent += OnRequestDonateGold;
 				donateItem.OnDonationUpdated += OnUpdateLevelInfo;
 
-				// The view must be loaded here, since a new controller is parented under its
-				// donate panel.
-				donateItem.SetParent(View.GetDonateItemPanel());				
+				// A new controller is parented under the donate panel now if the view is loaded,
+				// else when it loads.
+				if (View != default(ClanUpgradeLevelView))
+					donateItem.SetParent(View.GetDonateItemPanel());
 				donationItems.Add(donateItem);
 			}
 

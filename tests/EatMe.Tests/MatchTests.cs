@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using BranoVex.Audio;
 using BranoVex.Network;
+using BranoVex.Util;
 using Calleza.Enums;
 using Calleza.Packets;
 using EatMe.Character;
@@ -8,6 +11,7 @@ using EatMe.Config;
 using EatMe.FishCollection;
 using EatMe.GameOver;
 using EatMe.GameState;
+using EatMe.Leaderboard;
 using EatMe.PingPong;
 using EatMe.Skills;
 using EatMe.UI.Game;
@@ -88,6 +92,13 @@ namespace EatMe.Tests
 			Assert.True(scene.RunUntil(() => (me.transform.position - new Vector3(3, 4)).magnitude < 0.01f), "fish at " + me.transform.position);
 			// The camera follows it.
 			Assert.True(scene.RunUntil(() => Mathf.Abs(Camera.main.transform.position.x - 3) < 0.01f && Mathf.Abs(Camera.main.transform.position.y - 4) < 0.01f), "camera at " + Camera.main.transform.position);
+
+			// Moved halfway into the top tenth of the world (600 high), it hears the waves, at a fraction of the sound volume.
+			scene.SendFrame(frame => frame.EaterMovementUpdateData = new[] { MatchScene.Movement(MatchScene.MY_EATER, 3, 4, 3, 285, 5) });
+			Assert.True(scene.RunUntil(() => me.transform.position.y > 284), "fish at " + me.transform.position);
+			AudioController wave = AudioService.Instance.GetAudioBySoundClip(Sound.AmbientWave);
+			Assert.True(wave != null && wave.isAudioPlaying, "no waves");
+			Assert.True(GameFixture.Field<AudioSource>(wave, "audioSource").volume < 0.5f * ConfigService.Instance.GetConfigFloat(ConfigNames.DEFAULT_SOUND_VOLUME), "waves at full volume");
 		}
 
 		[Fact]
@@ -274,6 +285,33 @@ namespace EatMe.Tests
 			scene.Click(view.RewardPopupView.CliamBtn);
 			Assert.False(GameOverController.Instance.IsShowing);
 			Assert.True(LobbyController.Instance.IsLobbyShowing);
+			scene.LeaveTable();
+
+			// A tournament match (the two trophy counts differ): the results start once the tournament board that
+			// gives the player's rank has come, after the match end was handled.
+			server.Send(new SM_TOURNAMENT_INFO { registered = true, tournamentSeasonEndTimestamp = DateUtil.CurrentEpocTimeMillis() + 3600 * 1000L });
+			scene.EnterMatch();
+			typeof(LeaderboardService).GetField("tournamentLeaderboard", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(LeaderboardService.Instance, null);
+			int requests = server.ReceivedPackets<CM_REQUEST_LEADERBOARD>().Length;
+			frame = scene.NextFrame;
+			server.Send(new SM_DEATH_MATCH_END
+			{
+				frameId = frame,
+				result = new[] { Result(scene.MyOwnerId, 12), Result(MatchScene.OTHER_OWNER, 3) },
+				rewardedFishBlowSlot = -1,
+				trophies = 30,
+				content = new FishbowlContent[0]
+			});
+			scene.SendFrame(frame, f => { });
+			Assert.True(scene.RunUntil(() => server.ReceivedPackets<CM_REQUEST_LEADERBOARD>().Length > requests), "no rank asked");
+			Assert.Equal(1f, view.scrollRect.horizontalNormalizedPosition);
+			server.Send(new SM_LEADERBOARD { groupId = 1, resetTime = DateUtil.CurrentEpocTimeMillis() + 3600 * 1000L,
+				topPlayers = new[] { new LeaderboardEntry { playerId = 1000, displayName = "Ace", facebookId = "", points = 900 } } });
+			// Started, the results scroll in from the left of the first place.
+			Assert.True(scene.RunUntil(() => view.scrollRect.horizontalNormalizedPosition == -1f), "tournament results not started");
+			Assert.True(scene.RunUntil(() => !view.IsPlayingIntroSequence, 20), "tournament results not shown");
+			scene.Click(view.ContinueButton);
+			scene.Click(view.RewardPopupView.CliamBtn);
 			scene.LeaveTable();
 		}
 

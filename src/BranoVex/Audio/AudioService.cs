@@ -247,13 +247,12 @@ namespace BranoVex.Audio
 		{
 			AudioClipData playSound = audioClips.First(a => a.sound == soundClip);
 			AudioController audio = GetEnableAudio();
-		    audio.Play((int) soundClip, playSound.audioClip, loop, time, speed,
-		    MonoSingleton<ConfigService>.Instance.GetConfigFloat(ConfigNames.DEFAULT_SOUND_VOLUME));
+		    audio.Play((int) soundClip, playSound.audioClip, loop, time, speed, volume);
 		}
 
 		public void PlaySound(Sound soundClip)
 		{
-			PlaySound(soundClip, false);
+			PlaySound(soundClip, false, volume: MonoSingleton<ConfigService>.Instance.GetConfigFloat(ConfigNames.DEFAULT_SOUND_VOLUME));
 		}
 
 		public void PlayLoopSound(Sound soundClip, float time = 0.0f, float speed = 1.0f, float volume = 1.0f)

@@ -250,9 +250,9 @@ namespace EatMe.GameOver
           
             // Non tournament games start at once. In a tournament, if the rank callback already
             // fired, start here, otherwise the callback starts the screen.
+            isShowGameOverReady = true;
             if(isTournamentGame == false || isTournamentLeaderboardReady == true)
             {
-                isShowGameOverReady = true;
                 View.StartScreen();
             }
         }

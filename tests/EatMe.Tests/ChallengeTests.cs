@@ -11,6 +11,7 @@ using EatMe.Lobby;
 using EatMe.Lobby.Challenge;
 using EatMe.Scripts;
 using EatMe.Scripts.GameData;
+using EatMe.Tournament;
 using EatMe.UI.Lobby_2_0;
 using GameServer;
 using UnityEngine;
@@ -111,6 +112,10 @@ namespace EatMe.Tests
 			// The fish panel picks the selected fish at the end of the frame.
 			ChallengesFishPanelView fishes = Page.GetChallengeInfoView().GetChallengesFishPanelView();
 			PlayerLoop.RunFrame();
+			// Another fish tapped, then the first one again: the first takes the pick back.
+			TournamentFishItemView[] items = fishes.GetComponentsInChildren<TournamentFishItemView>();
+			Click(items[1].itemButton);
+			Click(items[0].itemButton);
 			Click(Field<Button>(fishes, "startPlayButton"));
 			Assert.True(game.RunUntil(() => server.ReceivedPackets<CM_PLAY_CHALLENGE>().Length > plays), "no CM_PLAY_CHALLENGE");
 			Assert.Equal(13, server.ReceivedPackets<CM_PLAY_CHALLENGE>().Last().templateId);

@@ -135,10 +135,6 @@ namespace EatMe.Scripts {
 		}
 
 		protected override void RegisterEvents(TournamentFishItemView item) {
-			// Items are not wired while the list is empty, so the first item built gets no click
-			// or centering handlers.
-			if(list.Count == 0 ) { return; }
-
 			item.OnItemClickedEvent += OnRequestSelectItem;
 			centerScrollView.OnCenterItemUpdatedEvent += item.OnCentered;
 		}

@@ -165,8 +165,10 @@ namespace EatMe.Tests
 				eggs = Count(Prefs.LAY_EGG_COUNT);
 				int games = Count(Prefs.GAME_PLAY_CUNT);
 
-				// My fish eats a fish and lays an egg: each is counted, and the one-fish and one-egg achievements are done.
-				scene.SendFrame(f => f.eatersEaten = new[] { new EaterEatEater { eaterId = MatchScene.MY_EATER, eatenId = MatchScene.OTHER_EATER, type = EaterEatType.EAT, newPrimaryEaterId = -1 } });
+				// My fish eats a fish and lays an egg: each is counted, and the one-fish and one-egg achievements are done,
+				// each in its own category.
+				List<string> completed = Logged(() => scene.SendFrame(f => f.eatersEaten = new[] { new EaterEatEater { eaterId = MatchScene.MY_EATER, eatenId = MatchScene.OTHER_EATER, type = EaterEatType.EAT, newPrimaryEaterId = -1 } }), LogType.Log);
+				Assert.Contains("[Achievement] EatFish1 completed (EatFish)", completed);
 				int frame = scene.NextFrame;
 				game.Server.Send(new SM_SPAWN_FISH_EGG { FrameNumber = frame, spawnedFishEggs = new[] { new FishEggData { EaterId = MatchScene.MY_EATER, FishEggId = 41, StartPosition = new Vector2(), EndPosition = new Vector2(), Velocity = new Vector2(), radius = 0.5f } } });
 				scene.SendFrame(frame, f => { });

@@ -319,7 +319,6 @@ namespace EatMe.Achievement
                     isIncremental = bool.Parse(isIncrementalString),
                     iData = GetIAchievementForAchievement(Application.platform == RuntimePlatform.Android ? googleIdString : iosIdString)
                 };
-                aData.OnComplete += aCatogery.OnAchievementCompleted;
                 achievementDataList.Add(aData);
 
             }
@@ -336,6 +335,7 @@ namespace EatMe.Achievement
                     type = t,
                     achievementDataList = sameTypeDataList
                 };
+                sameTypeDataList.ForEach(data => data.OnComplete += aCatogery.OnAchievementCompleted);
                 achievementCategoryList.Add(aCatogery);
 
             }

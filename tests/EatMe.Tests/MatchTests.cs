@@ -258,18 +258,24 @@ namespace EatMe.Tests
 		[Fact]
 		public void TheMatchEndShowsTheResultsAndBackReturnsToTheLobby()
 		{
-			scene.EnterMatch();
-
-			int frame = scene.NextFrame;
-			server.Send(new SM_DEATH_MATCH_END
+			// The server ends the match, my fish first of the two.
+			void EndTheMatch(short coinReward, int trophies)
 			{
-				frameId = frame,
-				result = new[] { Result(scene.MyOwnerId, 12), Result(MatchScene.OTHER_OWNER, 3) },
-				rewardedFishBlowSlot = -1,
-				coinReward = 25,
-				content = new FishbowlContent[0]
-			});
-			scene.SendFrame(frame, f => { });
+				int frame = scene.NextFrame;
+				server.Send(new SM_DEATH_MATCH_END
+				{
+					frameId = frame,
+					result = new[] { Result(scene.MyOwnerId, 12), Result(MatchScene.OTHER_OWNER, 3) },
+					rewardedFishBlowSlot = -1,
+					coinReward = coinReward,
+					trophies = trophies,
+					content = new FishbowlContent[0]
+				});
+				scene.SendFrame(frame, f => { });
+			}
+
+			scene.EnterMatch();
+			EndTheMatch(25, 0);
 			Assert.True(scene.RunUntil(() => GameOverController.Instance.IsShowing), "no game over");
 			Assert.NotEmpty(server.ReceivedPackets<CM_LAST_GAME_RESULT_RECEIVED>());
 
@@ -293,16 +299,7 @@ namespace EatMe.Tests
 			scene.EnterMatch();
 			typeof(LeaderboardService).GetField("tournamentLeaderboard", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(LeaderboardService.Instance, null);
 			int requests = server.ReceivedPackets<CM_REQUEST_LEADERBOARD>().Length;
-			frame = scene.NextFrame;
-			server.Send(new SM_DEATH_MATCH_END
-			{
-				frameId = frame,
-				result = new[] { Result(scene.MyOwnerId, 12), Result(MatchScene.OTHER_OWNER, 3) },
-				rewardedFishBlowSlot = -1,
-				trophies = 30,
-				content = new FishbowlContent[0]
-			});
-			scene.SendFrame(frame, f => { });
+			EndTheMatch(0, 30);
 			Assert.True(scene.RunUntil(() => server.ReceivedPackets<CM_REQUEST_LEADERBOARD>().Length > requests), "no rank asked");
 			Assert.Equal(1f, view.scrollRect.horizontalNormalizedPosition);
 			server.Send(new SM_LEADERBOARD { groupId = 1, resetTime = DateUtil.CurrentEpocTimeMillis() + 3600 * 1000L,
